@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/* PlayerSpawnPoint tells the level where to place player in.*/
+public class PlayerSpawnPoint : MonoBehaviour 
+{
+}
