@@ -111,7 +111,7 @@ public class AvatarDiscModule : AbstractModule
 				avatarDisc.setTouchRectangleSize(new Vector2(3000f, 3000f));
 			
 			avatarDisc.tweenInBounce();
-			avatarDisc.setStateTo((SaveManager.loadValueInt("RoundCount") >= 1) ? LantalinState.EXPANDED : LantalinState.SHRUNK);
+			avatarDisc.setStateTo((SaveManager.loadValueInt("RoundCount") >= 1) ? LantalinState.Shop : LantalinState.Game);
 		}
 	}
 	

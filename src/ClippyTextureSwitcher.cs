@@ -8,11 +8,11 @@ public class ClippyTextureSwitcher : MonoBehaviour
 	Renderer m_renderer;
 	public void Awake()
 	{
-		// Cached once; SetMaterial and SetTexture throw if no child Renderer exists.
+		// Cached once; setMaterial and SetTexture throw if no child Renderer exists.
 		m_renderer = gameObject.GetComponentInChildren<Renderer>();
 	}
 
-	public void SetMaterial(Material _material)
+	public void setMaterial(Material _material)
 	{
 		m_renderer.material = _material;
 	}

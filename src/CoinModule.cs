@@ -180,7 +180,7 @@ public class CoinModule : AbstractModule
             currentGameCoins = 0;
 
             StopAllCoroutines();
-            if(Lantalin.gameMode == GameMode.Round)
+            if(Lantalin.gameMode == GameMode.Normal)
             {
                 StartCoroutine(createGameCoins());
             }

@@ -55,7 +55,7 @@ public static class GameScores
 		GameModule.gameEnded -= removeRoomMultiplier;
 		Room.roomEnteredEvent -= onNextRoom;
 		
-		if (Lantalin.gameMode == GameMode.HistoryMode)
+		if (Lantalin.gameMode == GameMode.Normal)
 		{
 			CollectableDoublePoints.DoublePointsStarted += onDoublePointsStarted;
 			CollectableDoublePoints.DoublePointsEnded += onDoublePointsEnded;
@@ -123,12 +123,12 @@ public static class GameScores
 	}
 	
 	/// <summary>
-	/// Outside HistoryMode the individual multipliers still change, but the combined value is not
+	/// Outside Normal mode the individual multipliers still change, but the combined value is not
 	/// updated and no event is sent.
 	/// </summary>
 	private static void updateScoreMultiplier()
 	{
-		if (Lantalin.gameMode == GameMode.HistoryMode)
+		if (Lantalin.gameMode == GameMode.Normal)
 		{			
 			scoreMultiplier = frenzyMultiplier * powerupMultiplier * roomMultiplier;
 			

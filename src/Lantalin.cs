@@ -2,17 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
 
-public enum LantalinState
-{
-	Splash,
-	Menu,
-	Shop,
-	Game,
-	QuitConfirmation,
-	LevelSelection,
-	FreeTrialDisplay
-}
-
 /// <summary>
 /// Central state machine and event hub; exactly one instance is expected, and the static helpers
 /// below read its fields.

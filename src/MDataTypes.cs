@@ -296,7 +296,11 @@ public enum FontColor
 {
 	Silver,
 	Gold,
-	Epic
+	Epic,
+	White,
+	Green,
+	Red,
+	None
 }
 
 public enum GearWeapon
@@ -315,23 +319,6 @@ public enum GearBoots
 	kolmas,
 	neljas,
 	viides
-}
-
-/// <summary>
-/// Values are sprite indices. Each _stroke entry is its base weapon plus 5, for example Bat 56 and
-/// Bat_stroke 61.
-/// </summary>
-public enum WeaponShopSprite {
-	LightBlade = 55,
-	Bat = 56,
-	GolfClub = 57,
-	Hammer = 58,
-	Katana = 59,
-	LightBlade_stroke = 60,
-	Bat_stroke = 61,
-	GolfClub_stroke = 62,
-	Hammer_stroke = 63,
-	Katana_stroke = 64,
 }
 
 public enum Devices 

@@ -90,7 +90,7 @@ public class T2D : MonoBehaviour
 	}
 
 
-	public static void safeDestroy<T>( ref T _referenceToDestroy ) where T : T2DEntity
+	public static void safeDestroy<T>( ref T _referenceToDestroy ) where T : class, T2DEntity
 	{
 		// The reference is left null afterwards, so repeated calls do nothing.
 		if( _referenceToDestroy         == null )  return;
@@ -117,7 +117,13 @@ public class T2D : MonoBehaviour
 	}
 
 
-	public static T2DSprite createSprite( T2DSpriteFrame _spriteFrame, Vector3 _position, float _rotation, int _spriteOrder = 100 )
+	public static T2DString createString( string _text, Vector3 _position, float _size, FAlign _xAlignment, FAlign _yAlignment, FontColor _fontColor = new FontColor(), float _lineHeight = -1 )
+	{
+		return createString<T2DString>( _text, _position, _size, _xAlignment, _yAlignment, _fontColor, _lineHeight );
+	}
+
+
+	public static T2DSprite createSprite( T2DSpriteFrame _spriteFrame, Vector3 _position, float _rotation = 0, int _spriteOrder = 100 )
 	{
 		T2DSprite spriteEntity = Lantalin.gameObjectInstance.AddComponent<T2DSprite>();
 		spriteEntity.createEntity( _spriteFrame, _position, _rotation, _spriteOrder );

@@ -50,6 +50,12 @@ public class T2DString : MonoBehaviour, T2DEntity
         return s;
     }
 
+    public static T2DString createString(string _text, Vector3 _position, float _size,
+                FAlign _xAlignment, FAlign _yAlignment, FontColor _fontColor = FontColor.None)
+    {
+        return createString<T2DString>(_text, _position, _size, _xAlignment, _yAlignment, _fontColor);
+    }
+
     // ********************************************************************
 	//
     public void createEntity(string _text, Vector3 _position, float _size,
@@ -361,7 +367,7 @@ public class T2DString : MonoBehaviour, T2DEntity
 
     // ********************************************************************
     //
-    public void tweenAnnouncementAndRemoval(Vector3 _position, float _showTextDuration)
+    public void tweenAnnouncementAndRemoval(Vector3 _position, float _showTextDuration = 0.75f)
     {
         StartCoroutine(announcementAndRemovalCoroutine(_position, _showTextDuration));
     }

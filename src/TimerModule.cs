@@ -32,7 +32,7 @@ public class TimerModule : AbstractModule
 		// Only normal and printer-jam rounds handle every event. Car mode ignores all events, and
 		// the other modes react only to StartCountdown, so their timer state is never reset by
 		// EnterGame.
-		if(Lantalin.gameMode != GameMode.NormalMode &&
+		if(Lantalin.gameMode != GameMode.Normal &&
 			Lantalin.gameMode != GameMode.PrinterJam )
 		{
 			if ( Lantalin.gameMode == GameMode.Car )
@@ -86,7 +86,7 @@ public class TimerModule : AbstractModule
 		case PEvent.StartCountdown:			
 			StartCoroutine(countdown());									
 		
-			if ( Lantalin.gameMode == GameMode.NormalMode )
+			if ( Lantalin.gameMode == GameMode.Normal )
 			{
 				StartCoroutine(show(2.0f, true));	
 			}

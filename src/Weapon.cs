@@ -60,7 +60,7 @@ public class Weapon : MonoBehaviour
         PowerupSize.BonusSizeStarted += onSuperSize;
         PowerupSize.BonusSizeEnded += onSuperSizeEnd;
         GameModule.gameEnded += AbortAttack;
-        if (Lantalin.gameMode != GameMode.default3D)
+        if (Lantalin.gameMode != GameMode.Normal)
             damageMultiplier = 0.8f;
         frenzyCollider.enableWeapon(false);
     }

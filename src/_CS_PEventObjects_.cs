@@ -51,7 +51,7 @@ public class CoinPEventObject : PEventObject
 	public bool tappedCoin;		// determinates whether player tapped a coin or not
 	public bool purchasedCoins;	// determinates whether player got awarded coins for activities or not
 	
-	public CoinPEventObject( PEvent _event, int _coinCount, bool _tappedCoin, bool _purchasedCoins ) : base( _event )
+	public CoinPEventObject( PEvent _event, int _coinCount, bool _tappedCoin = false, bool _purchasedCoins = false ) : base( _event )
 	{
 		coinCount = _coinCount;
 		tappedCoin = _tappedCoin;
@@ -280,7 +280,7 @@ public class ScorePEventObject : PEventObject
 	public float frenzyBuildup;
 	public bool tutorial;
 	
-	public ScorePEventObject( PEvent _event, int _scoreCount, ScoreType _scoreType, bool _frenzy, float _frenzyBuildup, bool _tutorial ) : base ( _event )
+	public ScorePEventObject( PEvent _event, int _scoreCount, ScoreType _scoreType, bool _frenzy = false, float _frenzyBuildup = 1, bool _tutorial = false ) : base ( _event )
 	{
 		this.scoreCount = _scoreCount;
 		this.scoreType = _scoreType;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public static class RaidTools {
+public static class ArrayTools {
 
 
 
@@ -40,5 +40,10 @@ public static class RaidTools {
 		}
 		
 		return array;
+	}
+
+	public static T getRandomFromArray<T>(T[] array) {
+
+		return array[Random.Range(0, array.Length)];
 	}
 }

@@ -1,0 +1,155 @@
+// Stand-in for the Unity engine: UnityEngine.Object (names, ids, null-check of destroyed objects, Destroy, Instantiate, Find).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int s_nextInstanceId = 1;
+
+		string m_name = "";
+		readonly int m_instanceId;
+		internal bool m_destroyed;
+		internal bool m_isAsset;          // loaded from Resources (prefab parts included): never in the scene
+		internal bool m_destroyQueued;
+		internal bool m_dontDestroyOnLoad;
+
+		public Object()
+		{
+			m_instanceId = s_nextInstanceId++;
+		}
+
+		public virtual string name
+		{
+			get { return m_name; }
+			set { m_name = value ?? ""; }
+		}
+
+		public int GetInstanceID() { return m_instanceId; }
+
+		internal static bool isNull(Object o)
+		{
+			return ReferenceEquals(o, null) || o.m_destroyed;
+		}
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = isNull(a), bn = isNull(b);
+			if (an || bn) return an && bn;
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+		public static implicit operator bool(Object o) { return !isNull(o); }
+
+		public override bool Equals(object other)
+		{
+			Object o = other as Object;
+			if (other != null && o == null) return false;
+			return this == o;
+		}
+
+		public override int GetHashCode() { return m_instanceId; }
+
+		public override string ToString()
+		{
+			if (m_destroyed) return "null";
+			return m_name + " (" + GetType().FullName + ")";
+		}
+
+		// ---------- destruction ----------
+
+		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+
+		public static void Destroy(Object obj, float t)
+		{
+			if (isNull(obj) || obj.m_destroyQueued) return;
+			if (obj.m_isAsset)
+			{
+				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+				return;
+			}
+			if (obj is Transform)
+			{
+				Debug.LogError("Destroying the transform component is not allowed.");
+				return;
+			}
+			Scene.queueDestroy(obj, t);
+		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			if (isNull(obj)) return;
+			if (obj.m_isAsset)
+			{
+				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+				return;
+			}
+			Scene.destroyNow(obj);
+		}
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			if (isNull(target)) return;
+			GameObject go = target as GameObject;
+			if (go == null && target is Component) go = ((Component)target).gameObject;
+			if (go != null) go.transform.root.gameObject.m_dontDestroyOnLoad = true;
+			else target.m_dontDestroyOnLoad = true;
+		}
+
+		// ---------- finding ----------
+
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> result = new List<Object>();
+			if (type == null) return result.ToArray();
+			bool wantGameObjects = type.IsAssignableFrom(typeof(GameObject));
+			bool wantComponents = typeof(Component).IsAssignableFrom(type) || type.IsAssignableFrom(typeof(Component));
+			foreach (GameObject go in Scene.gameObjects)
+			{
+				if (go.m_destroyed || !go.activeInHierarchy) continue;
+				if (wantGameObjects) result.Add(go);
+				if (wantComponents)
+				{
+					foreach (Component c in go.m_components)
+						if (!c.m_destroyed && type.IsInstanceOfType(c)) result.Add(c);
+				}
+			}
+			return result.ToArray();
+		}
+
+		public static Object FindObjectOfType(Type type)
+		{
+			Object[] all = FindObjectsOfType(type);
+			return all.Length > 0 ? all[0] : null;
+		}
+
+		// ---------- cloning ----------
+
+		public static Object Instantiate(Object original)
+		{
+			if (isNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			return Cloner.instantiate(original, false, Vector3.zero, Quaternion.identity);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			if (isNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			return Cloner.instantiate(original, true, position, rotation);
+		}
+
+		// shallow copy used for plain assets (materials, textures, meshes...)
+		internal virtual Object cloneAsset()
+		{
+			Object copy = (Object)Activator.CreateInstance(GetType(), true);
+			foreach (System.Reflection.FieldInfo f in Cloner.allInstanceFields(GetType(), typeof(Object)))
+				f.SetValue(copy, Cloner.copyLoose(f.GetValue(this)));
+			copy.m_isAsset = false;
+			copy.m_destroyed = false;
+			copy.m_destroyQueued = false;
+			return copy;
+		}
+	}
+}
