@@ -126,7 +126,8 @@ namespace UnityEngine
 				foreach (FieldInfo f in Serialization.serializedFields(type))
 					f.SetValue(to, copyValue(f.GetValue(from), map, true));
 			}
-			if (from.m_jsonMembers != null)
+			// script members that a Resources prefab set although the engine would not serialize them
+			if (from.m_jsonMembers != null && type.Assembly != typeof(Object).Assembly)
 			{
 				to.m_jsonMembers = new HashSet<string>(from.m_jsonMembers);
 				foreach (string name in from.m_jsonMembers)

@@ -17,17 +17,8 @@ namespace UnityEngine
 
 		internal static void reset()
 		{
-			foreach (Object o in s_cache.Values) markUnloaded(o);
 			s_cache.Clear();
 			s_index = null;
-		}
-
-		static void markUnloaded(Object o)
-		{
-			// assets of a previous run must not leak into the next one as live objects
-			GameObject go = o as GameObject;
-			if (go != null) foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) { t.m_gameObject.m_destroyed = true; foreach (Component c in t.m_gameObject.m_components) c.m_destroyed = true; }
-			else o.m_destroyed = true;
 		}
 
 		static SortedDictionary<string, string> index

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text.Json;
+using Xunit;
+
+[assembly: CollectionBehavior( DisableTestParallelization = true )]
+
+/// <summary>
+/// Runs the start program (host/) in its own process, as a player would: a data folder, typed
+/// commands on standard input, everything it prints returned. Each run is a fresh program start, so
+/// no game state leaks from one test into the next, and a data folder can be started again to see
+/// what a restart keeps.
+/// </summary>
+public class GameRun
+{
+	public readonly string dataDir;
+	public string output { get; private set; } = "";
+
+	public GameRun()
+	{
+		dataDir = Path.Combine( Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString( "N" ) );
+		Directory.CreateDirectory( dataDir );
+	}
+
+	/// <summary>Starts the program on this data folder and types the commands; returns its output.</summary>
+	public string play( params string[] commands )
+	{
+		string hostDll = Path.Combine( AppContext.BaseDirectory, "Host.dll" );
+		ProcessStartInfo info = new ProcessStartInfo( "dotnet" ) {
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+			UseShellExecute = false,
+		};
+		info.ArgumentList.Add( hostDll );
+		info.ArgumentList.Add( "--data" );
+		info.ArgumentList.Add( dataDir );
+		using ( Process process = Process.Start( info ) ) {
+			System.Threading.Tasks.Task<string> stdout = process.StandardOutput.ReadToEndAsync();
+			System.Threading.Tasks.Task<string> stderr = process.StandardError.ReadToEndAsync();
+			foreach ( string command in commands ) process.StandardInput.WriteLine( command );
+			process.StandardInput.WriteLine( "quit" );
+			process.StandardInput.Close();
+			if ( !process.WaitForExit( 300000 ) ) {
+				process.Kill( true );
+				throw new TimeoutException( "the program did not end" );
+			}
+			output = stdout.Result + stderr.Result;
+		}
+		Assert.DoesNotContain( "Exception", output );
+		return output;
+	}
+
+	/// <summary>The values the game has written to storage.</summary>
+	public Dictionary<string, string> saved()
+	{
+		string file = Path.Combine( dataDir, "prefs.json" );
+		Dictionary<string, string> values = new Dictionary<string, string>();
+		if ( !File.Exists( file ) ) return values;
+		using ( JsonDocument doc = JsonDocument.Parse( File.ReadAllText( file ) ) ) {
+			foreach ( JsonProperty p in doc.RootElement.EnumerateObject() ) {
+				// Each value is stored as { "int" | "float" | "string": value }.
+				foreach ( JsonProperty typed in p.Value.EnumerateObject() ) {
+					values[p.Name] = typed.Value.ValueKind == JsonValueKind.String ? typed.Value.GetString() : typed.Value.GetRawText();
+				}
+			}
+		}
+		return values;
+	}
+
+	public string savedValue( string key )
+	{
+		string value;
+		return saved().TryGetValue( key, out value ) ? value : null;
+	}
+}
