@@ -67,7 +67,9 @@ public static class GameHost
 		camera2D.tag = "MainCamera";
 		camera2D.AddComponent<Camera>().orthographic = true;
 
-		new GameObject( "Main Camera 3D" ).AddComponent<Camera>();
+		// The 3D UI camera turns orthographic in the shop; this size fits the shop's rows (weapons
+		// at y 0.9, upgrades at 1.1, tabs at 0.4, 2.3 wide) between the 2D bars.
+		new GameObject( "Main Camera 3D" ).AddComponent<Camera>().orthographicSize = 1.7f;
 
 		// The game camera shows the office, not the UI layers.
 		new GameObject( "GameCamera" ).AddComponent<Camera>().cullingMask = ~( ( 1 << layerUi2D ) | ( 1 << layerUi3D ) );
@@ -212,21 +214,21 @@ public static class GameHost
 			}
 		}
 
-		// The T2D buttons are components on Lantalin's object.
-		if ( Lantalin.gameObjectInstance != null ) {
-			foreach ( T2DButton b in Lantalin.gameObjectInstance.GetComponents<T2DButton>() ) {
-				if ( b.entityEngine == null || b.entityId < 0 ) continue;
-				FEntity e = b.entityEngine.m_entities[b.entityId];
-				if ( !e.alive || !e.hasLogicObject || !ReferenceEquals( e.logicObject, b ) ) continue;
-				output.WriteLine( "button " + buttonEvent( b ) + " at " + screenPoint( Camera.main, e.position ) );
+		// The 2D buttons are the entity engine's touchable entities (mostly T2D buttons; in a
+		// round also the controller's stick and button, listed by their class).
+		if ( T2D.entityEngine != null ) {
+			foreach ( FEntity e in T2D.entityEngine.m_entities ) {
+				if ( !e.alive || !e.hasLogicObject || e.logicObject == null ) continue;
+				T2DButton b = e.logicObject as T2DButton;
+				output.WriteLine( "button " + ( b != null ? buttonEvent( b ) : e.logicObject.GetType().Name )
+					+ " at " + screenPoint( Camera.main, e.position ) );
 			}
 		}
 
 		Camera ui3D = T3D.getCamera();
 		foreach ( Button3D b in UnityEngine.Object.FindObjectsOfType( typeof( Button3D ) ) ) {
 			if ( ui3D == null || !b.enabled || !seen( ui3D, b.transform.position ) ) continue;
-			PEventObject e = b.buttonEvent;
-			output.WriteLine( "button3d " + b.gameObject.name + " " + ( e != null ? e.m_event.ToString() : "action" )
+			output.WriteLine( "button3d " + b.gameObject.name + " " + eventName( b.buttonEvent, "action" )
 				+ " at " + screenPoint( ui3D, b.transform.position ) );
 		}
 
@@ -265,14 +267,24 @@ public static class GameHost
 		}
 		if ( b is T2DToggleButton ) {
 			bool on = (bool)field( b, "toggle" );
-			return eventName( (PEventObject)field( b, on ? "pEventWhenOn" : "pEventWhenOff" ), PEvent.ButtonToggle );
+			return eventName( (PEventObject)field( b, on ? "pEventWhenOn" : "pEventWhenOff" ), "ButtonToggle" );
 		}
-		return eventName( (PEventObject)field( b, "pEventObject" ), PEvent.ButtonRelease );
+		return eventName( (PEventObject)field( b, "pEventObject" ), "ButtonRelease" );
 	}
 
-	static string eventName( PEventObject e, PEvent fallback )
+	/// <summary>
+	/// The event's name, with the values it carries: "ShopStateChanged(Upgrades)".
+	/// </summary>
+	static string eventName( PEventObject e, string fallback )
 	{
-		return ( e != null && e.m_event != PEvent.None ? e.m_event : fallback ).ToString();
+		if ( e == null || e.m_event == PEvent.None ) return fallback;
+		List<string> values = new List<string>();
+		foreach ( FieldInfo f in e.GetType().GetFields( BindingFlags.Instance | BindingFlags.Public ) ) {
+			object v = f.GetValue( e );
+			if ( f.Name == "m_event" || v == null || v is Delegate ) continue;
+			values.Add( v is Component ? ( (Component)v ).gameObject.name : Convert.ToString( v, CultureInfo.InvariantCulture ) );
+		}
+		return e.m_event + ( values.Count > 0 ? "(" + string.Join( ", ", values ) + ")" : "" );
 	}
 
 	static object field( object o, string name )

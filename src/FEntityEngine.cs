@@ -15,7 +15,6 @@ public class FEntityEngine
 	public FEntity[] m_entities;
 	public Camera m_camera;
 
-	private int m_layer;
 	private int m_nextId = 1;
 
 	// Creation number of each entity: later entities are tested for touches first.
@@ -29,10 +28,13 @@ public class FEntityEngine
 	private TouchStruct[] m_lastTouches = new TouchStruct[ 0 ];
 	private int m_lastTouchAmount = 0;
 
+	/// <summary>
+	/// cameraReference maps entity positions to screen pixels for the touch tests; the layer is
+	/// not needed (entities have no game objects of their own).
+	/// </summary>
 	public FEntityEngine( int maxEntityAmount, Camera cameraReference, int layer )
 	{
 		m_camera = cameraReference;
-		m_layer = layer;
 
 		m_entities = new FEntity[ maxEntityAmount ];
 		m_serials = new int[ maxEntityAmount ];

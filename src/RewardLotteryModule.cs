@@ -101,8 +101,8 @@ public class RewardLotteryModule : AbstractModule
 			yield return new WaitForSeconds(0.02f);
 			
 			// Each reel advances 1 or 2 per tick, as Random.Range excludes its upper bound.
-			single += Random.Range(1, 3);
-			tens += Random.Range(1, 3);
+			if (state < 1) single += Random.Range(1, 3);
+			if (state < 2) tens += Random.Range(1, 3);
 			hundreds += Random.Range(1, 3);
 			
 			// State counts stopped reels: ones stops first, then tens; hundreds keeps spinning

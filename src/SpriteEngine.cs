@@ -19,7 +19,6 @@ public class SpriteEngine
 	public GameObject m_gameObject;
 	public SpriteEngineSprite[] m_sprites;
 
-	private Camera m_camera;
 	private int m_layer;
 	private float m_textureWidth;
 	private float m_textureHeight;
@@ -39,13 +38,14 @@ public class SpriteEngine
 	private int[] m_triangles = new int[ 0 ];
 
 	/// <summary>
-	/// _pixelSnap rounds the quad corners to whole units; _vertexColors sends the sprites'
-	/// colours to the mesh. The atlas texture is looked up with Resources.Load(atlasPath); the
-	/// texture size given here (not the loaded texture's) maps frame rectangles to UVs.
+	/// The game object is put on the layer; cameraReference is expected to draw that layer (the
+	/// engine leaves the camera as it is). _pixelSnap rounds the quad corners to whole units;
+	/// _vertexColors sends the sprites' colours to the mesh. The atlas texture is looked up with
+	/// Resources.Load(atlasPath); the texture size given here (not the loaded texture's) maps
+	/// frame rectangles to UVs.
 	/// </summary>
 	public SpriteEngine( string atlasPath, Camera cameraReference, int layer, int maxSpriteAmount, int textureWidth, int textureHeight, bool _pixelSnap, bool _vertexColors )
 	{
-		m_camera = cameraReference;
 		m_layer = layer;
 		m_textureWidth = textureWidth > 0 ? textureWidth : 1;
 		m_textureHeight = textureHeight > 0 ? textureHeight : 1;

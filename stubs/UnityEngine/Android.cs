@@ -4,30 +4,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		internal readonly string m_className;
 
-		public AndroidJavaObject(string className, params object[] args) { m_className = className; }
-
-		internal AndroidJavaObject(string className, bool raw) { m_className = className; }
+		internal AndroidJavaObject(string className) { m_className = className; }
 
 		// answers as an app that isn't there: false, 0 or null
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-		public void CallStatic(string methodName, params object[] args) { }
-		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-		public void Call(string methodName, params object[] args) { }
 		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
-		public FieldType Get<FieldType>(string fieldName) { return default(FieldType); }
-		public void SetStatic<FieldType>(string fieldName, FieldType val) { }
-		public void Set<FieldType>(string fieldName, FieldType val) { }
-		public IntPtr GetRawObject() { return IntPtr.Zero; }
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className, true) { }
+		public AndroidJavaClass(string className) : base(className) { }
 	}
 
 	public sealed class AndroidJNI

@@ -21,17 +21,10 @@ namespace UnityEngine
 		PlayNow = 2
 	}
 
-	public enum PlayMode
-	{
-		StopSameLayer = 0,
-		StopAll = 4
-	}
-
 	public class AnimationClip : Object
 	{
+		// placeholder length in seconds (asset JSON may set it)
 		public float length = 1f;
-		public float frameRate = 60f;
-		public WrapMode wrapMode;
 	}
 
 	public sealed class AnimationState : TrackedReference
@@ -45,8 +38,6 @@ namespace UnityEngine
 			m_owner = owner;
 			this.name = name;
 			this.length = length;
-			clip = new AnimationClip { length = length };
-			clip.name = name;
 		}
 
 		public string name { get; set; }
@@ -55,19 +46,11 @@ namespace UnityEngine
 		public float time { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public float weight { get; set; }
-		public int layer { get; set; }
-		public AnimationClip clip { get; internal set; }
 
 		public bool enabled
 		{
 			get { return m_enabled; }
 			set { m_enabled = value; if (value && weight == 0f) weight = 1f; }
-		}
-
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
 		}
 
 		internal WrapMode effectiveWrap
@@ -122,17 +105,13 @@ namespace UnityEngine
 		// clip lengths in seconds by state name; set from prefab JSON ("clips": { "idle": 2.0 })
 		public Dictionary<string, float> clips = new Dictionary<string, float>();
 		public WrapMode wrapMode = WrapMode.Default;
+		// prefab data only: the stand-in has no default clip to start
 		public bool playAutomatically = true;
-		public AnimationClip clip;
 
 		readonly List<AnimationState> m_states = new List<AnimationState>();
 		readonly List<string> m_queue = new List<string>();
 
-		internal override void engineAwake()
-		{
-			s_live.Add(this);
-			if (playAutomatically && clip != null) Play(clip.name);
-		}
+		internal override void engineAwake() { s_live.Add(this); }
 
 		internal override void engineDestroy() { s_live.Remove(this); }
 
@@ -142,7 +121,6 @@ namespace UnityEngine
 			clips = new Dictionary<string, float>(src.clips);
 			wrapMode = src.wrapMode;
 			playAutomatically = src.playAutomatically;
-			clip = src.clip;
 		}
 
 		AnimationState state(string name)
@@ -158,18 +136,6 @@ namespace UnityEngine
 		}
 
 		public AnimationState this[string name] { get { return state(name); } }
-
-		public int GetClipCount() { return m_states.Count; }
-
-		public AnimationClip GetClip(string name) { AnimationState s = state(name); return s != null ? s.clip : null; }
-
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			if (clip == null) return;
-			clips[newName] = clip.length;
-			AnimationState s = state(newName);
-			s.length = clip.length;
-		}
 
 		public bool isPlaying
 		{
@@ -188,12 +154,8 @@ namespace UnityEngine
 			return false;
 		}
 
-		public bool Play() { return clip != null && Play(clip.name); }
-
-		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-
-		// a state already playing is not rewound
-		public bool Play(string animation, PlayMode mode)
+		// stops the other states; a state already playing is not rewound
+		public bool Play(string animation)
 		{
 			AnimationState s = state(animation);
 			if (s == null) return false;
@@ -206,19 +168,9 @@ namespace UnityEngine
 
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
-		public AnimationState CrossFadeQueued(string animation) { return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers); }
-
+		// no blending: the queued state starts when the playing ones have stopped
 		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
-		{
-			return PlayQueued(animation, queue);
-		}
-
-		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
-
-		public AnimationState PlayQueued(string animation, QueueMode queue)
 		{
 			AnimationState s = state(animation);
 			if (s == null) return null;
@@ -238,10 +190,6 @@ namespace UnityEngine
 			foreach (AnimationState s in m_states)
 				if (s.name == name) s.stop();
 		}
-
-		public void Rewind() { foreach (AnimationState s in m_states) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = state(name); if (s != null) s.time = 0f; }
-		public void Sample() { }
 
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_states).GetEnumerator(); }
 

@@ -24,19 +24,14 @@ namespace UnityEngine
 		{
 			s_loadedLevel = 0;
 			targetFrameRate = -1;
-			runInBackground = false;
 		}
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static int loadedLevel { get { return s_loadedLevel; } }
-		public static string loadedLevelName { get { return "Level" + s_loadedLevel; } }
 		public static string persistentDataPath { get { return s_persistentDataPath; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 
 		public static void LoadLevelAdditive(int index)
 		{
@@ -65,17 +60,14 @@ namespace UnityEngine
 			autorotateToPortraitUpsideDown = true;
 			autorotateToLandscapeLeft = true;
 			autorotateToLandscapeRight = true;
-			sleepTimeout = -2;
 		}
 
 		public static int width { get { return s_width; } }
 		public static int height { get { return s_height; } }
-		public static float dpi { get { return 320f; } }
 		public static bool autorotateToPortrait { get; set; } = true;
 		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
 		public static bool autorotateToLandscapeLeft { get; set; } = true;
 		public static bool autorotateToLandscapeRight { get; set; } = true;
-		public static int sleepTimeout { get; set; } = -2;
 	}
 
 	public sealed class SystemInfo
@@ -85,7 +77,5 @@ namespace UnityEngine
 
 		public static int systemMemorySize { get { return s_memory; } }
 		public static string operatingSystem { get { return "Android OS (API-" + s_apiLevel + ")"; } }
-		public static string deviceModel { get { return "Stand-in Android device"; } }
-		public static string deviceUniqueIdentifier { get { return "standin-device-0001"; } }
 	}
 }

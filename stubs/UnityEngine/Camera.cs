@@ -22,7 +22,6 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
-		public float depth;
 		public int cullingMask = -1;
 		public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
@@ -52,18 +51,10 @@ namespace UnityEngine
 			}
 		}
 
-		public static Camera[] allCameras
-		{
-			get { return new List<Camera>(liveCameras).ToArray(); }
-		}
-
 		public float aspect
 		{
 			get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; }
 		}
-
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		// ---------- conversions ----------
 		// camera space: x right, y up, z = distance along the camera's forward axis
@@ -107,7 +98,7 @@ namespace UnityEngine
 			return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
 		}
 
-		public Vector3 ScreenToViewportPoint(Vector3 position)
+		Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			return new Vector3(Screen.width > 0 ? position.x / Screen.width : 0f, Screen.height > 0 ? position.y / Screen.height : 0f, position.z);
 		}
@@ -122,7 +113,7 @@ namespace UnityEngine
 			return ViewportToWorldPoint(ScreenToViewportPoint(position));
 		}
 
-		public Ray ViewportPointToRay(Vector3 position)
+		Ray ViewportPointToRay(Vector3 position)
 		{
 			Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
 			Vector3 dir = orthographic ? transform.forward : (origin - transform.position).normalized;

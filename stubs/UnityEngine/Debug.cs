@@ -10,17 +10,11 @@ namespace UnityEngine
 		static string text(object message) { return message == null ? "Null" : message.ToString(); }
 
 		public static void Log(object message) { Engine.report(text(message)); }
-		public static void Log(object message, Object context) { Engine.report(text(message)); }
 		public static void LogWarning(object message) { Engine.report("Warning: " + text(message)); }
 		public static void LogWarning(object message, Object context) { Engine.report("Warning: " + text(message)); }
 		public static void LogError(object message) { Engine.report("Error: " + text(message)); }
-		public static void LogError(object message, Object context) { Engine.report("Error: " + text(message)); }
-		public static void LogException(Exception e) { Messages.reportException(e); }
 
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void Break() { }
 	}
 
@@ -28,15 +22,11 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 
 	public sealed class Shader : Object
 	{
 		public static void WarmupAllShaders() { }
-		public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; }
 	}
 
 	public sealed class StaticBatchingUtility

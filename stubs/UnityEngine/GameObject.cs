@@ -22,11 +22,6 @@ namespace UnityEngine
 
 		public GameObject(string name) : this(name, false) { }
 
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		internal GameObject(string name, bool asAsset)
 		{
 			this.name = name;
@@ -56,8 +51,6 @@ namespace UnityEngine
 			set { m_tag = value ?? "Untagged"; }
 		}
 
-		public bool CompareTag(string tag) { return m_tag == tag; }
-
 		public bool isStatic { get; set; }
 
 		public bool activeSelf { get { return m_activeSelf; } }
@@ -72,9 +65,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-
-		// Unity 4 name kept for old scripts
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -114,9 +104,8 @@ namespace UnityEngine
 			if (componentType == typeof(Transform)) return m_transform;
 			foreach (object a in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				RequireComponent rc = (RequireComponent)a;
-				foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+				Type req = ((RequireComponent)a).m_Type0;
+				if (req != null && GetComponent(req) == null) AddComponent(req);
 			}
 			Component c = Component.create(componentType, this);
 			Serialization.fillDefaults(c);
@@ -146,13 +135,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-				if (!c.m_destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>() where T : Component
 		{
 			List<T> list = new List<T>();
@@ -161,20 +143,12 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in m_components)
-				if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
-
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			return (T)GetComponentInChildren(typeof(T));
 		}
 
-		public Component GetComponentInChildren(Type type)
+		internal Component GetComponentInChildren(Type type)
 		{
 			if (!activeInHierarchyOrAsset) return null;
 			return findInChildren(this, type);
@@ -205,27 +179,12 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			List<Component> list = new List<Component>();
-			if (activeInHierarchyOrAsset) collect(this, list, false, type);
-			return list.ToArray();
-		}
-
 		static void collect<T>(GameObject go, List<T> list, bool includeInactive) where T : Component
 		{
 			foreach (Component c in go.m_components)
 				if (!c.m_destroyed && c is T) list.Add((T)c);
 			foreach (Transform child in go.m_transform.m_children)
 				if (!child.m_destroyed && (includeInactive || child.m_gameObject.m_activeSelf)) collect(child.m_gameObject, list, includeInactive);
-		}
-
-		static void collect(GameObject go, List<Component> list, bool includeInactive, Type type)
-		{
-			foreach (Component c in go.m_components)
-				if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
-			foreach (Transform child in go.m_transform.m_children)
-				if (!child.m_destroyed && (includeInactive || child.m_gameObject.m_activeSelf)) collect(child.m_gameObject, list, includeInactive, type);
 		}
 
 		// prefab assets are not in the scene, but their active flags still count for lookups
@@ -249,17 +208,12 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		// ---------- messages ----------
 
-		public void SendMessage(string methodName) { sendMessage(methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { sendMessage(methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { sendMessage(methodName, null, false, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { sendMessage(methodName, value, true, options); }
 
-		public void BroadcastMessage(string methodName) { broadcast(methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { broadcast(methodName, parameter, true, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { broadcast(methodName, null, false, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { broadcast(methodName, parameter, true, options); }
 
@@ -321,23 +275,6 @@ namespace UnityEngine
 				if (t != null && t.m_gameObject.activeInHierarchy) return t.m_gameObject;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Scene.gameObjects)
-				if (!go.m_destroyed && go.m_tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Scene.gameObjects)
-				if (!go.m_destroyed && go.m_tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

@@ -19,14 +19,12 @@ namespace UnityEngine
 		internal Vector2 m_position;
 		internal Vector2 m_deltaPosition;
 		internal float m_deltaTime;
-		internal int m_tapCount;
 		internal TouchPhase m_phase;
 
 		public int fingerId { get { return m_fingerId; } }
 		public Vector2 position { get { return m_position; } }
 		public Vector2 deltaPosition { get { return m_deltaPosition; } }
 		public float deltaTime { get { return m_deltaTime; } }
-		public int tapCount { get { return m_tapCount; } }
 		public TouchPhase phase { get { return m_phase; } }
 	}
 
@@ -102,7 +100,7 @@ namespace UnityEngine
 				s_feed.RemoveAt(0);
 				s_hasTouch = true;
 				s_lastPos = new Vector2(down.x, down.y);
-				s_touch = new Touch { m_fingerId = 0, m_position = s_lastPos, m_deltaPosition = Vector2.zero, m_deltaTime = dt, m_tapCount = 1, m_phase = TouchPhase.Began };
+				s_touch = new Touch { m_fingerId = 0, m_position = s_lastPos, m_deltaPosition = Vector2.zero, m_deltaTime = dt, m_phase = TouchPhase.Began };
 				s_mousePosition = new Vector3(down.x, down.y, 0f);
 				return;
 			}
@@ -135,8 +133,6 @@ namespace UnityEngine
 		}
 
 		public static Touch[] touches { get { return s_hasTouch ? new Touch[] { s_touch } : new Touch[0]; } }
-
-		public static bool multiTouchEnabled { get; set; }
 
 		public static Vector3 mousePosition { get { return s_mousePosition; } }
 

@@ -54,18 +54,30 @@ namespace UnityEngine
 			return noArg ?? withArg ?? ms[0];
 		}
 
-		static object[] argsFor(MethodInfo m, object value, bool hasArg)
+		// the call's arguments; false (with the engine's error) when the method can't take what is sent
+		static bool argsFor(MonoBehaviour mb, MethodInfo m, object value, bool hasArg, out object[] args)
 		{
+			args = null;
 			ParameterInfo[] ps = m.GetParameters();
-			if (ps.Length == 0) return null;
+			if (ps.Length == 0) return true;
 			Type pt = ps[0].ParameterType;
-			if (!hasArg || value == null) return new object[] { pt.IsValueType ? Activator.CreateInstance(pt) : null };
+			if (!hasArg)
+			{
+				Debug.LogError("Failed to call function " + m.Name + " of class " + mb.GetType().Name + "\nCalling function " + m.Name + " with no parameters but the function requires 1.");
+				return false;
+			}
+			if (value == null) { args = new object[] { pt.IsValueType ? Activator.CreateInstance(pt) : null }; return true; }
 			if (!pt.IsInstanceOfType(value))
 			{
 				try { value = Convert.ChangeType(value, pt); }
-				catch (Exception) { return null; }
+				catch (Exception)
+				{
+					Debug.LogError("Failed to call function " + m.Name + " of class " + mb.GetType().Name + "\nCalling function " + m.Name + " with a " + value.GetType().Name + " argument but the function takes a " + pt.Name + ".");
+					return false;
+				}
 			}
-			return new object[] { value };
+			args = new object[] { value };
+			return true;
 		}
 
 		// Calls a message; reports exceptions thrown by game code and goes on. Returns whether a receiver existed.
@@ -74,12 +86,8 @@ namespace UnityEngine
 			MethodInfo[] ms = find(mb.GetType(), name);
 			if (ms.Length == 0) return false;
 			MethodInfo m = pick(ms, value, hasArg);
-			object[] args = argsFor(m, value, hasArg);
-			if (args == null && m.GetParameters().Length == 1)
-			{
-				Debug.LogError("Failed to call function " + name + " of class " + mb.GetType().Name + "\nCalling function " + name + " with no parameters but the function requires 1.");
-				return true;
-			}
+			object[] args;
+			if (!argsFor(mb, m, value, hasArg, out args)) return true;
 			object result = invoke(mb, m, args);
 			IEnumerator routine = result as IEnumerator;
 			if (routine != null && !mb.m_destroyed) Coroutines.start(mb, routine, null);
@@ -99,7 +107,8 @@ namespace UnityEngine
 			MethodInfo[] ms = find(mb.GetType(), name);
 			if (ms.Length == 0) return null;
 			MethodInfo m = pick(ms, value, hasArg);
-			object[] args = argsFor(m, value, hasArg);
+			object[] args;
+			if (!argsFor(mb, m, value, hasArg, out args)) return null;
 			return invoke(mb, m, args) as IEnumerator;
 		}
 
@@ -194,7 +203,6 @@ namespace UnityEngine
 				c.m_resumeFrame = Engine.s_pastEndOfFrame ? frame + 1 : frame;
 				return;
 			}
-			if (y is WaitForFixedUpdate) { c.m_wait = Coroutine.Wait.FixedUpdate; c.m_resumeFrame = frame + 1; return; }
 			Coroutine child = y as Coroutine;
 			if (child == null)
 			{
@@ -225,7 +233,7 @@ namespace UnityEngine
 			{
 				if (c.m_finished) continue;
 				if (c.m_resumeFrame > frame) continue;
-				if (c.m_wait == Coroutine.Wait.Frame || c.m_wait == Coroutine.Wait.FixedUpdate) step(c);
+				if (c.m_wait == Coroutine.Wait.Frame) step(c);
 				else if (c.m_wait == Coroutine.Wait.Seconds && now >= c.m_resumeTime - 1e-6) step(c);
 			}
 		}
@@ -258,34 +266,26 @@ namespace UnityEngine
 			public MonoBehaviour target;
 			public string method;
 			public double due;
-			public float repeat;
 			public bool cancelled;
 		}
 
 		static readonly List<Entry> s_entries = new List<Entry>();
 
-		internal static void add(MonoBehaviour mb, string method, float time, float repeat)
+		internal static void add(MonoBehaviour mb, string method, float time)
 		{
 			if (Messages.find(mb.GetType(), method).Length == 0)
 			{
 				Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + method + " couldn't be called.");
 				return;
 			}
-			s_entries.Add(new Entry { target = mb, method = method, due = Time.s_time + time, repeat = repeat });
+			s_entries.Add(new Entry { target = mb, method = method, due = Time.s_time + time });
 		}
 
-		internal static void cancel(MonoBehaviour mb, string method)
+		internal static void cancel(MonoBehaviour mb)
 		{
 			foreach (Entry e in s_entries)
-				if (e.target == (object)mb && (method == null || e.method == method)) e.cancelled = true;
+				if (e.target == (object)mb) e.cancelled = true;
 			s_entries.RemoveAll(e => e.cancelled);
-		}
-
-		internal static bool isInvoking(MonoBehaviour mb, string method)
-		{
-			foreach (Entry e in s_entries)
-				if (!e.cancelled && e.target == (object)mb && (method == null || e.method == method)) return true;
-			return false;
 		}
 
 		internal static void runPhase()
@@ -297,7 +297,7 @@ namespace UnityEngine
 				if (e.cancelled) continue;
 				if (e.target.m_destroyed) { e.cancelled = true; continue; }
 				if (now < e.due - 1e-6) continue;
-				if (e.repeat > 0f) e.due += e.repeat; else e.cancelled = true;
+				e.cancelled = true;
 				Messages.call(e.target, e.method);
 			}
 			s_entries.RemoveAll(e => e.cancelled);

@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 
-		public bool useGUILayout { get; set; }
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Coroutines.start(this, routine, null);
@@ -50,20 +48,10 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			Invokes.add(this, methodName, time, -1f);
+			Invokes.add(this, methodName, time);
 		}
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Invokes.add(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke() { Invokes.cancel(this, null); }
-		public void CancelInvoke(string methodName) { Invokes.cancel(this, methodName); }
-		public bool IsInvoking(string methodName) { return Invokes.isInvoking(this, methodName); }
-		public bool IsInvoking() { return Invokes.isInvoking(this, null); }
-
-		public static void print(object message) { Debug.Log(message); }
+		public void CancelInvoke() { Invokes.cancel(this); }
 	}
 
 	public class YieldInstruction
@@ -80,10 +68,6 @@ namespace UnityEngine
 	{
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
 	// Async operations of the stand-in finish on the next frame.
 	public class AsyncOperation : YieldInstruction
 	{
@@ -92,14 +76,11 @@ namespace UnityEngine
 		public AsyncOperation() { m_doneFrame = Time.frameCount + 1; }
 
 		public bool isDone { get { return Time.frameCount >= m_doneFrame; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; }
-		public int priority { get; set; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal enum Wait { None, Frame, Seconds, EndOfFrame, FixedUpdate, Child }
+		internal enum Wait { None, Frame, Seconds, EndOfFrame, Child }
 
 		internal MonoBehaviour m_owner;
 		internal IEnumerator m_routine;

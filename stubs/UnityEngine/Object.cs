@@ -79,17 +79,6 @@ namespace UnityEngine
 			Scene.queueDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (isNull(obj)) return;
-			if (obj.m_isAsset)
-			{
-				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
-				return;
-			}
-			Scene.destroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			if (isNull(target)) return;
@@ -118,12 +107,6 @@ namespace UnityEngine
 				}
 			}
 			return result.ToArray();
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		// ---------- cloning ----------

@@ -15,10 +15,6 @@ namespace UnityEngine
 
 		// local size of the placeholder bounds (scaled by the transform's lossyScale)
 		public Vector3 size = Vector3.one;
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
-		public int sortingOrder { get; set; }
-		public int lightmapIndex { get; set; }
 
 		internal static void reset() { s_renderers.Clear(); }
 
@@ -55,12 +51,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_sharedMaterials.Clone(); }
-			set { m_sharedMaterials = value == null ? new Material[0] : (Material[])value.Clone(); m_instancedMaterial = false; }
-		}
-
 		// the engine gives each renderer its own copy of the material on first access
 		public Material material
 		{
@@ -79,7 +69,11 @@ namespace UnityEngine
 		public Material[] materials
 		{
 			get { instanceMaterials(); return (Material[])m_sharedMaterials.Clone(); }
-			set { sharedMaterials = value; m_instancedMaterial = true; }
+			set
+			{
+				m_sharedMaterials = value == null ? new Material[0] : (Material[])value.Clone();
+				m_instancedMaterial = true;
+			}
 		}
 
 		void instanceMaterials()
@@ -133,16 +127,6 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh;
-	}
-
-	public class LineRenderer : Renderer
-	{
-		public void SetVertexCount(int count) { }
-		public void SetPosition(int index, Vector3 position) { }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
-		public bool useWorldSpace { get; set; }
 	}
 
 	public class Material : Object
@@ -152,27 +136,19 @@ namespace UnityEngine
 		readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
 
-		public Material() { name = "New Material"; }
-		public Material(Shader shader) { name = "New Material"; this.shader = shader; }
+		internal Material() { name = "New Material"; }
 
-		public Material(Material source)
+		internal Material(Material source)
 		{
 			name = source.name;
 			m_color = source.m_color;
 			m_mainTexture = source.m_mainTexture;
-			shader = source.shader;
-			renderQueue = source.renderQueue;
 			foreach (var kv in source.m_colors) m_colors[kv.Key] = kv.Value;
 			foreach (var kv in source.m_textures) m_textures[kv.Key] = kv.Value;
 		}
 
-		public Shader shader { get; set; }
-		public int renderQueue { get; set; }
-
 		public Color color { get { return m_color; } set { m_color = value; } }
 		public Texture mainTexture { get { return m_mainTexture; } set { m_mainTexture = value; } }
-		public Vector2 mainTextureOffset { get; set; }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 
 		public Color GetColor(string propertyName)
 		{
@@ -187,20 +163,11 @@ namespace UnityEngine
 			else m_colors[propertyName] = color;
 		}
 
-		public Texture GetTexture(string propertyName)
-		{
-			if (propertyName == "_MainTex") return m_mainTexture;
-			Texture t;
-			return m_textures.TryGetValue(propertyName, out t) ? t : null;
-		}
-
 		public void SetTexture(string propertyName, Texture texture)
 		{
 			if (propertyName == "_MainTex") m_mainTexture = texture;
 			else m_textures[propertyName] = texture;
 		}
-
-		public bool HasProperty(string propertyName) { return true; }
 
 		internal override Object cloneAsset() { return new Material(this); }
 	}
@@ -212,32 +179,17 @@ namespace UnityEngine
 
 		public int width { get { return m_width; } set { m_width = value; } }
 		public int height { get { return m_height; } set { m_height = value; } }
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
 	}
-
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
+		internal Texture2D() { }
 		public Texture2D(int width, int height) { m_width = width; m_height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { m_width = width; m_height = height; }
-
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-		public void SetPixel(int x, int y, Color color) { }
-		public Color GetPixel(int x, int y) { return Color.white; }
-		public void Apply() { }
-		public byte[] EncodeToPNG() { return new byte[0]; }
 	}
 
 	public class TextAsset : Object
 	{
 		public string text { get; set; } = "";
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
-		public override string ToString() { return text; }
 	}
 
 	public class Mesh : Object
@@ -245,34 +197,17 @@ namespace UnityEngine
 		public Mesh() { name = ""; }
 
 		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public int[] triangles { get; set; } = new int[0];
 		public Color[] colors { get; set; } = new Color[0];
-		public int vertexCount { get { return vertices.Length; } }
-
-		public Bounds bounds
-		{
-			get
-			{
-				if (vertices.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
-				Bounds b = new Bounds(vertices[0], Vector3.zero);
-				foreach (Vector3 v in vertices) b.Encapsulate(v);
-				return b;
-			}
-		}
 
 		public void Clear()
 		{
 			vertices = new Vector3[0];
-			normals = new Vector3[0];
 			uv = new Vector2[0];
 			triangles = new int[0];
 			colors = new Color[0];
 		}
-
-		public void RecalculateNormals() { }
-		public void RecalculateBounds() { }
 
 		public void CombineMeshes(CombineInstance[] combine)
 		{
@@ -297,7 +232,6 @@ namespace UnityEngine
 		{
 			Mesh m = new Mesh();
 			m.vertices = (Vector3[])vertices.Clone();
-			m.normals = (Vector3[])normals.Clone();
 			m.uv = (Vector2[])uv.Clone();
 			m.triangles = (int[])triangles.Clone();
 			m.colors = (Color[])colors.Clone();
@@ -311,7 +245,6 @@ namespace UnityEngine
 		bool m_hasTransform;
 
 		public Mesh mesh { get; set; }
-		public int subMeshIndex { get; set; }
 		public Matrix4x4 transform
 		{
 			get { return m_hasTransform ? m_transform : Matrix4x4.identity; }

@@ -64,11 +64,6 @@ namespace UnityEngine
 			return (T)adapt(Load(path), typeof(T));
 		}
 
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
-		}
-
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			string folder = normalize(path);
@@ -366,7 +361,7 @@ namespace UnityEngine
 
 		object reference(string path, Type t)
 		{
-			Transform target = path.Length == 0 ? m_root.m_transform : m_root.m_transform.Find(path);
+			Transform target = path.Length == 0 ? m_root.m_transform : m_root.m_transform.find(path);
 			if (target == null)
 			{
 				// tolerate paths given from the root's name or naming a deeper object

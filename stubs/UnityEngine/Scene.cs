@@ -247,7 +247,7 @@ namespace UnityEngine
 			if (mb != null)
 			{
 				Coroutines.stopAll(mb);
-				Invokes.cancel(mb, null);
+				Invokes.cancel(mb);
 				if (mb.m_awoken) Messages.call(mb, "OnDestroy");
 				mb.m_destroyed = true;
 				behaviours.Remove(mb);

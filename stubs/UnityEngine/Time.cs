@@ -33,12 +33,8 @@ namespace UnityEngine
 		public static float time { get { return s_inFixedStep ? (float)s_fixedTime : (float)s_time; } }
 		public static float deltaTime { get { return s_inFixedStep ? s_fixedDeltaTime : s_deltaTime; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-		public static float unscaledTime { get { return (float)s_unscaledTime; } }
-		public static float fixedTime { get { return (float)s_fixedTime; } }
-		public static float smoothDeltaTime { get { return s_deltaTime; } }
 		public static int frameCount { get { return s_frameCount; } }
 		public static float realtimeSinceStartup { get { return (float)s_unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return (float)s_time; } }
 
 		public static float timeScale
 		{

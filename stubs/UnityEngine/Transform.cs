@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World = 0,
-		Self = 1
-	}
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform m_parent;
@@ -66,11 +60,7 @@ namespace UnityEngine
 			get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
 		}
 
-		public Vector3 forward
-		{
-			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
-		}
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -92,8 +82,6 @@ namespace UnityEngine
 			return m_parent == null ? inParent : m_parent.TransformPoint(inParent);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 inParent = m_parent == null ? p : m_parent.InverseTransformPoint(p);
@@ -108,52 +96,21 @@ namespace UnityEngine
 
 		// ---------- motion ----------
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-		public void Translate(Vector3 translation, Space relativeTo)
+		public void Rotate(Vector3 eulerAngles)
 		{
-			if (relativeTo == Space.World) position += translation;
-			else position += TransformDirection(translation);
+			localRotation = m_localRotation * Quaternion.Euler(eulerAngles);
 		}
 
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
+		public void Rotate(Vector3 axis, float angle)
 		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = m_localRotation * q;
-			else rotation = q * rotation;
+			localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
 		}
 
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 d = worldPosition - position;
 			if (d.sqrMagnitude < 1E-10f) return;
-			rotation = Quaternion.LookRotation(d, worldUp);
-		}
-
-		public void LookAt(Transform target)
-		{
-			if (target != null) LookAt(target.position, Vector3.up);
+			rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
 
 		// ---------- hierarchy ----------
@@ -161,13 +118,10 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return m_parent; }
-			set { setParent(value, true); }
+			set { setParent(value); }
 		}
 
-		public void SetParent(Transform p) { setParent(p, true); }
-		public void SetParent(Transform p, bool worldPositionStays) { setParent(p, worldPositionStays); }
-
-		internal void setParent(Transform p, bool keepWorld)
+		void setParent(Transform p)
 		{
 			if (p == m_parent) return;
 			if (!ReferenceEquals(p, null) && p.m_destroyed) p = null;
@@ -184,17 +138,15 @@ namespace UnityEngine
 			m_parent = p;
 			if (p != null) p.m_children.Add(this);
 
-			if (keepWorld)
+			// the world pose is kept
+			position = wp;
+			rotation = wr;
+			if (p != null)
 			{
-				position = wp;
-				rotation = wr;
-				if (p != null)
-				{
-					Vector3 ps = p.lossyScale;
-					m_localScale = new Vector3(safeDiv(ws.x, ps.x), safeDiv(ws.y, ps.y), safeDiv(ws.z, ps.z));
-				}
-				else m_localScale = ws;
+				Vector3 ps = p.lossyScale;
+				m_localScale = new Vector3(safeDiv(ws.x, ps.x), safeDiv(ws.y, ps.y), safeDiv(ws.z, ps.z));
 			}
+			else m_localScale = ws;
 
 			bool nowActive = go.activeInHierarchy;
 			if (wasActive != nowActive) Scene.activeChanged(go, nowActive);
@@ -232,7 +184,7 @@ namespace UnityEngine
 		}
 
 		// name or path ("Armature/Bust/Head"); inactive children are found too
-		public Transform Find(string name)
+		internal Transform find(string name)
 		{
 			if (name == null) return null;
 			Transform t = this;
@@ -245,19 +197,7 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform FindChild(string name) { return Find(name); }
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_parent)
-				if (t == p) return true;
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_children.ToArray()) c.parent = null;
-		}
+		public Transform FindChild(string name) { return find(name); }
 
 		public IEnumerator GetEnumerator() { return new Enumerator(this); }
 

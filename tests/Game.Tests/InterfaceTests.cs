@@ -1,0 +1,36 @@
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// The 2D and 3D buttons, through the game's own menu and shop.
+/// </summary>
+public class InterfaceTests
+{
+	/// <summary>A save after the first round, with the one-time gifts already paid.</summary>
+	public static GameRun afterFirstRound( int coins = 0 )
+	{
+		GameRun run = new GameRun();
+		File.WriteAllText( Path.Combine( run.dataDir, "prefs.json" ),
+			"{ \"RoundCount\": { \"string\": \"1\" }, \"freeRewardC\": { \"string\": \"1\" }, " +
+			"\"TutorialsRewarder\": { \"string\": \"1\" }, \"Coins\": { \"string\": \"" + coins + "\" } }" );
+		return run;
+	}
+
+	[Fact]
+	public void tappingTheMenuDiscOpensTheShop()
+	{
+		string output = afterFirstRound().play( "wait 6", "screen", "tap 640 307", "wait 2", "screen" );
+
+		Assert.Contains( "button DiscButtonRelease at (640, 307)", output );
+		Assert.Contains( "state Shop", output );
+	}
+
+	[Fact]
+	public void aTouchReleasedOutsideTheDiscKeepsTheMenu()
+	{
+		string output = afterFirstRound().play( "wait 6", "down 640 307", "wait 0.1", "move 100 650", "wait 0.1", "up", "wait 2", "screen" );
+
+		Assert.Contains( "state Menu", output );
+		Assert.DoesNotContain( "state Shop", output );
+	}
+}
