@@ -128,7 +128,7 @@ namespace UnityEngine
 			return (T)GetComponent(typeof(T));
 		}
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (Component c in m_components)
 				if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
@@ -172,7 +172,7 @@ namespace UnityEngine
 			return GetComponentsInChildren<T>(false);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		internal T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
 			List<T> list = new List<T>();
 			if (includeInactive || activeInHierarchyOrAsset) collect(this, list, includeInactive);

@@ -12,12 +12,14 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 		static SortedDictionary<string, string> s_index;   // relative path without extension -> file
+		static readonly HashSet<string> s_loading = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
 		static string rootFolder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
 		internal static void reset()
 		{
 			s_cache.Clear();
+			s_loading.Clear();
 			s_index = null;
 		}
 
@@ -113,6 +115,11 @@ namespace UnityEngine
 			}
 			string file;
 			if (!index.TryGetValue(rel, out file)) return null;
+			if (!s_loading.Add(rel))
+			{
+				Engine.report("Error: [resources] '" + rel + "' refers to itself while loading");
+				return null;
+			}
 			Object loaded = null;
 			try
 			{
@@ -124,6 +131,10 @@ namespace UnityEngine
 			{
 				Engine.report("Error: [resources] cannot load '" + rel + "': " + e.Message);
 				return null;
+			}
+			finally
+			{
+				s_loading.Remove(rel);
 			}
 			if (loaded != null) s_cache[rel] = loaded;
 			return loaded;
