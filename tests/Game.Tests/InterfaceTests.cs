@@ -33,4 +33,22 @@ public class InterfaceTests
 		Assert.Contains( "state Menu", output );
 		Assert.DoesNotContain( "state Shop", output );
 	}
+
+	[Fact]
+	public void touchingAShopItemDispatchesItsEvent()
+	{
+		string output = afterFirstRound( 3000 ).play( "wait 6", "tap 640 307", "wait 6", "tap 426 551", "wait 1", "screen" );
+
+		Assert.Contains( "button3d UiBat WeaponSelectButtonPressed(UiBat) at (426, 551)", output );
+		Assert.Contains( "dialog Are you sure? | Do you want to buy the Baseball Bat for 750 Coins?", output );
+	}
+
+	[Fact]
+	public void aShopItemPressedAndReleasedElsewhereDoesNothing()
+	{
+		string output = afterFirstRound( 3000 ).play( "wait 6", "tap 640 307", "wait 6", "down 426 551", "wait 0.1", "move 640 200", "wait 0.1", "up", "wait 1", "screen" );
+
+		Assert.Contains( "state Shop", output );
+		Assert.DoesNotContain( "dialog", output );
+	}
 }

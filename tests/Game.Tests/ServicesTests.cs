@@ -128,7 +128,7 @@ public class ServicesTests
 	{
 		GameRun run = seeded( "Coins=20000", "RoundCount=4", "freeRewardC=1", "TutorialsRewarder=1" );
 		string output = play( run, MENU, SHOP, LEVELS, BACK, BACK, "wait 2;screen;tap 531 11;wait 1.5",
-			"tap 640 360;wait 0.3;tap 640 360;wait 0.3;tap 640 360;screen;wait 6;saved" );
+			"tap 640 360;wait 0.3;tap 640 360;wait 0.3;tap 640 360;screen;wait 8;saved" );
 
 		Assert.Contains( "button3d CoinManClippy OpenCoinGuyAdvert", output );
 		Assert.Contains( "[ads] AdColony V4VC video shown", output );
@@ -169,7 +169,7 @@ public class ServicesTests
 	public void analyticsGetsTheStoreRoundAndResultEvents()
 	{
 		GameRun run = seeded( "Coins=20000", "RoundCount=2" );
-		string output = play( run, MENU, SHOP, STORE, LEVELS, ROUND, "wait 74" );
+		string output = play( run, MENU, SHOP, STORE, "tap 640 64;wait 1", LEVELS, ROUND, "wait 74" );
 
 		Assert.Contains( "[analytics] design Monetization: Visited coin store", output );
 		Assert.Contains( "[analytics] design RoundData: Played Vanilla", output );
