@@ -1,0 +1,140 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// The game modes of the level selection, each played through the start program from a save of a
+/// player past the lesson (fourth round).
+/// </summary>
+public class ModeTests
+{
+	// Menu → disc → shop → go: the level selection with its cards.
+	static readonly string[] toLevelSelection = { "wait 8", "tap 640 307", "wait 3", "tap 1222 360", "wait 3" };
+	const string printerJamCard = "tap 539 454", carCard = "tap 712 454", pointlessCard = "tap 885 454", fpsCard = "tap 1059 454";
+	const string attack = "tap 1000 300";
+
+	static GameRun seeded( string extra = "" )
+	{
+		GameRun run = new GameRun();
+		File.WriteAllText( Path.Combine( run.dataDir, "prefs.json" ),
+			"{ \"Coins\": { \"string\": \"40000\" }, \"RoundCount\": { \"string\": \"3\" }" + extra + " }" );
+		return run;
+	}
+
+	static string[] concat( params string[][] parts )
+	{
+		return parts.SelectMany( p => p ).ToArray();
+	}
+
+	static string play( GameRun run, params string[] commands )
+	{
+		return run.play( concat( toLevelSelection, commands ) );
+	}
+
+	/// <summary>The screens printed by `screen`, in order (each starts at its "state" line).</summary>
+	static string[] screens( string output )
+	{
+		string[] parts = ( "\n" + output ).Split( "\nstate " );
+		return parts[1..];
+	}
+
+	static float savedFloat( GameRun run, string key )
+	{
+		return float.Parse( run.savedValue( key ), CultureInfo.InvariantCulture );
+	}
+
+	static readonly string[] destroyCar = { carCard, "wait 6", "screen", attack, "wait 1", attack, "wait 1", attack, "wait 1", "screen", "wait 4", "screen" };
+
+	[Fact]
+	public void pointlessHasNoTimerOrScoreAndEndsOnlyFromThePauseScreen()
+	{
+		GameRun run = seeded();
+		string[] s = screens( play( run, pointlessCard, "wait 1", "answer BUY", "wait 1", pointlessCard,
+			"wait 6", attack, "wait 1", attack, "wait 70", "screen", "tap 1227 667", "wait 1", "tap 772 360", "wait 3", "screen" ) );
+
+		Assert.StartsWith( "Game", s[0] );
+		Assert.DoesNotContain( "string '", s[0] );
+		Assert.StartsWith( "Menu", s[1] );
+		Assert.Equal( "1", run.savedValue( "gameModeUnlocked2" ) );
+		Assert.Equal( "0", run.savedValue( "LastScore" ) );
+		Assert.Null( run.savedValue( "HighScore" ) );
+	}
+
+	[Fact]
+	public void printerJamSpawnsWavesForSixtySecondsAndKeepsHiJam()
+	{
+		GameRun run = seeded();
+		string[] s = screens( play( run, printerJamCard, "wait 1", "answer BUY", "wait 1", printerJamCard, "wait 1.2", "screen",
+			"wait 5", attack, "wait 1", attack, "wait 1", attack, "wait 50", "screen", "wait 10", "screen" ) );
+
+		Assert.Contains( "'DESTROY PRINTERS'", s[0] );
+		Assert.StartsWith( "Game", s[1] );
+		Assert.StartsWith( "Menu", s[2] );
+		// Each wave is two printers of 1000; a second wave comes only when the first is destroyed.
+		Assert.True( int.Parse( run.savedValue( "hi_jam" ) ) >= 4000 );
+		Assert.Equal( run.savedValue( "LastScore" ), run.savedValue( "hi_jam" ) );
+	}
+
+	[Fact]
+	public void bonusCarEndsWhenEveryPartIsDestroyed()
+	{
+		GameRun run = seeded();
+		string[] s = screens( play( run, concat( new[] { carCard, "wait 1", "answer BUY", "wait 1" }, destroyCar ) ) );
+
+		Assert.Contains( "'0/6'", s[0] );
+		Assert.Contains( "'DESTROYED IN ", s[1] );
+		Assert.StartsWith( "Menu", s[2] );
+		Assert.True( savedFloat( run, "last_time" ) > 0f );
+		Assert.Equal( run.savedValue( "last_time" ), run.savedValue( "hi_car" ) );
+	}
+
+	[Fact]
+	public void carRecordIsKeptOnlyWhenLower()
+	{
+		GameRun slower = seeded( ", \"gameModeUnlocked4\": { \"string\": \"1\" }, \"hi_car\": { \"string\": \"999\" }" );
+		play( slower, destroyCar );
+		Assert.Equal( slower.savedValue( "last_time" ), slower.savedValue( "hi_car" ) );
+
+		GameRun faster = seeded( ", \"gameModeUnlocked4\": { \"string\": \"1\" }, \"hi_car\": { \"string\": \"1\" }" );
+		play( faster, destroyCar );
+		Assert.True( savedFloat( faster, "last_time" ) > 1f );
+		Assert.Equal( 1f, savedFloat( faster, "hi_car" ) );
+	}
+
+	[Fact]
+	public void fpsUnlocksWhenTheStoreVisitCountPassesFour()
+	{
+		GameRun run = seeded( ", \"ofs\": { \"string\": \"3\" }" );
+		string[] twoVisits = { fpsCard, "wait 1", "answer Open store", "wait 1", fpsCard, "wait 1", "answer Open store", "wait 1", "pause", "resume", "wait 1", "screen" };
+
+		// A visit counts once per run of the program, and a count of 4 is not enough.
+		string[] s = screens( play( run, twoVisits ) );
+		Assert.Equal( "4", run.savedValue( "ofs" ) );
+		Assert.Null( run.savedValue( "fps" ) );
+		Assert.Contains( "'GET FREE'", s[^1] );
+
+		// The fifth visit, checked again on resume, unlocks the card, which then starts a round.
+		s = screens( play( run, concat( twoVisits, new[] { fpsCard, "wait 1", "screen" } ) ) );
+		Assert.DoesNotContain( "'GET FREE'", s[^2] );
+		Assert.StartsWith( "Game", s[^1] );
+		Assert.Equal( "5", run.savedValue( "ofs" ) );
+		Assert.Equal( "1", run.savedValue( "fps" ) );
+	}
+
+	[Fact]
+	public void fpsCardStartsANormalRoundInFirstPerson()
+	{
+		GameRun run = seeded( ", \"fps\": { \"string\": \"1\" }" );
+		string[] s = screens( play( run, fpsCard, "wait 6", "screen", "down 221 158", "move 221 200", "wait 1", "up", "wait 60", "screen" ) );
+
+		// The camera sits at the character's head, so the character itself is out of view.
+		Assert.StartsWith( "Game", s[0] );
+		Assert.Contains( "'0:5", s[0] );
+		Assert.DoesNotContain( "object Character0", s[0] );
+		// The room raised its first-person walls; the menu camera shows them after the round.
+		Assert.StartsWith( "Menu", s[1] );
+		Assert.Contains( "object FpsWall", s[1] );
+		Assert.Equal( "0", run.savedValue( "LastScore" ) );
+	}
+}
