@@ -78,11 +78,11 @@ public static class GameHost
 		new GameObject( "-SpawningPoint" );
 
 		// GameCamera's points: the menu view of the office, and the offset behind and above the
-		// character (which faces world left) in play.
+		// character in play, looking along the direction the joystick's up walks (world x and z).
 		GameObject game = new GameObject( "Game" );
 		GameCamera gameCamera = game.AddComponent<GameCamera>();
 		gameCamera.cameraPointMenu = point( "CameraPointMenu", game.transform, new Vector3( 0f, 4f, -12f ), new Vector3( 10f, 0f, 0f ) );
-		gameCamera.cameraPointPlayer = point( "CameraPointPlayer", game.transform, new Vector3( 7f, 6f, 0f ), new Vector3( 35f, -90f, 0f ) );
+		gameCamera.cameraPointPlayer = point( "CameraPointPlayer", game.transform, new Vector3( -5f, 8f, -5f ), new Vector3( 45f, 45f, 0f ) );
 
 		// TheDevice wakes before Lantalin: Lantalin picks its font from the performance tier.
 		GameObject main = new GameObject( "Lantalin" );

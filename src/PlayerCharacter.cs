@@ -33,12 +33,7 @@ public class PlayerCharacter : MonoBehaviour
     {
         if ( GameModule.fpsMode )
         {
-            GameObject helper = new GameObject ( "rotationHelperFps" );
-
-            helper.AddComponent < DrawForward > ();
-            fpsHelperTransform = helper.transform;
-            fpsHelperTransform.position = transform.position;
-            fpsHelperTransform.LookAt ( transform.right );
+            createFpsHelper ();
         }
 
 		tweenLargeArgs = new Hashtable ();
@@ -270,10 +265,27 @@ public class PlayerCharacter : MonoBehaviour
         return -end * value * ( value - 2 ) + start;
     }
 
+    /// <summary>
+    /// Made when the character starts in first person, or on the first frame after key B turns
+    /// first person on during a round.
+    /// </summary>
+    private void createFpsHelper ()
+    {
+        GameObject helper = new GameObject ( "rotationHelperFps" );
+
+        helper.AddComponent < DrawForward > ();
+        fpsHelperTransform = helper.transform;
+        fpsHelperTransform.position = transform.position;
+        fpsHelperTransform.LookAt ( transform.position + transform.right );
+    }
+
     private void Update ()
     {
         if ( GameModule.fpsMode )
         {
+            if ( fpsHelperTransform == null )
+                createFpsHelper ();
+
             Single limiter = 0.2f;
 
             fpsHelperTransform.position = transform.position;
