@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 
 /// <summary>
 /// Starts the game and runs the commands read from standard input, or from the file named on the
@@ -28,6 +29,8 @@ public static class Program
 		while ( ( line = input.ReadLine() ) != null ) {
 			if ( !GameHost.command( line, Console.Out ) ) break;
 		}
+		// The engine writes the saved values when the application quits.
+		PlayerPrefs.Save();
 		return 0;
 	}
 }

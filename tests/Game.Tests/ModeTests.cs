@@ -126,15 +126,15 @@ public class ModeTests
 	public void fpsCardStartsANormalRoundInFirstPerson()
 	{
 		GameRun run = seeded( ", \"fps\": { \"string\": \"1\" }" );
-		string[] s = screens( play( run, fpsCard, "wait 6", "screen", "down 221 158", "move 221 200", "wait 1", "up", "wait 60", "screen" ) );
+		string[] s = screens( play( run, fpsCard, "wait 6", "screen", "wait 62", "screen" ) );
 
-		// The camera sits at the character's head, so the character itself is out of view.
+		// The camera sits at the character's head, looking ahead at the room's raised first-person
+		// walls; the character itself is out of view.
 		Assert.StartsWith( "Game", s[0] );
 		Assert.Contains( "'0:5", s[0] );
 		Assert.DoesNotContain( "object Character0", s[0] );
-		// The room raised its first-person walls; the menu camera shows them after the round.
+		Assert.Contains( "object FpsWall", s[0] );
 		Assert.StartsWith( "Menu", s[1] );
-		Assert.Contains( "object FpsWall", s[1] );
 		Assert.Equal( "0", run.savedValue( "LastScore" ) );
 	}
 }
