@@ -191,7 +191,12 @@ namespace UnityEngine
 				if (s.name == name) s.stop();
 		}
 
-		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_states).GetEnumerator(); }
+		// every clip the animation holds, as the engine lists them
+		public IEnumerator GetEnumerator()
+		{
+			foreach (string name in new List<string>(clips.Keys)) state(name);
+			return new List<AnimationState>(m_states).GetEnumerator();
+		}
 
 		void advance(float dt)
 		{

@@ -12,7 +12,6 @@ namespace UnityEngine
 		readonly int m_instanceId;
 		internal bool m_destroyed;
 		internal bool m_isAsset;          // loaded from Resources (prefab parts included): never in the scene
-		internal bool m_destroyQueued;
 		internal bool m_dontDestroyOnLoad;
 
 		public Object()
@@ -65,7 +64,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t)
 		{
-			if (isNull(obj) || obj.m_destroyQueued) return;
+			if (isNull(obj)) return;
 			if (obj.m_isAsset)
 			{
 				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
@@ -131,7 +130,6 @@ namespace UnityEngine
 				f.SetValue(copy, Cloner.copyLoose(f.GetValue(this)));
 			copy.m_isAsset = false;
 			copy.m_destroyed = false;
-			copy.m_destroyQueued = false;
 			return copy;
 		}
 	}

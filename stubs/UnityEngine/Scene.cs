@@ -189,7 +189,6 @@ namespace UnityEngine
 
 		internal static void queueDestroy(Object obj, float t)
 		{
-			obj.m_destroyQueued = true;
 			s_destroyQueue.Add(new DestroyEntry { obj = obj, due = Time.s_time + t });
 		}
 
