@@ -1,7 +1,8 @@
 // Stand-in for the Prime31 Play Game Services plug-in for Android: a plain sign-in service. authenticate
 // signs in one local player (authenticationSucceededEvent on a later frame); submitted scores (best per
 // leaderboard) and unlocked achievements are kept for the run (cleared by Engine.reset) and come back from
-// loadScoresForLeaderboard and getAllAchievementMetadata. Leaderboard and achievement screens are only
+// loadScoresForLeaderboard and getAllAchievementMetadata, which lists the achievements set up for the game
+// on the service (its placeholder ids: the 32 score levels, the game smasher and the three modes). Leaderboard and achievement screens are only
 // reported ("[playgames] ...").
 using System;
 using System.Collections.Generic;
@@ -11,6 +12,7 @@ namespace Prime31
 {
 	public enum GPGAchievementState
 	{
+		REVEALED,
 		COMPLETED
 	}
 
@@ -55,13 +57,13 @@ namespace Prime31
 		public int completedSteps { get; private set; }
 		public int numberOfSteps { get; private set; }
 
-		// The stand-in only knows achievements that were unlocked, so each is complete; it has no steps.
-		internal GPGAchievementMetadata(string achievementId)
+		// The stand-in's achievements have no steps: each is revealed or complete.
+		internal GPGAchievementMetadata(string achievementId, bool unlocked)
 		{
 			this.achievementId = achievementId;
 			name = achievementId;
-			state = GPGAchievementState.COMPLETED;
-			progress = 100f;
+			state = unlocked ? GPGAchievementState.COMPLETED : GPGAchievementState.REVEALED;
+			progress = unlocked ? 100f : 0f;
 		}
 	}
 
@@ -176,10 +178,18 @@ namespace Prime31
 
 		public static List<GPGAchievementMetadata> getAllAchievementMetadata()
 		{
-			List<GPGAchievementMetadata> all = new List<GPGAchievementMetadata>();
+			List<string> ids = new List<string> { "YOUR_ACHIEVEMENT_ID_GAME_SMASHER", "YOUR_ACHIEVEMENT_ID_POINTLESS_JOB",
+				"YOUR_ACHIEVEMENT_ID_PRINTER_JAM", "YOUR_ACHIEVEMENT_ID_BONUS_CAR" };
+			for (int level = 1; level <= 32; level++) ids.Add("YOUR_ACHIEVEMENT_ID_LEVEL" + level);
 			foreach (string achievementId in unlockedAchievements)
 			{
-				all.Add(new GPGAchievementMetadata(achievementId));
+				if (!ids.Contains(achievementId)) ids.Add(achievementId);
+			}
+
+			List<GPGAchievementMetadata> all = new List<GPGAchievementMetadata>();
+			foreach (string achievementId in ids)
+			{
+				all.Add(new GPGAchievementMetadata(achievementId, unlockedAchievements.Contains(achievementId)));
 			}
 			return all;
 		}
