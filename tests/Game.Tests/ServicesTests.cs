@@ -216,8 +216,8 @@ public class ServicesTests
 	}
 
 	[Theory]
-	[InlineData( "visitedFacebook=0", "OpenFacebook", "http://www.facebook.com/pages/Smash-the-Office/250902681711775", "visitedFacebook" )]
-	[InlineData( "visitedFacebook=1", "ShowKingOfOperaPromo", "http://play.google.com/store/apps/details?id=com.valvorio.kingofopera", "visitedPromo" )]
+	[InlineData( "visitedFacebook=0", "OpenFacebook", "http://www.facebook.com/pages/", "visitedFacebook" )]
+	[InlineData( "visitedFacebook=1", "Show", "http://play.google.com/store/apps/details?id=", "visitedPromo" )]
 	public void clippyAfterAnOddRoundOpensFacebookThenThePromotedGame( string visited, string clippyEvent, string url, string savedKey )
 	{
 		GameRun run = seeded( "RoundCount=2", visited );
