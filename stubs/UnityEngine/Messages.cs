@@ -169,6 +169,9 @@ namespace UnityEngine
 			}
 			if (c.m_finished) return;           // stopped from inside its own step
 			if (!more) { finish(c); return; }
+			// Waits that end in the same frame resume in the order they were yielded.
+			s_all.Remove(c);
+			s_all.Add(c);
 			setWait(c, c.m_routine.Current);
 		}
 
