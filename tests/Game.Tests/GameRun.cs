@@ -18,13 +18,24 @@ public class GameRun
 	public readonly string dataDir;
 	public string output { get; private set; } = "";
 
-	public GameRun()
+	/// <summary>A fresh data folder, holding the given "key=value" saves (as SaveManager keeps them, as text).</summary>
+	public GameRun( params string[] savedValues )
 	{
 		dataDir = Path.Combine( Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString( "N" ) );
 		Directory.CreateDirectory( dataDir );
+		if ( savedValues.Length == 0 ) return;
+		List<string> entries = new List<string>();
+		foreach ( string keyValue in savedValues ) {
+			string[] pair = keyValue.Split( '=', 2 );
+			entries.Add( JsonSerializer.Serialize( pair[0] ) + ": { \"string\": " + JsonSerializer.Serialize( pair[1] ) + " }" );
+		}
+		File.WriteAllText( Path.Combine( dataDir, "prefs.json" ), "{ " + string.Join( ", ", entries ) + " }" );
 	}
 
-	/// <summary>Starts the program on this data folder and types the commands; returns its output.</summary>
+	/// <summary>
+	/// Starts the program on this data folder and types the commands (a string may hold several,
+	/// separated by ';'); returns its output.
+	/// </summary>
 	public string play( params string[] commands )
 	{
 		string hostDll = Path.Combine( AppContext.BaseDirectory, "Host.dll" );
@@ -40,7 +51,9 @@ public class GameRun
 		using ( Process process = Process.Start( info ) ) {
 			System.Threading.Tasks.Task<string> stdout = process.StandardOutput.ReadToEndAsync();
 			System.Threading.Tasks.Task<string> stderr = process.StandardError.ReadToEndAsync();
-			foreach ( string command in commands ) process.StandardInput.WriteLine( command );
+			foreach ( string command in commands ) {
+				foreach ( string line in command.Split( ';' ) ) process.StandardInput.WriteLine( line );
+			}
 			process.StandardInput.WriteLine( "quit" );
 			process.StandardInput.Close();
 			if ( !process.WaitForExit( 300000 ) ) {
@@ -68,6 +81,12 @@ public class GameRun
 			}
 		}
 		return values;
+	}
+
+	/// <summary>Each `screen` of an output, from its state line on, in order.</summary>
+	public static string[] screens( string output )
+	{
+		return ( "\n" + output ).Split( "\nstate " )[1..];
 	}
 
 	public string savedValue( string key )

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -7,13 +6,9 @@ using Xunit;
 public class InterfaceTests
 {
 	/// <summary>A save after the first round, with the one-time gifts already paid.</summary>
-	public static GameRun afterFirstRound( int coins = 0 )
+	static GameRun afterFirstRound( int coins = 0 )
 	{
-		GameRun run = new GameRun();
-		File.WriteAllText( Path.Combine( run.dataDir, "prefs.json" ),
-			"{ \"RoundCount\": { \"string\": \"1\" }, \"freeRewardC\": { \"string\": \"1\" }, " +
-			"\"TutorialsRewarder\": { \"string\": \"1\" }, \"Coins\": { \"string\": \"" + coins + "\" } }" );
-		return run;
+		return new GameRun( "RoundCount=1", "freeRewardC=1", "TutorialsRewarder=1", "Coins=" + coins );
 	}
 
 	[Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -17,24 +16,10 @@ public class MenuShopTests
 	const string LEVELS = SHOP + ";tap 1222 360;wait 2";
 	const string NORMAL = "tap 366 454;wait 1";
 
+	/// <summary>A save past the first round whose one-time gifts are paid, with the given values.</summary>
 	static GameRun seeded( params string[] values )
 	{
-		GameRun run = new GameRun();
-		string json = string.Join( ",", values.Concat( new[] { "freeRewardC=1", "TutorialsRewarder=1" } )
-			.Select( v => "\"" + v.Split( '=' )[0] + "\":{\"string\":\"" + v.Split( '=' )[1] + "\"}" ) );
-		File.WriteAllText( Path.Combine( run.dataDir, "prefs.json" ), "{" + json + "}" );
-		return run;
-	}
-
-	static string play( GameRun run, string commands )
-	{
-		return run.play( commands.Split( ';' ) );
-	}
-
-	/// <summary>Each `screen` of the output, from its state line to the next one.</summary>
-	static string[] screens( string output )
-	{
-		return output.Split( "\nstate " ).Skip( 1 ).ToArray();
+		return new GameRun( values.Concat( new[] { "freeRewardC=1", "TutorialsRewarder=1" } ).ToArray() );
 	}
 
 	/// <summary>The key's value in each `saved` of the output, in order.</summary>
@@ -47,11 +32,9 @@ public class MenuShopTests
 	public void menuShowsRecordAndLastResultAndPaysEachGiftWithOneNoticeAtATime()
 	{
 		// The daily reward is due too, so two notices queue up.
-		GameRun run = new GameRun();
-		File.WriteAllText( Path.Combine( run.dataDir, "prefs.json" ), "{ \"RoundCount\":{\"string\":\"1\"}, \"HighScore\":{\"string\":\"5678\"}, " +
-			"\"LastScore\":{\"string\":\"1234\"}, \"LastCoins\":{\"string\":\"77\"}, " +
-			"\"NextRewardTime\":{\"string\":\"" + DateTime.Today.ToString( "u", CultureInfo.InvariantCulture ) + "\"} }" );
-		string[] shown = screens( play( run, "wait 3;screen;saved;wait 5;screen;saved" ) );
+		GameRun run = new GameRun( "RoundCount=1", "HighScore=5678", "LastScore=1234", "LastCoins=77",
+			"NextRewardTime=" + DateTime.Today.ToString( "u", CultureInfo.InvariantCulture ) );
+		string[] shown = GameRun.screens( run.play( "wait 3;screen;saved;wait 5;screen;saved" ) );
 
 		foreach ( string s in new[] { "string '5678' at (302, 342)", "string '1234' at (978, 342)", "button DiscButtonRelease",
 			"button LeaderboardsScreenButtonPress", "button AchievementsScreenButtonPress" } ) {
@@ -77,7 +60,7 @@ public class MenuShopTests
 	public void buyingAWeaponTakesItsPriceSavesItOwnedAndEquipsIt()
 	{
 		GameRun run = seeded( "RoundCount=2", "Coins=2750" );
-		string output = play( run, SHOP + ";tap 426 551;wait 1;answer BUY;wait 1;saved;tap 378 551;wait 1;saved" );
+		string output = run.play( SHOP + ";tap 426 551;wait 1;answer BUY;wait 1;saved;tap 378 551;wait 1;saved" );
 
 		Assert.Equal( new[] { "UiBat", "UiInflatableBat" }, values( output, "WeaponName" ) );
 		Assert.Equal( new[] { "1", "0" }, values( output, "WeaponLevels" ) );
@@ -91,7 +74,7 @@ public class MenuShopTests
 	public void balanceCheckHoldsBackTheEquippedWeaponsActivationPrice( int coins, bool opens )
 	{
 		GameRun run = seeded( "RoundCount=2", "Coins=" + coins, "UiBat=2", "WeaponLevels=1", "WeaponName=UiBat" );
-		string output = play( run, SHOP + ";screen;tap 474 551;wait 1;saved" );
+		string output = run.play( SHOP + ";screen;tap 474 551;wait 1;saved" );
 
 		Assert.Contains( "string '" + ( coins - 5 ) + "' at (1180, 683)", output );
 		Assert.Equal( opens, output.Contains( "[dialog] Are you sure? | Do you want to buy the Golf Club for 1500 Coins?" ) );
@@ -103,7 +86,7 @@ public class MenuShopTests
 	{
 		GameRun run = seeded( "RoundCount=2", "Coins=1600" );
 		string buy = ";tap 428 593;wait 1;answer BUY;wait 1";
-		string[] shown = screens( play( run, SHOP + ";tap 640 445;wait 1;screen" + buy + buy + buy +
+		string[] shown = GameRun.screens( run.play( SHOP + ";tap 640 445;wait 1;screen" + buy + buy + buy +
 			";tap 428 593;wait 1;screen;tap 852 593;wait 1;answer Cancel;wait 1;saved" ) );
 
 		Assert.Contains( "string 'LEVEL 1/4' at (428, 514)", shown[0] );
@@ -125,7 +108,7 @@ public class MenuShopTests
 	{
 		GameRun run = seeded( "RoundCount=2", "Coins=1500" );
 		string hat = ";tap 429 572;wait 1";
-		string output = play( run, SHOP + ";tap 786 445;wait 1" + hat + ";answer BUY;wait 1;saved" + hat + ";saved;tap 841 572;wait 1" + hat + ";saved" );
+		string output = run.play( SHOP + ";tap 786 445;wait 1" + hat + ";answer BUY;wait 1;saved" + hat + ";saved;tap 841 572;wait 1" + hat + ";saved" );
 
 		Assert.Contains( "[dialog] Buy for 1000? | Football helmet (visual effect only)", output );
 		Assert.Equal( new[] { "Football", "", "Football" }, values( output, "AcessoryName" ) );
@@ -140,7 +123,7 @@ public class MenuShopTests
 	public void lockedModesShowTheirPriceAndUnlockForItToStartTheirRound()
 	{
 		GameRun run = seeded( "RoundCount=2", "Coins=10000" );
-		string[] shown = screens( play( run, LEVELS + ";screen;tap 539 454;wait 1;answer BUY;wait 1;tap 712 454;wait 1;screen;" +
+		string[] shown = GameRun.screens( run.play( LEVELS + ";screen;tap 539 454;wait 1;answer BUY;wait 1;tap 712 454;wait 1;screen;" +
 			"back;wait 2;screen;tap 1222 360;wait 2;tap 539 454;wait 5;screen;saved" ) );
 
 		foreach ( string tag in new[] { "'$10000' at (539", "'$15000' at (712", "'$5000' at (885", "'GET FREE' at (1059" } ) {
@@ -168,9 +151,9 @@ public class MenuShopTests
 	[InlineData( "RoundCount=20 coinmagnet=1", "FreeTrialDisplay" )]
 	public void normalStartsTheRoundUnlessAFreeRunOfAMissingBoosterIsDue( string save, string state )
 	{
-		string output = play( seeded( save.Split( ' ' ) ), LEVELS + ";" + NORMAL + ";screen" );
+		string output = seeded( save.Split( ' ' ) ).play( LEVELS + ";" + NORMAL + ";screen" );
 
-		Assert.StartsWith( state, screens( output ).Last() );
+		Assert.StartsWith( state, GameRun.screens( output ).Last() );
 	}
 
 	[Theory]
@@ -179,9 +162,9 @@ public class MenuShopTests
 	public void freeRunGrantsItsBoosterForTheNextRoundOnly( int rounds, string grant, string other, string title )
 	{
 		GameRun run = seeded( "RoundCount=" + rounds );
-		string output = play( run, LEVELS + ";" + NORMAL + ";screen;saved;back;wait 1;screen;saved;" +
+		string output = run.play( LEVELS + ";" + NORMAL + ";screen;saved;back;wait 1;screen;saved;" +
 			NORMAL + ";tap 640 96;wait 3;screen;saved;wait 62;screen;saved" );
-		string[] shown = screens( output );
+		string[] shown = GameRun.screens( output );
 
 		Assert.StartsWith( "FreeTrialDisplay", shown[0] );
 		Assert.Contains( "string '" + title + "'", shown[0] );

@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -14,12 +13,9 @@ public class ModeTests
 	const string printerJamCard = "tap 539 454", carCard = "tap 712 454", pointlessCard = "tap 885 454", fpsCard = "tap 1059 454";
 	const string attack = "tap 1000 300";
 
-	static GameRun seeded( string extra = "" )
+	static GameRun seeded( params string[] values )
 	{
-		GameRun run = new GameRun();
-		File.WriteAllText( Path.Combine( run.dataDir, "prefs.json" ),
-			"{ \"Coins\": { \"string\": \"40000\" }, \"RoundCount\": { \"string\": \"3\" }" + extra + " }" );
-		return run;
+		return new GameRun( values.Concat( new[] { "Coins=40000", "RoundCount=3" } ).ToArray() );
 	}
 
 	static string[] concat( params string[][] parts )
@@ -30,13 +26,6 @@ public class ModeTests
 	static string play( GameRun run, params string[] commands )
 	{
 		return run.play( concat( toLevelSelection, commands ) );
-	}
-
-	/// <summary>The screens printed by `screen`, in order (each starts at its "state" line).</summary>
-	static string[] screens( string output )
-	{
-		string[] parts = ( "\n" + output ).Split( "\nstate " );
-		return parts[1..];
 	}
 
 	static float savedFloat( GameRun run, string key )
@@ -50,7 +39,7 @@ public class ModeTests
 	public void pointlessHasNoTimerOrScoreAndEndsOnlyFromThePauseScreen()
 	{
 		GameRun run = seeded();
-		string[] s = screens( play( run, pointlessCard, "wait 1", "answer BUY", "wait 1", pointlessCard,
+		string[] s = GameRun.screens( play( run, pointlessCard, "wait 1", "answer BUY", "wait 1", pointlessCard,
 			"wait 6", attack, "wait 1", attack, "wait 70", "screen", "tap 1227 667", "wait 1", "tap 772 360", "wait 3", "screen" ) );
 
 		Assert.StartsWith( "Game", s[0] );
@@ -65,7 +54,7 @@ public class ModeTests
 	public void printerJamSpawnsWavesForSixtySecondsAndKeepsHiJam()
 	{
 		GameRun run = seeded();
-		string[] s = screens( play( run, printerJamCard, "wait 1", "answer BUY", "wait 1", printerJamCard, "wait 1.2", "screen",
+		string[] s = GameRun.screens( play( run, printerJamCard, "wait 1", "answer BUY", "wait 1", printerJamCard, "wait 1.2", "screen",
 			"wait 5", attack, "wait 1", attack, "wait 1", attack, "wait 50", "screen", "wait 10", "screen" ) );
 
 		Assert.Contains( "'DESTROY PRINTERS'", s[0] );
@@ -80,7 +69,7 @@ public class ModeTests
 	public void bonusCarEndsWhenEveryPartIsDestroyed()
 	{
 		GameRun run = seeded();
-		string[] s = screens( play( run, concat( new[] { carCard, "wait 1", "answer BUY", "wait 1" }, destroyCar ) ) );
+		string[] s = GameRun.screens( play( run, concat( new[] { carCard, "wait 1", "answer BUY", "wait 1" }, destroyCar ) ) );
 
 		Assert.Contains( "'0/6'", s[0] );
 		Assert.Contains( "'DESTROYED IN ", s[1] );
@@ -92,11 +81,11 @@ public class ModeTests
 	[Fact]
 	public void carRecordIsKeptOnlyWhenLower()
 	{
-		GameRun slower = seeded( ", \"gameModeUnlocked4\": { \"string\": \"1\" }, \"hi_car\": { \"string\": \"999\" }" );
+		GameRun slower = seeded( "gameModeUnlocked4=1", "hi_car=999" );
 		play( slower, destroyCar );
 		Assert.Equal( slower.savedValue( "last_time" ), slower.savedValue( "hi_car" ) );
 
-		GameRun faster = seeded( ", \"gameModeUnlocked4\": { \"string\": \"1\" }, \"hi_car\": { \"string\": \"1\" }" );
+		GameRun faster = seeded( "gameModeUnlocked4=1", "hi_car=1" );
 		play( faster, destroyCar );
 		Assert.True( savedFloat( faster, "last_time" ) > 1f );
 		Assert.Equal( 1f, savedFloat( faster, "hi_car" ) );
@@ -105,17 +94,17 @@ public class ModeTests
 	[Fact]
 	public void fpsUnlocksWhenTheStoreVisitCountPassesFour()
 	{
-		GameRun run = seeded( ", \"ofs\": { \"string\": \"3\" }" );
+		GameRun run = seeded( "ofs=3" );
 		string[] twoVisits = { fpsCard, "wait 1", "answer Open store", "wait 1", fpsCard, "wait 1", "answer Open store", "wait 1", "pause", "resume", "wait 1", "screen" };
 
 		// A visit counts once per run of the program, and a count of 4 is not enough.
-		string[] s = screens( play( run, twoVisits ) );
+		string[] s = GameRun.screens( play( run, twoVisits ) );
 		Assert.Equal( "4", run.savedValue( "ofs" ) );
 		Assert.Null( run.savedValue( "fps" ) );
 		Assert.Contains( "'GET FREE'", s[^1] );
 
 		// The fifth visit, checked again on resume, unlocks the card, which then starts a round.
-		s = screens( play( run, concat( twoVisits, new[] { fpsCard, "wait 1", "screen" } ) ) );
+		s = GameRun.screens( play( run, concat( twoVisits, new[] { fpsCard, "wait 1", "screen" } ) ) );
 		Assert.DoesNotContain( "'GET FREE'", s[^2] );
 		Assert.StartsWith( "Game", s[^1] );
 		Assert.Equal( "5", run.savedValue( "ofs" ) );
@@ -125,8 +114,8 @@ public class ModeTests
 	[Fact]
 	public void fpsCardStartsANormalRoundInFirstPerson()
 	{
-		GameRun run = seeded( ", \"fps\": { \"string\": \"1\" }" );
-		string[] s = screens( play( run, fpsCard, "wait 6", "screen", "wait 62", "screen" ) );
+		GameRun run = seeded( "fps=1" );
+		string[] s = GameRun.screens( play( run, fpsCard, "wait 6", "screen", "wait 62", "screen" ) );
 
 		// The camera sits at the character's head, looking ahead at the room's raised first-person
 		// walls; the character itself is out of view.

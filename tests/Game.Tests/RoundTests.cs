@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -33,31 +32,14 @@ public class RoundTests
 	static readonly string door = "tap 1070 150;wait 0.3;screen;wait 0.3;" + walk( "0.15" ) + ";wait 0.2;" + hits( 4 );
 	static readonly string intoRoom2 = walk( "0.5" ) + ";wait 0.2;screen";
 
-	static string[] steps( params string[] parts )
-	{
-		return string.Join( ";", parts ).Split( ';' );
-	}
-
-	static string[] screens( string output )
-	{
-		return ( "\n" + output ).Split( "\nstate " )[1..];
-	}
-
-	static GameRun seeded( string values )
-	{
-		GameRun run = new GameRun();
-		File.WriteAllText( Path.Combine( run.dataDir, "prefs.json" ), "{ " + values + " }" );
-		return run;
-	}
-
 	[Fact]
 	public void firstLaunchPlaysTheLessonThenATimedRoundAndSavesItsResult()
 	{
 		GameRun run = new GameRun();
 		string room2And3 = hits( 4 ) + ";" + walk( "0.3" ) + ";wait 0.2;" + hits( 4 ) + ";" + walk( "0.15" ) + ";wait 0.2;" + hits( 4 )
 			+ ";down 221 158;move 201 178;wait 0.3;screen;up;wait 0.5";
-		string[] s = screens( run.play( steps( lesson, room1, cooler, door, intoRoom2, room2And3,
-			"wait 30;screen;wait 16.75;screen;wait 3.25;screen;wait 5;screen" ) ) );
+		string[] s = GameRun.screens( run.play( lesson, room1, cooler, door, intoRoom2, room2And3,
+			"wait 30;screen;wait 16.75;screen;wait 3.25;screen;wait 5;screen" ) );
 
 		// The lesson: walk, smash (the monitor and file cabinet are marked), the door, then a round.
 		Assert.Contains( "'WALK'", s[0] );
@@ -108,8 +90,8 @@ public class RoundTests
 	[Fact]
 	public void anUpgradedCoolerAddsMoreTimeAndALowerScoreKeepsTheHighScore()
 	{
-		GameRun run = seeded( "\"HighScore\": { \"string\": \"1000\" }, \"UiWaterCooler\": { \"string\": \"4\" }" );
-		string[] s = screens( run.play( steps( toRound, room1, cooler, "wait 66;screen" ) ) );
+		GameRun run = new GameRun( "HighScore=1000", "UiWaterCooler=4" );
+		string[] s = GameRun.screens( run.play( toRound, room1, cooler, "wait 66;screen" ) );
 
 		// Level 4 adds 4 × 0.25 s to the cooler's 5 s.
 		Assert.Contains( "'0:53'", s[^3] );
@@ -126,11 +108,11 @@ public class RoundTests
 	public void thePauseScreenHoldsTheClockSwitchesSoundResumesAndRestarts()
 	{
 		GameRun run = new GameRun();
-		string output = run.play( steps( toRound, "tap 1227 667;wait 0.5;screen;wait 2;screen",
+		string output = run.play( toRound, "tap 1227 667;wait 0.5;screen;wait 2;screen",
 			"tap 640 149;wait 0.5;screen;saved;tap 640 149;wait 0.5;saved",
 			"tap 508 360;wait 1;screen;back;wait 0.5;screen;back;wait 0.5;screen",
-			"tap 1227 667;wait 0.5;tap 640 360;wait 3.5;screen" ) );
-		string[] s = screens( output );
+			"tap 1227 667;wait 0.5;tap 640 360;wait 3.5;screen" );
+		string[] s = GameRun.screens( output );
 
 		Assert.Contains( "button Resume at (508, 360)", s[0] );
 		Assert.Contains( "button state Game at (640, 360)", s[0] );
@@ -158,7 +140,7 @@ public class RoundTests
 	public void quittingFromThePauseScreenBanksNoRoundCoins()
 	{
 		GameRun run = new GameRun();
-		string[] s = screens( run.play( steps( toRound, room1, cooler, door, intoRoom2, "tap 1227 667;wait 0.5;tap 772 360;wait 3;screen" ) ) );
+		string[] s = GameRun.screens( run.play( toRound, room1, cooler, door, intoRoom2, "tap 1227 667;wait 0.5;tap 772 360;wait 3;screen" ) );
 
 		Assert.Contains( "'$25'", s[^2] );
 		Assert.StartsWith( "Menu", s[^1] );
@@ -172,7 +154,7 @@ public class RoundTests
 	[Fact]
 	public void keyBSwitchesTheRunningRoundToFirstPersonAndBack()
 	{
-		string[] s = screens( new GameRun().play( steps( toRound, "key B;wait 1;screen;key B;wait 1;screen" ) ) );
+		string[] s = GameRun.screens( new GameRun().play( toRound, "key B;wait 1;screen;key B;wait 1;screen" ) );
 
 		// In first person the camera sits in the character's head, so the character is out of view.
 		Assert.Contains( "button Pause", s[0] );

@@ -21,20 +21,6 @@ public class ServicesTests
 	const string ROUND = "tap 366 454;wait 6";
 	const string STORE = "tap 1230 665;wait 2";
 
-	/// <summary>A data folder whose save starts with the given "key=value" texts.</summary>
-	static GameRun seeded( params string[] values )
-	{
-		GameRun run = new GameRun();
-		string json = string.Join( ",", values.Select( v => "\"" + v.Split( '=' )[0] + "\":{\"string\":\"" + v.Split( '=' )[1] + "\"}" ) );
-		File.WriteAllText( Path.Combine( run.dataDir, "prefs.json" ), "{" + json + "}" );
-		return run;
-	}
-
-	static string play( GameRun run, params string[] paths )
-	{
-		return run.play( string.Join( ";", paths ).Split( ';' ) );
-	}
-
 	static int coins( GameRun run )
 	{
 		return int.Parse( run.savedValue( "Coins" ) );
@@ -49,7 +35,7 @@ public class ServicesTests
 	public void purchaseMarkedBoughtThroughBillingIsPaidAndRemovesAds()
 	{
 		// In-process: only the test's own call can mark a product bought in the billing stand-in.
-		GameRun run = seeded( "Coins=20000", "RoundCount=4", "freeRewardC=1", "TutorialsRewarder=1" );
+		GameRun run = new GameRun( "Coins=20000", "RoundCount=4", "freeRewardC=1", "TutorialsRewarder=1" );
 		StringWriter output = new StringWriter();
 		Action<string> log = Engine.log;
 		Engine.log = output.WriteLine;
@@ -82,8 +68,8 @@ public class ServicesTests
 	[Fact]
 	public void storeShowsItsPacksAndAnUnpaidPurchasePaysNothing()
 	{
-		GameRun run = seeded( "Coins=20000", "RoundCount=4", "freeRewardC=1", "TutorialsRewarder=1" );
-		string output = play( run, MENU, SHOP, "screen", STORE, "screen",
+		GameRun run = new GameRun( "Coins=20000", "RoundCount=4", "freeRewardC=1", "TutorialsRewarder=1" );
+		string output = run.play( MENU, SHOP, "screen", STORE, "screen",
 			"tap 375 469;tap 640 469;tap 905 469;tap 74 665;wait 1;tap 285 665;wait 1;saved" );
 
 		foreach ( string s in new[] { "button OpenStoreKit", "button BuyCoinDoubler", "button BuyCoinMagnet", "string 'Pick Coin Pack'",
@@ -106,8 +92,8 @@ public class ServicesTests
 	[InlineData( "RoundCount=3 adsRemoved=1", 0 )]
 	public void advertsShowAtStartupAndOnLeavingTheMenuEveryThirdRound( string save, int shown )
 	{
-		GameRun run = seeded( save.Split( ' ' ) );
-		string output = play( run, MENU, SHOP, LEVELS, BACK, BACK, SHOP );
+		GameRun run = new GameRun( save.Split( ' ' ) );
+		string output = run.play( MENU, SHOP, LEVELS, BACK, BACK, SHOP );
 
 		Assert.Equal( shown, output.Split( '\n' ).Count( l => l.StartsWith( "[ads]" ) && l.Contains( " shown" ) ) );
 	}
@@ -126,8 +112,8 @@ public class ServicesTests
 	[Fact]
 	public void coinGuyPlaysTheRewardedVideoAndTheLotteryPaysTheDigitsItStopsOn()
 	{
-		GameRun run = seeded( "Coins=20000", "RoundCount=4", "freeRewardC=1", "TutorialsRewarder=1" );
-		string output = play( run, MENU, SHOP, LEVELS, BACK, BACK, "wait 2;screen;tap 531 11;wait 1.5",
+		GameRun run = new GameRun( "Coins=20000", "RoundCount=4", "freeRewardC=1", "TutorialsRewarder=1" );
+		string output = run.play( MENU, SHOP, LEVELS, BACK, BACK, "wait 2;screen;tap 531 11;wait 1.5",
 			"tap 640 360;wait 0.3;tap 640 360;wait 0.3;tap 640 360;screen;wait 8;saved" );
 
 		Assert.Contains( "button3d CoinManClippy OpenCoinGuyAdvert", output );
@@ -148,8 +134,8 @@ public class ServicesTests
 	[Fact]
 	public void playGamesSignsInFromTheMenuUnlocksModesAndTakesTheScore()
 	{
-		GameRun run = seeded( "Coins=20000", "RoundCount=2", "gpg_auth=1" );
-		string output = play( run, MENU, "screen;tap 635 55;wait 1;screen;tap 969 452;wait 0.5;tap 287 423;wait 0.5",
+		GameRun run = new GameRun( "Coins=20000", "RoundCount=2", "gpg_auth=1" );
+		string output = run.play( MENU, "screen;tap 635 55;wait 1;screen;tap 969 452;wait 0.5;tap 287 423;wait 0.5",
 			SHOP, LEVELS, "tap 885 454;wait 1;answer BUY;wait 1", ROUND, "wait 74" );
 
 		Assert.Contains( "button GSigninPressed", output );
@@ -168,8 +154,8 @@ public class ServicesTests
 	[Fact]
 	public void analyticsGetsTheStoreRoundAndResultEvents()
 	{
-		GameRun run = seeded( "Coins=20000", "RoundCount=2" );
-		string output = play( run, MENU, SHOP, STORE, "tap 640 64;wait 1", LEVELS, ROUND, "wait 74" );
+		GameRun run = new GameRun( "Coins=20000", "RoundCount=2" );
+		string output = run.play( MENU, SHOP, STORE, "tap 640 64;wait 1", LEVELS, ROUND, "wait 74" );
 
 		Assert.Contains( "[analytics] design Monetization: Visited coin store", output );
 		Assert.Contains( "[analytics] design RoundData: Played Vanilla", output );
@@ -182,9 +168,9 @@ public class ServicesTests
 	public void dailyRewardIsPaidOnTheMenuOnceADay()
 	{
 		DateTime now = DateTime.Now;
-		GameRun run = seeded( "Coins=20000", "RoundCount=3", "freeRewardC=1", "TutorialsRewarder=1", "DaysInARow=4",
+		GameRun run = new GameRun( "Coins=20000", "RoundCount=3", "freeRewardC=1", "TutorialsRewarder=1", "DaysInARow=4",
 			"NextRewardTime=" + u( now.Date ), "LastRewardTime=" + u( now.AddDays( -1 ) ) );
-		string output = play( run, "wait 5;screen;wait 1;screen;saved" );
+		string output = run.play( "wait 5;screen;wait 1;screen;saved" );
 
 		int paid = coins( run ) - 20000;
 		if ( now.DayOfWeek == DayOfWeek.Friday ) {
@@ -199,7 +185,7 @@ public class ServicesTests
 		Assert.StartsWith( now.ToString( "yyyy-MM-dd" ), run.savedValue( "LastRewardTime" ) );
 
 		// No second reward the same day.
-		play( run, "wait 6;saved" );
+		run.play( "wait 6;saved" );
 		Assert.Equal( 20000 + paid, coins( run ) );
 		Assert.Equal( "5", run.savedValue( "DaysInARow" ) );
 	}
@@ -208,9 +194,9 @@ public class ServicesTests
 	public void dailyStreakStartsAgainAfterAMissedDay()
 	{
 		DateTime now = DateTime.Now;
-		GameRun run = seeded( "RoundCount=3", "DaysInARow=4", "NextRewardTime=" + u( now.Date.AddDays( -1 ) ),
+		GameRun run = new GameRun( "RoundCount=3", "DaysInARow=4", "NextRewardTime=" + u( now.Date.AddDays( -1 ) ),
 			"LastRewardTime=" + u( now.AddDays( -2 ) ) );
-		play( run, "wait 6;saved" );
+		run.play( "wait 6;saved" );
 
 		Assert.Equal( "1", run.savedValue( "DaysInARow" ) );
 	}
@@ -220,9 +206,9 @@ public class ServicesTests
 	[InlineData( "visitedFacebook=1", "Show", "http://play.google.com/store/apps/details?id=", "visitedPromo" )]
 	public void clippyAfterAnOddRoundOpensFacebookThenThePromotedGame( string visited, string clippyEvent, string url, string savedKey )
 	{
-		GameRun run = seeded( "RoundCount=2", visited );
+		GameRun run = new GameRun( "RoundCount=2", visited );
 		// A round started and quit through the pause menu, then the prompt two seconds into the menu.
-		string output = play( run, MENU, SHOP, LEVELS, ROUND, "tap 1227 667;wait 1;tap 772 360;wait 4;screen;tap 531 11;wait 1;saved" );
+		string output = run.play( MENU, SHOP, LEVELS, ROUND, "tap 1227 667;wait 1;tap 772 360;wait 4;screen;tap 531 11;wait 1;saved" );
 
 		Assert.Contains( "button3d Clippy " + clippyEvent, output );
 		Assert.Contains( "[url] " + url, output );
@@ -232,8 +218,8 @@ public class ServicesTests
 	[Fact]
 	public void backOnTheMenuAsksToQuitAndOnlyQuitEndsTheProgram()
 	{
-		GameRun run = seeded( "RoundCount=3" );
-		string output = play( run, MENU, "back;wait 1;answer cancel;wait 1;back;wait 1;answer Quit;screen" );
+		GameRun run = new GameRun( "RoundCount=3" );
+		string output = run.play( MENU, "back;wait 1;answer cancel;wait 1;back;wait 1;answer Quit;screen" );
 
 		Assert.Equal( 2, Regex.Matches( output, Regex.Escape( "[dialog] Quit the game | Are you sure? | [Quit] [Cancel]" ) ).Count );
 		Assert.DoesNotContain( "state ", output );	// the program ended before the screen command
@@ -242,9 +228,9 @@ public class ServicesTests
 	[Fact]
 	public void suspendFlushesSavesAndPausesTheRoundAndResumeRunsTheChecksAgain()
 	{
-		GameRun run = seeded( "RoundCount=2", "ofs=4" );
+		GameRun run = new GameRun( "RoundCount=2", "ofs=4" );
 		// The store dialog of the first-person card counts a visit (ofs 5); the resume after it unlocks.
-		string output = play( run, MENU, SHOP, LEVELS, "tap 1059 454;wait 1;answer Open store;pause;resume;wait 1", ROUND, "pause;screen" );
+		string output = run.play( MENU, SHOP, LEVELS, "tap 1059 454;wait 1;answer Open store;pause;resume;wait 1", ROUND, "pause;screen" );
 
 		Assert.Contains( "[analytics] design Virality: Unlocked fps mode", output );
 		Assert.Equal( "1", run.savedValue( "fps" ) );
