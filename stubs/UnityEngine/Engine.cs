@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the host-facing Engine API and the player loop (see CONVENTIONS.md).
+// Stand-in for the Unity engine: the host-facing Engine API and the player loop (the host and the tests drive the engine only through it).
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Resources, reading placeholder assets and prefabs from <output>/Resources/**.json (format in CONVENTIONS.md).
+// Stand-in for the Unity engine: Resources, reading placeholder assets and prefabs from <output>/Resources/**.json (format in README.md).
 using System;
 using System.Collections;
 using System.Collections.Generic;
