@@ -6,9 +6,7 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject
 	{
-		internal readonly string m_className;
-
-		internal AndroidJavaObject(string className) { m_className = className; }
+		internal AndroidJavaObject(string className) { }
 
 		// answers as an app that isn't there: false, 0 or null
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }

@@ -95,15 +95,8 @@ namespace UnityEngine
 				if (!child.m_destroyed) cloneTree(child.m_gameObject, go.m_transform, map);
 			// register the live components (woken later, once every field is copied)
 			foreach (Component c in go.m_components)
-				if (!(c is Transform)) registerLive(c);
+				Scene.register(c);
 			return go;
-		}
-
-		static void registerLive(Component c)
-		{
-			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null) Scene.behaviours.Add(mb);
-			else Scene.engineComponents.Add(c);
 		}
 
 		static void copyComponent(Component from, Component to, Dictionary<Object, Object> map)

@@ -107,9 +107,7 @@ namespace UnityEngine
 				Type req = ((RequireComponent)a).m_Type0;
 				if (req != null && GetComponent(req) == null) AddComponent(req);
 			}
-			Component c = Component.create(componentType, this);
-			Serialization.fillDefaults(c);
-			m_components.Add(c);
+			Component c = addComponentNoWake(componentType);
 			Scene.componentAdded(c);
 			return c;
 		}
@@ -150,7 +148,7 @@ namespace UnityEngine
 
 		internal Component GetComponentInChildren(Type type)
 		{
-			if (!activeInHierarchyOrAsset) return null;
+			if (!activeInHierarchy) return null;
 			return findInChildren(this, type);
 		}
 
@@ -175,7 +173,7 @@ namespace UnityEngine
 		internal T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
 			List<T> list = new List<T>();
-			if (includeInactive || activeInHierarchyOrAsset) collect(this, list, includeInactive);
+			if (includeInactive || activeInHierarchy) collect(this, list, includeInactive);
 			return list.ToArray();
 		}
 
@@ -185,18 +183,6 @@ namespace UnityEngine
 				if (!c.m_destroyed && c is T) list.Add((T)c);
 			foreach (Transform child in go.m_transform.m_children)
 				if (!child.m_destroyed && (includeInactive || child.m_gameObject.m_activeSelf)) collect(child.m_gameObject, list, includeInactive);
-		}
-
-		// prefab assets are not in the scene, but their active flags still count for lookups
-		internal bool activeInHierarchyOrAsset
-		{
-			get
-			{
-				if (m_destroyed) return false;
-				for (Transform t = m_transform; t != null; t = t.m_parent)
-					if (!t.m_gameObject.m_activeSelf) return false;
-				return true;
-			}
 		}
 
 		// ---------- Unity 4 shortcut properties ----------

@@ -97,8 +97,6 @@ namespace UnityEngine
 		// a parameterless message of the player loop
 		internal static void call(MonoBehaviour mb, string name)
 		{
-			MethodInfo[] ms = find(mb.GetType(), name);
-			if (ms.Length == 0) return;
 			send(mb, name, null, false);
 		}
 
@@ -276,7 +274,7 @@ namespace UnityEngine
 
 		internal static void add(MonoBehaviour mb, string method, float time)
 		{
-			if (Messages.find(mb.GetType(), method).Length == 0)
+			if (!Messages.has(mb, method))
 			{
 				Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + method + " couldn't be called.");
 				return;

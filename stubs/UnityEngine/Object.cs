@@ -12,7 +12,6 @@ namespace UnityEngine
 		readonly int m_instanceId;
 		internal bool m_destroyed;
 		internal bool m_isAsset;          // loaded from Resources (prefab parts included): never in the scene
-		internal bool m_dontDestroyOnLoad;
 
 		public Object()
 		{
@@ -78,13 +77,9 @@ namespace UnityEngine
 			Scene.queueDestroy(obj, t);
 		}
 
+		// Scenes are only loaded additively here, so nothing is unloaded.
 		public static void DontDestroyOnLoad(Object target)
 		{
-			if (isNull(target)) return;
-			GameObject go = target as GameObject;
-			if (go == null && target is Component) go = ((Component)target).gameObject;
-			if (go != null) go.transform.root.gameObject.m_dontDestroyOnLoad = true;
-			else target.m_dontDestroyOnLoad = true;
 		}
 
 		// ---------- finding ----------

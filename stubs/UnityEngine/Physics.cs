@@ -60,7 +60,7 @@ namespace UnityEngine
 		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
-			float len = length(direction);
+			float len = direction.magnitude;
 			Vector3 dir = len > 1e-8f ? direction / len : Vector3.zero;
 			float reach = Math.Min(Math.Max(maxDistance, 0f), 1e5f);
 			foreach (Collider c in liveColliders())
@@ -195,7 +195,7 @@ namespace UnityEngine
 				stepBody(body, dt, own, statics, cmin, cmax);
 			}
 
-			updateTriggers();
+			updateTriggers(cols);
 		}
 
 		private static void stepBody(Rigidbody body, float dt, List<int> own, List<int> statics, Vector3[] cmin, Vector3[] cmax)
@@ -205,8 +205,8 @@ namespace UnityEngine
 			body.m_pendingAcceleration = Vector3.zero;
 			body.m_pendingAngularAcceleration = Vector3.zero;
 			if (body.useGravity) v += gravity * dt;
-			v *= clamp01(1f - body.drag * dt);
-			w *= clamp01(1f - body.angularDrag * dt);
+			v *= Mathf.Clamp01(1f - body.drag * dt);
+			w *= Mathf.Clamp01(1f - body.angularDrag * dt);
 
 			RigidbodyConstraints k = body.constraints;
 			if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
@@ -215,7 +215,7 @@ namespace UnityEngine
 			if ((k & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
 			if ((k & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
 			if ((k & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
-			float spin = length(w);
+			float spin = w.magnitude;
 			if (spin > maxAngularVelocity)
 			{
 				w *= maxAngularVelocity / spin;
@@ -228,7 +228,7 @@ namespace UnityEngine
 			Joint joint = body.GetComponent<Joint>();
 			if (joint != null && !joint.m_broken)
 			{
-				float needed = body.mass * length(v) / dt;
+				float needed = body.mass * v.magnitude / dt;
 				if (joint.breakForce <= 0f || needed > joint.breakForce)
 				{
 					joint.m_broken = true;
@@ -308,12 +308,12 @@ namespace UnityEngine
 			if (grounded)
 			{
 				float slide = (float)Math.Sqrt(v.x * v.x + v.z * v.z);
-				float loss = groundFriction * length(gravity) * dt;
+				float loss = groundFriction * gravity.magnitude * dt;
 				float keep = slide > loss ? (slide - loss) / slide : 0f;
 				v.x *= keep;
 				v.z *= keep;
-				w *= clamp01(1f - groundSpinDamping * dt);
-				spin = length(w);
+				w *= Mathf.Clamp01(1f - groundSpinDamping * dt);
+				spin = w.magnitude;
 			}
 
 			if (move.x != 0f || move.y != 0f || move.z != 0f)
@@ -351,9 +351,8 @@ namespace UnityEngine
 		/// CharacterController): new overlaps get OnTriggerEnter, ended ones OnTriggerExit, on both
 		/// objects. Pairs whose collider was destroyed, disabled or deactivated end without a message.
 		/// </summary>
-		private static void updateTriggers()
+		private static void updateTriggers(List<Collider> cols)
 		{
-			List<Collider> cols = liveColliders();
 			int n = cols.Count;
 			Vector3[] cmin = new Vector3[n], cmax = new Vector3[n];
 			Rigidbody[] bodies = new Rigidbody[n];
@@ -451,17 +450,7 @@ namespace UnityEngine
 			return v;
 		}
 
-		internal static float length(Vector3 v)
-		{
-			return (float)Math.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
-		}
-
-		private static float clamp01(float f)
-		{
-			return f < 0f ? 0f : (f > 1f ? 1f : f);
-		}
-
-		private static Vector3 clamp(Vector3 p, Vector3 min, Vector3 max)
+		internal static Vector3 clamp(Vector3 p, Vector3 min, Vector3 max)
 		{
 			return new Vector3(Math.Min(Math.Max(p.x, min.x), max.x), Math.Min(Math.Max(p.y, min.y), max.y), Math.Min(Math.Max(p.z, min.z), max.z));
 		}
@@ -516,30 +505,20 @@ namespace UnityEngine
 			Vector3 x = new Vector3(1f, 0f, 0f), y = new Vector3(0f, 1f, 0f), z = new Vector3(0f, 0f, 1f);
 			Vector3[] axes =
 			{
-				x, y, z, cross(e1, e2),
-				cross(e1, x), cross(e1, y), cross(e1, z),
-				cross(e2, x), cross(e2, y), cross(e2, z)
+				x, y, z, Vector3.Cross(e1, e2),
+				Vector3.Cross(e1, x), Vector3.Cross(e1, y), Vector3.Cross(e1, z),
+				Vector3.Cross(e2, x), Vector3.Cross(e2, y), Vector3.Cross(e2, z)
 			};
 			foreach (Vector3 n in axes)
 			{
 				if (n.x * n.x + n.y * n.y + n.z * n.z < 1e-12f) continue;
-				float d0 = dot(v0, n), d1 = dot(v1, n), d2 = dot(v2, n), d3 = dot(v3, n);
+				float d0 = Vector3.Dot(v0, n), d1 = Vector3.Dot(v1, n), d2 = Vector3.Dot(v2, n), d3 = Vector3.Dot(v3, n);
 				float lo = Math.Min(Math.Min(d0, d1), Math.Min(d2, d3));
 				float hi = Math.Max(Math.Max(d0, d1), Math.Max(d2, d3));
 				float r = half.x * Math.Abs(n.x) + half.y * Math.Abs(n.y) + half.z * Math.Abs(n.z);
 				if (lo > r || hi < -r) return false;
 			}
 			return true;
-		}
-
-		private static float dot(Vector3 a, Vector3 b)
-		{
-			return a.x * b.x + a.y * b.y + a.z * b.z;
-		}
-
-		private static Vector3 cross(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
 		private sealed class ReferenceComparer<T> : IEqualityComparer<T> where T : class

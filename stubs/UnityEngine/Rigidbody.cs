@@ -192,7 +192,7 @@ namespace UnityEngine
 		{
 			if (isKinematic) return;
 			Vector3 closest = ClosestPointOnBounds(explosionPosition);
-			float distance = Physics.length(closest - explosionPosition);
+			float distance = (closest - explosionPosition).magnitude;
 			float scale = 1f;
 			if (explosionRadius > 0f)
 			{
@@ -202,7 +202,7 @@ namespace UnityEngine
 			Vector3 source = explosionPosition;
 			source.y -= upwardsModifier;
 			Vector3 dir = worldCenterOfMass - source;
-			float len = Physics.length(dir);
+			float len = dir.magnitude;
 			dir = len > 1e-6f ? dir / len : new Vector3(0f, 1f, 0f);
 			AddForce(dir * (explosionForce * scale), mode);
 		}
@@ -212,10 +212,7 @@ namespace UnityEngine
 		{
 			Vector3 min, max;
 			if (!getBox(out min, out max, true)) return transform.position;
-			return new Vector3(
-				Math.Min(Math.Max(position.x, min.x), max.x),
-				Math.Min(Math.Max(position.y, min.y), max.y),
-				Math.Min(Math.Max(position.z, min.z), max.z));
+			return Physics.clamp(position, min, max);
 		}
 
 		/// <summary>Stops the body until a force or a new velocity wakes it.</summary>

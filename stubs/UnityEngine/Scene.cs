@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> gameObjects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		internal static readonly List<Component> engineComponents = new List<Component>();
 		static readonly List<MonoBehaviour> s_pendingStart = new List<MonoBehaviour>();
 
 		sealed class DestroyEntry { public Object obj; public double due; }
@@ -26,11 +25,10 @@ namespace UnityEngine
 			if (c.m_gameObject.activeInHierarchy) wake(c);
 		}
 
-		static void register(Component c)
+		internal static void register(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null) behaviours.Add(mb);
-			else if (!(c is Transform)) engineComponents.Add(c);
 		}
 
 		// Awake (once) and OnEnable for one component of an active object
@@ -259,7 +257,6 @@ namespace UnityEngine
 					catch (Exception e) { Messages.reportException(e); }
 				}
 				c.m_destroyed = true;
-				engineComponents.Remove(c);
 			}
 		}
 
@@ -275,7 +272,6 @@ namespace UnityEngine
 			}
 			gameObjects.Clear();
 			behaviours.Clear();
-			engineComponents.Clear();
 			s_pendingStart.Clear();
 			s_destroyQueue.Clear();
 		}
