@@ -22,8 +22,6 @@ public static class GameHost
 	const int layerUi2D = 8;
 	const int layerUi3D = 9;
 
-	static bool gameSceneBuilt;
-
 	/// <summary>
 	/// Resets the engine, sets the device up, builds scene 0 and runs frames until SceneLoader has
 	/// loaded scene 1 (the game scene).
@@ -38,12 +36,11 @@ public static class GameHost
 		Engine.setPersistentDataPath( dataDir );
 		Engine.onLoadLevel = buildScene;
 
-		gameSceneBuilt = false;
 		buildScene( 0 );
-		for ( int i = 0; i < 10 && !gameSceneBuilt; i++ ) {
+		for ( int i = 0; i < 10 && Application.loadedLevel != 1; i++ ) {
 			Engine.runFrame();
 		}
-		if ( !gameSceneBuilt ) {
+		if ( Application.loadedLevel != 1 ) {
 			throw new InvalidOperationException( "scene 0 did not load scene 1" );
 		}
 	}
@@ -93,8 +90,6 @@ public static class GameHost
 		new GameObject( "ValvorioAdManager" ).AddComponent<ValvorioAdManager>();
 		new GameObject( "AppSuspension" ).AddComponent<AppSuspension>();
 		new GameObject( "AndroidBackButton" ).AddComponent<AndroidBackButton>();
-
-		gameSceneBuilt = true;
 	}
 
 	static Transform point( string name, Transform parent, Vector3 position, Vector3 euler )
@@ -301,19 +296,29 @@ public static class GameHost
 
 	/// <summary>
 	/// The stand-in's PlayerPrefs can't list its keys, so the values are saved and read back from
-	/// prefs.json ({ "key": { "int"|"float"|"string": value }, ... }).
+	/// prefs.json.
 	/// </summary>
 	static void printSaved( TextWriter output )
 	{
 		PlayerPrefs.Save();
-		string file = Path.Combine( Application.persistentDataPath, "prefs.json" );
-		if ( !File.Exists( file ) ) return;
+		foreach ( KeyValuePair<string, string> value in savedValues( Application.persistentDataPath ) ) {
+			output.WriteLine( value.Key + " = " + value.Value );
+		}
+	}
+
+	/// <summary>The values saved in a data folder's prefs.json ({ "key": { "int"|"float"|"string": value }, ... }), as text.</summary>
+	public static Dictionary<string, string> savedValues( string dataDir )
+	{
+		string file = Path.Combine( dataDir, "prefs.json" );
+		Dictionary<string, string> values = new Dictionary<string, string>();
+		if ( !File.Exists( file ) ) return values;
 		using ( JsonDocument doc = JsonDocument.Parse( File.ReadAllText( file ) ) ) {
 			foreach ( JsonProperty key in doc.RootElement.EnumerateObject() ) {
 				foreach ( JsonProperty value in key.Value.EnumerateObject() ) {
-					output.WriteLine( key.Name + " = " + ( value.Value.ValueKind == JsonValueKind.String ? value.Value.GetString() : value.Value.GetRawText() ) );
+					values[key.Name] = value.Value.ValueKind == JsonValueKind.String ? value.Value.GetString() : value.Value.GetRawText();
 				}
 			}
 		}
+		return values;
 	}
 }

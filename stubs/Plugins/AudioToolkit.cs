@@ -1,6 +1,6 @@
 // Stand-in for the ClockStone Audio Toolkit (AudioController, AudioCategory, AudioItem, AudioSubItem,
 // AudioObject), with the project's additions stopCategory and DestroyAllPausedInCategory. It keeps the
-// audio state the game asks about and plays no sound: the categories and their volumes, the items, the
+// audio state the game asks about and plays no sound: the categories, the items, the
 // global volume, what plays (music separately) and what is paused. A played item that does not loop stops
 // after its clip's length; music and Loop items play until stopped. Time runs unscaled, as audio does.
 // AudioModule instantiates the controller from the Resources prefab "AudioController".
@@ -126,13 +126,9 @@ public class AudioController : MonoBehaviour
 		return instance != null ? instance.globalVolume : 1f;
 	}
 
+	// No sound plays, so a category's volume changes nothing.
 	public static void SetCategoryVolume(string categoryName, float volume)
 	{
-		AudioCategory category = GetCategory(categoryName);
-		if (category != null)
-		{
-			category.volume = volume;
-		}
 	}
 
 	// ---- playing ----
@@ -300,7 +296,6 @@ public class AudioController : MonoBehaviour
 		AudioSubItem subItem = item.nextSubItem();
 		AudioObject audioObject = gameObject.AddComponent<AudioObject>();
 		audioObject.item = item;
-		audioObject.volume = volume;
 		audioObject.loop = isMusic || item.Loop;
 		audioObject.remainingTime = delay + AudioSubItem.lengthOf(subItem);
 		audioObjects.Add(audioObject);
@@ -321,7 +316,6 @@ public class AudioController : MonoBehaviour
 public class AudioCategory
 {
 	internal readonly string name;
-	internal float volume = 1f;
 
 	internal AudioCategory(string name)
 	{
@@ -383,7 +377,6 @@ public class AudioSubItem
 public class AudioObject : MonoBehaviour
 {
 	internal AudioItem item;
-	internal float volume;
 	internal bool loop;
 	internal bool paused;
 	// Seconds left until a non-looping object ends (its delay included).

@@ -1,8 +1,6 @@
 // Stand-in for the GameAnalytics SDK pieces the game calls and src/GameAnalyticsSDK lacks (the GameAnalytics
-// API class, GA_Wrapper and the GameAnalyticsSDK.Setup namespace): every event is recorded in
-// GA_Wrapper.recordedEvents for the run (cleared by Engine.reset) and reported ("[analytics] ..."). Nothing
-// is sent anywhere.
-using System.Collections.Generic;
+// API class, GA_Wrapper and the GameAnalyticsSDK.Setup namespace): every event is reported
+// ("[analytics] ..."). Nothing is sent anywhere.
 using UnityEngine;
 
 namespace GameAnalyticsSDK
@@ -27,19 +25,6 @@ namespace GameAnalyticsSDK
 
 	public static class GA_Wrapper
 	{
-		/// <summary>
-		/// FOR THE HOST AND TESTS: every event of the run, in order, as the text that was reported
-		/// (without the "[analytics] " tag), e.g. "design Progress: Played game 1",
-		/// "design results:score per play:Bat = 1200", "business USD 199 coinPack iap001 shop",
-		/// "error GAErrorSeverityError message".
-		/// </summary>
-		public static readonly List<string> recordedEvents = new List<string>();
-
-		static GA_Wrapper()
-		{
-			Engine.onReset += () => recordedEvents.Clear();
-		}
-
 		public static void AddDesignEvent(string eventName)
 		{
 			record("design " + eventName);
@@ -62,7 +47,6 @@ namespace GameAnalyticsSDK
 
 		private static void record(string analyticsEvent)
 		{
-			recordedEvents.Add(analyticsEvent);
 			Engine.report("[analytics] " + analyticsEvent);
 		}
 	}

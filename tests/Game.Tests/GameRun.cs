@@ -69,18 +69,7 @@ public class GameRun
 	/// <summary>The values the game has written to storage.</summary>
 	public Dictionary<string, string> saved()
 	{
-		string file = Path.Combine( dataDir, "prefs.json" );
-		Dictionary<string, string> values = new Dictionary<string, string>();
-		if ( !File.Exists( file ) ) return values;
-		using ( JsonDocument doc = JsonDocument.Parse( File.ReadAllText( file ) ) ) {
-			foreach ( JsonProperty p in doc.RootElement.EnumerateObject() ) {
-				// Each value is stored as { "int" | "float" | "string": value }.
-				foreach ( JsonProperty typed in p.Value.EnumerateObject() ) {
-					values[p.Name] = typed.Value.ValueKind == JsonValueKind.String ? typed.Value.GetString() : typed.Value.GetRawText();
-				}
-			}
-		}
-		return values;
+		return GameHost.savedValues( dataDir );
 	}
 
 	/// <summary>Each `screen` of an output, from its state line on, in order.</summary>
