@@ -150,7 +150,6 @@ public class FEntityEngine
 		m_entities[ _id ].visualData.anchorCount = count + 1;
 
 		_spriteEngine.anchorSprite( _spriteId, this, _id );
-		syncSprites( _id );
 	}
 
 	/// <summary>
@@ -173,7 +172,6 @@ public class FEntityEngine
 
 		m_entities[ _id ].position = _position;
 		m_entities[ _id ].zValue = _position.z;
-		syncSprites( _id );
 	}
 
 	public void setEntityRotation( int _id, Vector3 _rotation )
@@ -181,7 +179,6 @@ public class FEntityEngine
 		if( !isValid( _id ) ) return;
 
 		m_entities[ _id ].rotation = _rotation;
-		syncSprites( _id );
 	}
 
 	/// <summary>
@@ -192,7 +189,6 @@ public class FEntityEngine
 		if( !isValid( _id ) ) return;
 
 		m_entities[ _id ].visualData.scale = _scale;
-		syncSprites( _id );
 	}
 
 	/// <summary>
@@ -474,19 +470,15 @@ public class FEntityEngine
 		return new Vector2( b.x - a.x, b.y - a.y ).magnitude;
 	}
 
-	private bool isInside( int _id, Vector2 _screenPoint )
+	private bool isInside( int _id, int _touchId )
 	{
 		Vector2 centre = getEntityScreenPosition( _id );
 		Vector2 size = getEntityTouchScreenSize( _id );
 
-		float dx = _screenPoint.x - centre.x;
-		float dy = _screenPoint.y - centre.y;
-
 		if( m_touchIsRect[ _id ] )
-			return dx > -size.x * 0.5f && dx < size.x * 0.5f && dy > -size.y * 0.5f && dy < size.y * 0.5f;
+			return TouchManager2D.isTouchInside( _touchId, centre, size );
 
-		float radius = size.x * 0.5f;
-		return dx * dx + dy * dy < radius * radius;
+		return TouchManager2D.isTouchInside( _touchId, centre, size.x * 0.5f );
 	}
 
 	/// <summary>
@@ -524,7 +516,7 @@ public class FEntityEngine
 		m_touchOrder.Sort( compareTouchOrder );
 
 		int count = m_touchOrder.Count;
-		int[] order = m_touchOrder.ToArray();
+		List<int> order = m_touchOrder;
 		int[] serials = new int[ count ];
 		for( int n = 0; n < count; n += 1 )
 		{
@@ -561,7 +553,7 @@ public class FEntityEngine
 	private void handleTouch( int _id, int _touchId )
 	{
 		TouchStruct touch = TouchManager2D.touches[ _touchId ];
-		bool inside = isInside( _id, touch.position );
+		bool inside = isInside( _id, _touchId );
 		bool consume = m_entities[ _id ].touchData.consumeTouches;
 		bool tracked = m_entities[ _id ].touchData.fingerId >= 0 && m_entities[ _id ].touchData.fingerId == touch.fingerId;
 		bool free = m_entities[ _id ].touchData.fingerId < 0;

@@ -14,7 +14,6 @@ public class SpriteEngine
 {
 	internal static readonly Color NEUTRAL_COLOR = new Color( 0.5f, 0.5f, 0.5f, 1f );
 
-	private const float DEG_TO_RAD = 0.0174532925f;
 
 	public GameObject m_gameObject;
 	public SpriteEngineSprite[] m_sprites;
@@ -446,6 +445,18 @@ public class SpriteEngine
 			m_uv = new Vector2[ count * 4 ];
 			m_colors = new Color[ count * 4 ];
 			m_triangles = new int[ count * 6 ];
+
+			for( int k = 0; k < count; k += 1 )
+			{
+				int v = k * 4;
+				int t = k * 6;
+				m_triangles[ t ]     = v;
+				m_triangles[ t + 1 ] = v + 1;
+				m_triangles[ t + 2 ] = v + 2;
+				m_triangles[ t + 3 ] = v;
+				m_triangles[ t + 4 ] = v + 2;
+				m_triangles[ t + 5 ] = v + 3;
+			}
 		}
 
 		for( int k = 0; k < count; k += 1 )
@@ -460,8 +471,8 @@ public class SpriteEngine
 
 			float halfWidth = s.width * scale * 0.5f;
 			float halfHeight = s.height * scale * 0.5f;
-			float cos = Mathf.Cos( rotation * DEG_TO_RAD );
-			float sin = Mathf.Sin( rotation * DEG_TO_RAD );
+			float cos = Mathf.Cos( rotation * Mathf.Deg2Rad );
+			float sin = Mathf.Sin( rotation * Mathf.Deg2Rad );
 
 			int v = k * 4;
 			m_vertices[ v ]     = corner( position, -halfWidth, -halfHeight, cos, sin );
@@ -484,14 +495,6 @@ public class SpriteEngine
 			m_colors[ v + 1 ] = s.color;
 			m_colors[ v + 2 ] = s.color;
 			m_colors[ v + 3 ] = s.color;
-
-			int t = k * 6;
-			m_triangles[ t ]     = v;
-			m_triangles[ t + 1 ] = v + 1;
-			m_triangles[ t + 2 ] = v + 2;
-			m_triangles[ t + 3 ] = v;
-			m_triangles[ t + 4 ] = v + 2;
-			m_triangles[ t + 5 ] = v + 3;
 		}
 
 		m_mesh.Clear();
@@ -578,8 +581,8 @@ public class SpriteEngine
 	{
 		if( _degrees == 0f ) return _v;
 
-		float cos = Mathf.Cos( _degrees * DEG_TO_RAD );
-		float sin = Mathf.Sin( _degrees * DEG_TO_RAD );
+		float cos = Mathf.Cos( _degrees * Mathf.Deg2Rad );
+		float sin = Mathf.Sin( _degrees * Mathf.Deg2Rad );
 
 		return new Vector3( _v.x * cos - _v.y * sin, _v.x * sin + _v.y * cos, _v.z );
 	}

@@ -151,8 +151,7 @@ public static class T3D
 
 	public static void makeEventButton( GameObject _gameObject, PEventObject _pEventObject )
 	{
-		T3DEventActionButton button = _gameObject.AddComponent<T3DEventActionButton>();
-		button.setEvent( _pEventObject );
+		makeEventActionButton( _gameObject, _pEventObject, null );
 	}
 
 	public static T3DEventActionButton makeEventActionButton( GameObject _gameObject, PEventObject _pEventObject, System.Action _action )
