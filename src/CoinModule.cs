@@ -128,9 +128,9 @@ public class CoinModule : AbstractModule
             }
             if(coinEvent.purchasedCoins)
             {
-                // Moving the result baseline up to the pre-purchase balance keeps bought coins out
-                // of the next round's new-coin count.
-                lastCoinsInResult = SaveManager.loadValueInt("Coins");
+                // Moving the result baseline up by the bought coins keeps them out of the next
+                // result's new-coin count.
+                lastCoinsInResult += coinEvent.coinCount;
                 SaveManager.addToValue("Coins", coinEvent.coinCount); 
             }
             else if (!coinEvent.tappedCoin)

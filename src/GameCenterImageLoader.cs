@@ -113,15 +113,16 @@ public class GameCenterImageLoader : MonoBehaviour
 
 	public static void loadImagesFromDisk()
 	{
-		// Every file in persistent storage is indexed and then deleted, not only png files.
+		// Every png file in persistent storage is indexed; the files stay for later loads.
 		string[] path = System.IO.Directory.GetFiles(Application.persistentDataPath);
 		path = System.IO.Directory.GetFiles (Application.persistentDataPath);
 
 		foreach(string file in path)
 		{
-			addImagePath(file);
-			// The path is kept but the file removed, so a later load of it may find nothing.
-			System.IO.File.Delete(file);
+			if(file.EndsWith(".png"))
+			{
+				addImagePath(file);
+			}
 		}
 	}
 

@@ -102,5 +102,7 @@ public class GamecenterImageGallery : MonoBehaviour
 		instance = obj.AddComponent<GamecenterImageGallery>();
 		images = new Dictionary<string, Texture2D>();
 		proseccQueue = new Queue<string>();
+		// A load cut off with the old host object will never complete, so none is in progress.
+		proseccing = false;
 	}
 }

@@ -371,7 +371,7 @@ public class NewCheevosModuleAndroid : AbstractModule
                 
                 if( _newScore >= scoreRequired )
                 {
-                    waitingForReportingScore.Add(achievement.achievementId, achievement);
+                    waitingForReportingScore[achievement.achievementId] = achievement;
                 }
             }
         }

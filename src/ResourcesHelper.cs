@@ -4,13 +4,10 @@ using System.Collections.Generic;
 
 public static class ResourcesHelper
 {
-	/// <summary>
-	/// Convert.ChangeType requires the loaded object to implement IConvertible.
-	/// </summary>
 	public static T Load<T>( string _resourcePath ) where T : UnityEngine.Object
 	{
 		var resource = Resources.Load( _resourcePath, typeof( T ) );
-		return (T)Convert.ChangeType( resource, typeof( T ) );
+		return (T)resource;
 	}
 	
 	public static T[] LoadAllAssetsOfType<T>( string _resourcePath ) where T : UnityEngine.Object
