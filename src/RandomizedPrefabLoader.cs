@@ -42,10 +42,9 @@ public class RandomizedPrefabLoader : PrefabLoader
         for ( int i = 0; i < prefabData.Length; i++ )
             activationList.Add ( i );
 
-        // The int overload of Random.Range excludes the upper bound, so the count runs from min to
-        // max minus one. With min 2 and max 5 it is 2, 3 or 4, and it is min when the two are
-        // equal.
-        int count = UnityEngine.Random.Range ( minItemCount, maxItemCount );
+        // The int overload of Random.Range excludes the upper bound, hence the + 1: with min 2 and
+        // max 5 the count is 2, 3, 4 or 5.
+        int count = UnityEngine.Random.Range ( minItemCount, maxItemCount + 1 );
 
         // Removes random entries until count remain, and the survivors keep their relative order.
         while ( activationList.Count > count )

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -160,5 +164,30 @@ public class RoundTests
 		Assert.Contains( "button Pause", s[0] );
 		Assert.DoesNotContain( "object Character0", s[0] );
 		Assert.Contains( "object Character0", s[1] );
+	}
+
+	[Fact]
+	public void theServerRoomSometimesHoldsItsMaximumOfThreeMonitors()
+	{
+		// In-process: the server room asks for two to three of its three monitors.
+		GameRun run = new GameRun();
+		StringWriter output = new StringWriter();
+		Action<string> log = Engine.log;
+		Engine.log = output.WriteLine;
+		List<int> counts = new List<int>();
+		try {
+			GameHost.start( run.dataDir );
+			for ( int i = 0; i < 8; i++ ) {
+				GameObject room = (GameObject)UnityEngine.Object.Instantiate( Resources.Load( "NewRoomLoaderFolder/Level3/RoomLoader_L3_Server" ) );
+				Transform monitors = room.transform.FindChild( "Monitors" );
+				monitors.GetComponent<RandomizedPrefabLoader>().activateAllLoaded();
+				counts.Add( monitors.Cast<Transform>().Count( t => t.name.StartsWith( "ob_monitor" ) ) );
+			}
+		} finally {
+			Engine.log = log;
+		}
+		Assert.DoesNotContain( "Exception", output.ToString() );
+		Assert.All( counts, n => Assert.InRange( n, 2, 3 ) );
+		Assert.Contains( 3, counts );
 	}
 }
