@@ -100,6 +100,10 @@ public class PrinterJamLoader : MonoBehaviour {
 		}
 
 		carusell.rotateToNext();
+
+		// With every spot blocked nothing is tracked, so no destruction would start the next wave.
+		if (itemsToDestroy.Count == 0)
+			onPrintersDestroyed();
 	}
 
 	void spawnPrinter(Vector3 _spawnPosition, Quaternion _spawnRoation, bool allowedSkip) {
