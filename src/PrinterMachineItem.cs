@@ -18,7 +18,7 @@ public class PrinterMachineItem : MonoBehaviour {
 		var randomR = Random.Range(0, 360);
 
 		// round the rotation to the nearest angleMode.
-		var ratioR = randomR/rotationAngleMode;
+		var ratioR = (float)randomR/rotationAngleMode;
 		var floor = Mathf.RoundToInt(ratioR)*rotationAngleMode;
 
 		setRotation(floor);
