@@ -25,19 +25,15 @@ public class DoorHealth : CarPartHealth
 	
 	public override void changeHealthBy (int _change)
 	{
-		// The change is applied here and then again by the base call, so each hit counts twice.
-		currentHealth += _change;
-		currentHealth = Mathf.Clamp(currentHealth,0,maxHealth);
-		
 		base.changeHealthBy (_change);
 		
 		if (!doorReleased)
 		{
 			if (currentHealth < maxHealth * 0.7f)
 				releaseDoor();
-			if (currentHealth < maxHealth * 0.4f)
-				killSpring();
 		}
+		if (currentHealth < maxHealth * 0.4f)
+			killSpring();
 		
 		if(currentHealth <= 0)
 		{
@@ -47,10 +43,9 @@ public class DoorHealth : CarPartHealth
 	
 	private void killSpring()
 	{
-		if(springAlive)
+		if(springAlive && myJoint != null)
 		{
 			springAlive = false;
-			// Runs even when myJoint is null, which throws in that case.
 			myJoint.useSpring = false;
 		}
 	}

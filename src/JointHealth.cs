@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Breaks the joint at 0 health. The change is applied here and again by the base call.
+/// Breaks the joint at 0 health.
 /// </summary>
 public class JointHealth : CarPartHealth
 {
@@ -19,8 +19,6 @@ public class JointHealth : CarPartHealth
 	
 	public override void changeHealthBy (int _change)
 	{
-		currentHealth += _change;
-		currentHealth = Mathf.Clamp(currentHealth,0,maxHealth);
 		base.changeHealthBy (_change);
 		
 		if(currentHealth <= 0)
