@@ -71,8 +71,7 @@ public class ControllerGroup
         m_angle = m_transform.angle;
         m_rotation = Quaternion.AngleAxis(m_angle, Vector3.forward);
 
-        // Without UI both controls stay null, and the lock, unlock, attention and hide methods
-        // then throw because they do not check for null.
+        // Without UI both controls stay null, and the methods that use them skip them.
         if (showUI) {
             // create button controls
             m_joystickLeft = new ControllerJoystick(this);
@@ -125,7 +124,9 @@ public class ControllerGroup
 
     public void shootReleased()
     {
-        m_character.release();
+        if (m_character != null) {
+            m_character.release();
+        }
     }
 
     public void joystickMoved(Vector2 _direction)
@@ -176,7 +177,7 @@ public class ControllerGroup
     public void disableController()
     {
         // Release is sent before the controls are removed so the character does not stay attacking
-        // or moving; m_character must already be set.
+        // or moving.
         shootReleased();
         joystickReleased();
 
@@ -201,36 +202,36 @@ public class ControllerGroup
 
     public void lockMovement() 
     {
-        m_joystickLeft.lockControl();
+        if (m_joystickLeft != null) m_joystickLeft.lockControl();
     }
     
     public void unlockMovement()
     {
-        m_joystickLeft.unlockControl();
+        if (m_joystickLeft != null) m_joystickLeft.unlockControl();
     }
 
     public void lockAttack()
     {
-        m_joystickRight.lockControl();
+        if (m_joystickRight != null) m_joystickRight.lockControl();
     }
     
     public void unlockAttack()
     {
-        m_joystickRight.unlockControl();
+        if (m_joystickRight != null) m_joystickRight.unlockControl();
     }
 
     public void attentionMove()
     {
-        m_joystickLeft.startAttention();
+        if (m_joystickLeft != null) m_joystickLeft.startAttention();
     }
     
     public void attentionAttack()
     {
-        m_joystickRight.startAttention();
+        if (m_joystickRight != null) m_joystickRight.startAttention();
     }
 
     public void hideAttack()
     {
-        m_joystickRight.stopAttention();
+        if (m_joystickRight != null) m_joystickRight.stopAttention();
     }
 }
