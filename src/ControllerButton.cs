@@ -67,9 +67,9 @@ public class ControllerButton : BasicEntity
 
     public override void handleTouch(TouchEventType _type, bool _started, int _touchId)
     {
-        // While locked, every touch is dropped, including releases, so a press held when the lock
-        // starts never reaches shootReleased through this path.
-        if (isLocked) return;
+        // While locked, new touches are dropped; a press held when the lock starts still gets its
+        // release.
+        if (isLocked && !m_heldDown) return;
 
         switch (_type) {
             case TouchEventType.press:
@@ -82,12 +82,12 @@ public class ControllerButton : BasicEntity
                 if (_started) {
                     controller.shootReleased();
                 }
+                m_heldDown = false;
                 break;
             case TouchEventType.releaseOutside:
                 if (_started) {
                     controller.shootReleased();
                 }
-                // m_heldDown is cleared only on releaseOutside; a plain release leaves it true.
                 m_heldDown = false;
                 break;
             default:
