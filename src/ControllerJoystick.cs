@@ -205,9 +205,9 @@ public class ControllerJoystick : BasicEntity
         isAttentionOn = false;
         
         spriteEngine.removeTweens(m_joystickButtonId);
-        // Removing tweens mid-bounce can leave the sprite at any scale between 1 and 2, so scale 1
-        // is set back explicitly; m_scale is not restored.
-        spriteEngine.setSpriteScale(m_joystickButtonId, 1);
+        // Removing tweens mid-bounce can leave the sprite at any scale between 1 and 2, so the
+        // scale it was built with is set back explicitly.
+        spriteEngine.setSpriteScale(m_joystickButtonId, m_scale);
     }
     
     private void enableJoystickButton()
