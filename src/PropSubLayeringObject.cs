@@ -9,7 +9,7 @@ public class PropSubLayeringObject : PropLayeringObject {
     protected override void Awake(){
         if (!Application.isPlaying) {//Hack to get around layers being set when instantiating a prop in the editor
             // The array includes this component itself, because GetComponentsInChildren searches
-            // the object's own components too.
+            // the object's own components too; activate and deactivate skip it.
             subLayerers = gameObject.GetComponentsInChildren<PropLayeringObject>();
         } else {
             
@@ -18,7 +18,8 @@ public class PropSubLayeringObject : PropLayeringObject {
 
     public override void activate() {
 		for (int i = 0; i < subLayerers.Length; i++){
-			subLayerers[i].activate();
+			if (subLayerers[i] != this)
+				subLayerers[i].activate();
 		}
 	}
 
@@ -27,7 +28,8 @@ public class PropSubLayeringObject : PropLayeringObject {
 
     public override void deactivate() {
 		for (int i = 0; i < subLayerers.Length; i++){
-			subLayerers[i].deactivate();
+			if (subLayerers[i] != this)
+				subLayerers[i].deactivate();
 		}
 	}
 }
