@@ -26,8 +26,10 @@ public class Combiner : MonoBehaviour
           	combine[i].mesh = filters[i].sharedMesh;
          	// Baked in world space, so the holder should stay at identity transform.
          	combine[i].transform = filters[i].transform.localToWorldMatrix;
- 			// Children are deactivated so they are not drawn twice beside the combined mesh.
- 			filters[i].gameObject.SetActive (false);
+ 			// Children are deactivated so they are not drawn twice beside the combined mesh; the
+ 			// filter receiving it stays.
+ 			if (filters[i] != m_meshFilter)
+ 				filters[i].gameObject.SetActive (false);
  		}
        	combinedMesh.CombineMeshes(combine);
 		m_meshFilter.mesh = combinedMesh;
