@@ -10,7 +10,7 @@ public class TestRigidBodies : MonoBehaviour
 		m_rigidbody = rigidbody;
 	}
 
-	private void OnBecameHidden()
+	private void OnBecameInvisible()
 	{
 		if( m_rigidbody != null )
 		{
