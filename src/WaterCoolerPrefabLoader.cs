@@ -36,7 +36,7 @@ public class WaterCoolerPrefabLoader : RandomizedPrefabLoader
         for ( Int32 i = 0; i < prefabData.Length; i++ )
             activationList.Add ( i );
 
-        Int32 count = UnityEngine.Random.Range ( minItemCount, maxItemCount );
+        Int32 count = UnityEngine.Random.Range ( minItemCount, maxItemCount + 1 );
 
         while ( activationList.Count > count )
             activationList.RemoveAt ( UnityEngine.Random.Range ( 0, activationList.Count ) );
