@@ -270,7 +270,8 @@ public class LevelSelectionModule : AbstractModule
         levelCards.Add(pointlessLevelButton);
 
         width = levelCardPointless.GetComponent<Renderer>().bounds.extents.x;
-        sliderWidth += width * 0.5f;
+        sliderWidth += width;
+        sliderWidth += spacing;
 
         GameObject fpsModeCard = T3D.instantiateRaw("FpsModeCard");
         onClick = () => startFps(fpsModeCard);

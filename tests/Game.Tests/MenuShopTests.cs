@@ -14,7 +14,7 @@ public class MenuShopTests
 	// shop's first-round lesson.
 	const string SHOP = "wait 2;tap 640 307;wait 2";
 	const string LEVELS = SHOP + ";tap 1222 360;wait 2";
-	const string NORMAL = "tap 366 454;wait 1";
+	const string NORMAL = "tap 294 454;wait 1";
 
 	/// <summary>A save past the first round whose one-time gifts are paid, with the given values.</summary>
 	static GameRun seeded( params string[] values )
@@ -123,10 +123,10 @@ public class MenuShopTests
 	public void lockedModesShowTheirPriceAndUnlockForItToStartTheirRound()
 	{
 		GameRun run = seeded( "RoundCount=2", "Coins=10000" );
-		string[] shown = GameRun.screens( run.play( LEVELS + ";screen;tap 539 454;wait 1;answer BUY;wait 1;tap 712 454;wait 1;screen;" +
-			"back;wait 2;screen;tap 1222 360;wait 2;tap 539 454;wait 5;screen;saved" ) );
+		string[] shown = GameRun.screens( run.play( LEVELS + ";screen;tap 467 454;wait 1;answer BUY;wait 1;tap 640 454;wait 1;screen;" +
+			"back;wait 2;screen;tap 1222 360;wait 2;tap 467 454;wait 5;screen;saved" ) );
 
-		foreach ( string tag in new[] { "'$10000' at (539", "'$15000' at (712", "'$5000' at (885", "'GET FREE' at (1059" } ) {
+		foreach ( string tag in new[] { "'$10000' at (467", "'$15000' at (640", "'$5000' at (813", "'GET FREE' at (986" } ) {
 			Assert.Contains( "string " + tag, shown[0] );
 		}
 		Assert.Contains( "[dialog] Unlock for 10000 Coins? | Printer Jam: 60 seconds to smash as many printers as you can!", shown[0] );
@@ -174,5 +174,15 @@ public class MenuShopTests
 		// Granted on the offer, dropped on the way back, granted again for the round, dropped at its end.
 		Assert.Equal( new[] { "1", "0", "1", "0" }, values( output, grant ) );
 		Assert.All( values( output, other ), v => Assert.Equal( "0", v ) );
+	}
+
+	[Fact]
+	public void theFiveModeCardsAreCentredOnTheScreen()
+	{
+		string output = seeded( "RoundCount=2" ).play( LEVELS + ";screen" );
+		int[] x = Regex.Matches( output, @"button3d \w+ action at \((\d+), 454\)" ).Select( m => int.Parse( m.Groups[1].Value ) ).ToArray();
+
+		Assert.Equal( 5, x.Length );
+		Assert.InRange( x[0] + x[4], 1279, 1281 );
 	}
 }

@@ -10,7 +10,7 @@ public class ModeTests
 {
 	// Menu → disc → shop → go: the level selection with its cards.
 	static readonly string[] toLevelSelection = { "wait 8", "tap 640 307", "wait 3", "tap 1222 360", "wait 3" };
-	const string printerJamCard = "tap 539 454", carCard = "tap 712 454", pointlessCard = "tap 885 454", fpsCard = "tap 1059 454";
+	const string printerJamCard = "tap 467 454", carCard = "tap 640 454", pointlessCard = "tap 813 454", fpsCard = "tap 986 454";
 	const string attack = "tap 1000 300";
 
 	static GameRun seeded( params string[] values )

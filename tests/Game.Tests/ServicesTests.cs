@@ -18,7 +18,7 @@ public class ServicesTests
 	const string SHOP = "tap 640 307;wait 2";
 	const string LEVELS = "tap 1222 360;wait 2";
 	const string BACK = "tap 58 360;wait 2";
-	const string ROUND = "tap 366 454;wait 6";
+	const string ROUND = "tap 294 454;wait 6";
 	const string STORE = "tap 1230 665;wait 2";
 
 	static int coins( GameRun run )
@@ -136,7 +136,7 @@ public class ServicesTests
 	{
 		GameRun run = new GameRun( "Coins=20000", "RoundCount=2", "gpg_auth=1" );
 		string output = run.play( MENU, "screen;tap 635 55;wait 1;screen;tap 969 452;wait 0.5;tap 287 423;wait 0.5",
-			SHOP, LEVELS, "tap 885 454;wait 1;answer BUY;wait 1", ROUND, "wait 74" );
+			SHOP, LEVELS, "tap 813 454;wait 1;answer BUY;wait 1", ROUND, "wait 74" );
 
 		Assert.Contains( "button GSigninPressed", output );
 		Assert.Contains( "[playgames] authenticate", output );
@@ -230,7 +230,7 @@ public class ServicesTests
 	{
 		GameRun run = new GameRun( "RoundCount=2", "ofs=4" );
 		// The store dialog of the first-person card counts a visit (ofs 5); the resume after it unlocks.
-		string output = run.play( MENU, SHOP, LEVELS, "tap 1059 454;wait 1;answer Open store;pause;resume;wait 1", ROUND, "pause;screen" );
+		string output = run.play( MENU, SHOP, LEVELS, "tap 986 454;wait 1;answer Open store;pause;resume;wait 1", ROUND, "pause;screen" );
 
 		Assert.Contains( "[analytics] design Virality: Unlocked fps mode", output );
 		Assert.Equal( "1", run.savedValue( "fps" ) );
