@@ -12,7 +12,7 @@ public class T2DBackground : MonoBehaviour
 	{
 		spriteEngine = T2D.spriteEngine;
 		
-		T2DSpriteFrames.getFrame(9);
+		spriteFrame = T2DSpriteFrames.getFrame(9);
 		
 		spriteId = spriteEngine.addSprite( position, spriteFrame );
 		// Order -10 keeps the background behind other sprites; flash raises it to 3000.

@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -160,5 +163,28 @@ public class RoundTests
 		Assert.Contains( "button Pause", s[0] );
 		Assert.DoesNotContain( "object Character0", s[0] );
 		Assert.Contains( "object Character0", s[1] );
+	}
+
+	[Fact]
+	public void theLessonStartsWithAFlashDrawnInTheBackgroundsFrame()
+	{
+		// In-process, to see the sprite the flash draws.
+		GameRun run = new GameRun();
+		StringWriter output = new StringWriter();
+		Action<string> log = Engine.log;
+		Engine.log = output.WriteLine;
+		SpriteEngineSprite flash = null;
+		try {
+			GameHost.start( run.dataDir );
+			for ( int frame = 0; frame < 600 && flash == null; frame++ ) {
+				Engine.runFrame();
+				flash = T2D.spriteEngine.m_sprites.FirstOrDefault( s => s.alive && s.order == 3000 );
+			}
+		} finally {
+			Engine.log = log;
+		}
+		Assert.NotNull( flash );
+		Assert.NotNull( flash.frame );
+		Assert.DoesNotContain( "Exception", output.ToString() );
 	}
 }
