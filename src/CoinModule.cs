@@ -223,8 +223,8 @@ public class CoinModule : AbstractModule
     
     private void addCoins(int _addition)
     {
-        if(gameCoinText == null) {return;}
         currentGameCoins += _addition;
+        if(gameCoinText == null) {return;}
         gameCoinText.StopAllCoroutines();
         // Rolls from the previous total to the new one, so rapid taps restart the roll from the
         // right value.
