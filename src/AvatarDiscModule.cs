@@ -37,10 +37,6 @@ public class AvatarDiscModule : AbstractModule
 		
 				showDisc();
 				
-				// Before the first round the disc is all that shows.
-				if (SaveManager.loadValueInt("RoundCount") < 1)
-					break;
-				
 				StartCoroutine(showWings());
 				
 				// The buttons bounce to draw attention only on the second round, and only when no
