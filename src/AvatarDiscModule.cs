@@ -131,6 +131,9 @@ public class AvatarDiscModule : AbstractModule
 		
 		yield return new WaitForSeconds(0.25f);
 
+        T2D.safeDestroy(ref discWingLeft);
+        T2D.safeDestroy(ref discWingRight);
+
         discWingLeft = T2D.createSprite(T2DSpriteFrames.getFrame((int)T2DSpriteFramesID.DiscWingLeft), new Vector3(-270, 0-34, 0));
         discWingLeft.tweenInPosition();
 
