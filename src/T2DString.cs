@@ -235,9 +235,9 @@ public class T2DString : MonoBehaviour, T2DEntity
             {
                 fadeOut(0.8f);
             }
-            // Extra 0.5 seconds lets the fade out finish before the text is swapped, because
-            // setText rebuilds the sprites.
-            yield return new WaitForSeconds(tweenOutTime + 0.5f);
+            // Extra 0.5 seconds after the fade out's delay and length lets it finish before the
+            // text is swapped, because setText rebuilds the sprites.
+            yield return new WaitForSeconds((i == 0 ? 0f : 0.8f) + tweenOutTime + 0.5f);
             setText(_strings[i]);
             // Fade in runs on the freshly created string, since setText replaced the old one.
             fadeIn();
