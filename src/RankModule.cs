@@ -151,6 +151,7 @@ public class RankModule : AbstractModule {
 	
 	private void hideTitle() {
 		T2D.safeDestroy(ref rankUIText);
+		T2D.safeDestroy(ref rewardText);
 	}
 	
 	private void showTitle(string _title, float _tweenInDelay) {
