@@ -40,6 +40,8 @@ public class ScreenTextModule : AbstractModule
             case PEvent.ResetApplication:
                 StopAllCoroutines();
                 messageList.Clear();
+                T2D.safeDestroy<T2DString>(ref notificationString);
+                readyForNextMessage = true;
                 break;
         }
     }
