@@ -86,6 +86,7 @@ public class GearShopRow : MonoBehaviour
 	private void SaveSelection(int index)
 	{
 		SaveManager.saveValue(myDatakey,index);
+		currentLevel = index;
 	
 	}
 
