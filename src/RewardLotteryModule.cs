@@ -166,8 +166,6 @@ public class RewardLotteryModule : AbstractModule
             single = single % 10;
             tens = tens % 10;
             hundreds = hundreds % 10;
-
-            rollValueString1.setText(hundreds.ToString());
 			
 			// A 000 roll is lifted by setting one random digit to 1, so the reward is always at
 			// least 1, 10 or 100.
@@ -186,6 +184,10 @@ public class RewardLotteryModule : AbstractModule
 						break;
 				}
 			}
+
+            rollValueString1.setText(hundreds.ToString());
+            rollValueString2.setText(tens.ToString());
+            rollValueString3.setText(single.ToString());
 			
 			// Ends the rolling loop; selfhide then starts afresh so a fourth tap or 5 seconds
 			// closes the lottery.
