@@ -64,9 +64,8 @@ public class GearShopSelectButton : MonoBehaviour
 	public void DeSelect()
 	{
 		T2D.safeDestroy( ref selectedSprite );
+		T2D.safeDestroy( ref button );
 
-		// Each deselect adds a new button component; a previous button is not destroyed here, so
-		// repeated DeSelect calls stack buttons.
 		button = gameObject.AddComponent<T2DEventButton>();
 		button.setEntity(T2DSpriteFrames.getFrame(66));
 		button.setPosition( myT2DPosition );
