@@ -515,9 +515,9 @@ public class ValvorioMenuModule : AbstractModule
 			yield return new WaitForSeconds(_delay);
 			
 			
-			// Checked again after the delay, because the state may have left the menu while
-			// waiting.
-			if(Lantalin.instance.state == LantalinState.Menu)
+			// Checked again after the delay, because the state may have left the menu or another
+			// call may have made the button while waiting.
+			if(Lantalin.instance.state == LantalinState.Menu && settingsButton == null)
 			{
 				if(!PlayGameServices.isSignedIn())
 				{
