@@ -80,11 +80,11 @@ public class GearShopWeapon : MonoBehaviour
 		if(_text==null)
 		{
 			string txt =prize.ToString();
-			// Prices over four digits are cut to the first two digits plus K: 25000 shows "25K".
-			// 150000 would show "15K".
+			// Prices over four digits drop their last three digits for a K: 25000 shows "25K",
+			// 150000 shows "150K".
 			if(txt.Length>4)
 			{
-				txt = txt.Substring(0,2);
+				txt = txt.Substring(0,txt.Length-3);
 				txt += "K";			
 			}
 
