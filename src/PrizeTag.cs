@@ -41,7 +41,11 @@ public class PrizeTag : MonoBehaviour
 		// Nudged toward the camera so the lock draws over the object instead of z-fighting with
 		// it.
 		lockIconPos.z -= 0.01f;
-		// A new lock is made on every call; an earlier one is not removed here.
+		// Drops an earlier lock too, so removeTag leaves none behind.
+		if(lockIcon != null)
+		{
+			Destroy(lockIcon);
+		}
 		lockIcon = T3D.instantiateRaw("LockImage", lockIconPos, transform.rotation);
 		lockIcon.gameObject.name = gameObject.name + "icon";
 		lockIcon.transform.localScale = transform.localScale;
