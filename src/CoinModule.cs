@@ -391,7 +391,8 @@ public class CoinModule : AbstractModule
         if(shopCoinUIText == null) {return;}
         shopCoinUIText.setText(_newCoins.ToString());
         shopCoinUIText.StopAllCoroutines();
-        // Roll step is a tenth of the change, e.g. 500 to 1500 uses 100; changes under 10 give 0.
+        // Roll step is a tenth of the change, e.g. 500 to 1500 uses 100; changes under 10 give 0,
+        // which rolls by 1.
         shopCoinUIText.rollNumber(lastCoinsInShop, _newCoins, (int)Mathf.Abs(_newCoins - lastCoinsInShop) / 10, null, true);
         // Kept as the start of the next roll, including the reserved-money view set by
         // ActivateWeapon.

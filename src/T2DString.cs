@@ -428,7 +428,8 @@ public class T2DString : MonoBehaviour, T2DEntity
 
         for (long i = _fromNumber; i < _toNumber; )
         {
-            i += _iterativeAddition;
+            // A step of 0, as a change smaller than the caller's divisor gives, still moves by 1.
+            i += (_iterativeAddition > 0) ? _iterativeAddition : 1;
             if (i >= _toNumber)
             {
                 // Clamps the last step so the shown value ends exactly on the target: from 0 to 10

@@ -185,4 +185,14 @@ public class MenuShopTests
 		Assert.Equal( 5, x.Length );
 		Assert.InRange( x[0] + x[4], 1279, 1281 );
 	}
+
+	[Fact]
+	public void choosingAFreeWeaponAfterTheBatShowsTheWholeBalanceAgain()
+	{
+		GameRun run = seeded( "RoundCount=2", "Coins=1600", "UiBat=2", "WeaponLevels=1", "WeaponName=UiBat" );
+		string[] shown = GameRun.screens( run.play( SHOP + ";screen;tap 378 551;wait 1;screen" ) );
+
+		Assert.Contains( "string '1595' at (1180, 683)", shown[0] );
+		Assert.Contains( "string '1600' at (1180, 683)", shown[1] );
+	}
 }
