@@ -37,10 +37,6 @@ public class AvatarDiscModule : AbstractModule
 		
 				showDisc();
 				
-				// Before the first round the disc is all that shows.
-				if (SaveManager.loadValueInt("RoundCount") < 1)
-					break;
-				
 				StartCoroutine(showWings());
 				
 				// The buttons bounce to draw attention only on the second round, and only when no
@@ -134,6 +130,9 @@ public class AvatarDiscModule : AbstractModule
 	private IEnumerator showWings() {
 		
 		yield return new WaitForSeconds(0.25f);
+
+        T2D.safeDestroy(ref discWingLeft);
+        T2D.safeDestroy(ref discWingRight);
 
         discWingLeft = T2D.createSprite(T2DSpriteFrames.getFrame((int)T2DSpriteFramesID.DiscWingLeft), new Vector3(-270, 0-34, 0));
         discWingLeft.tweenInPosition();

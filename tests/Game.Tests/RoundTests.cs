@@ -190,4 +190,27 @@ public class RoundTests
 		Assert.All( counts, n => Assert.InRange( n, 2, 3 ) );
 		Assert.Contains( 3, counts );
 	}
+
+	[Fact]
+	public void theLessonStartsWithAFlashDrawnInTheBackgroundsFrame()
+	{
+		// In-process, to see the sprite the flash draws.
+		GameRun run = new GameRun();
+		StringWriter output = new StringWriter();
+		Action<string> log = Engine.log;
+		Engine.log = output.WriteLine;
+		SpriteEngineSprite flash = null;
+		try {
+			GameHost.start( run.dataDir );
+			for ( int frame = 0; frame < 600 && flash == null; frame++ ) {
+				Engine.runFrame();
+				flash = T2D.spriteEngine.m_sprites.FirstOrDefault( s => s.alive && s.order == 3000 );
+			}
+		} finally {
+			Engine.log = log;
+		}
+		Assert.NotNull( flash );
+		Assert.NotNull( flash.frame );
+		Assert.DoesNotContain( "Exception", output.ToString() );
+	}
 }
