@@ -75,6 +75,8 @@ public class Weapon : MonoBehaviour
     void onSuperSizeEnd()
     {
         damageMultiplier = 1;
+        if (Lantalin.gameMode != GameMode.Normal)
+            damageMultiplier = 0.8f;
     }
     void onAnimationSpeedChange(float _newAnimationSpeedModifier)
     {

@@ -1,5 +1,8 @@
+using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -125,5 +128,29 @@ public class ModeTests
 		Assert.Contains( "object FpsWall", s[0] );
 		Assert.StartsWith( "Menu", s[1] );
 		Assert.Equal( "0", run.savedValue( "LastScore" ) );
+	}
+
+	[Fact]
+	public void aSizeBonusEndingInAModeRoundKeepsTheModesLowerDamage()
+	{
+		// In-process, to reach the character's weapon; the bonus starts as its pickup starts it.
+		GameRun run = seeded( "gameModeUnlocked2=1" );
+		StringWriter output = new StringWriter();
+		Action<string> log = Engine.log;
+		Engine.log = output.WriteLine;
+		try {
+			GameHost.start( run.dataDir );
+			foreach ( string c in concat( toLevelSelection, new[] { pointlessCard, "wait 6" } ) ) GameHost.command( c, output );
+			Weapon weapon = GameObject.Find( "Character0" ).GetComponentInChildren<Weapon>();
+			Assert.Equal( 0.8f, weapon.damageMultiplier );
+			PowerupSize.StartPowerUp();
+			GameHost.command( "wait 1", output );
+			Assert.Equal( 3f, weapon.damageMultiplier );
+			GameHost.command( "wait 5", output );
+			Assert.Equal( 0.8f, weapon.damageMultiplier );
+		} finally {
+			Engine.log = log;
+		}
+		Assert.DoesNotContain( "Exception", output.ToString() );
 	}
 }
