@@ -120,9 +120,6 @@ public class PlayerCharacter : MonoBehaviour
 
 		attackButtonReleaseEvent += currentWeapon.registerButtonReleased;
 
-        // Replaces the returned weapon with the first Weapon found in the children. If they
-        // differ, the release handler above stays bound to the other weapon.
-        currentWeapon = GetComponentInChildren<Weapon>();
         currentWeapon.AttackCompleted += onAttackCompleted;
 
 		//Quality settings
@@ -140,8 +137,9 @@ public class PlayerCharacter : MonoBehaviour
         if ( currentWeapon != null )
         {
             currentWeapon.AttackCompleted -= onAttackCompleted;
+            attackButtonReleaseEvent -= currentWeapon.registerButtonReleased;
             trail = null;
-            GameObject.Destroy( currentWeapon );
+            GameObject.Destroy( currentWeapon.gameObject );
             currentWeapon = null;
         }
 	}
