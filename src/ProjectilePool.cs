@@ -8,7 +8,7 @@ public class ProjectilePool : MonoBehaviour
 {
     [SerializeField]
     private GameObject prefab;
-    private static GameObject projectileParent;
+    private GameObject projectileParent;
     private Queue<Projectile> projectiles;
     private int projektileCount = 30;
     public int queuelength;
@@ -16,8 +16,6 @@ public class ProjectilePool : MonoBehaviour
     {
         prefab = Resources.Load("MeleeWeapons/Minigun/Projectile/Projectile") as GameObject;
         projectiles = new Queue<Projectile>(projektileCount);
-        // Only one parent object exists at a time, because the field is static. Creating another
-        // pool destroys the earlier parent and every projectile under it.
         if (projectileParent != null) { Object.Destroy(projectileParent); }
         projectileParent = new GameObject("projectiles");
         projectileParent.transform.position = new Vector3(-99999, -9999, -9999);
