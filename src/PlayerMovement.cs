@@ -125,6 +125,10 @@ public class PlayerMovement : MonoBehaviour
 		Vector3 xDisplayment = targetMovement - movement;
 		movement *= friction;
 		movement += xDisplayment;
+		
+		// The impact is applied and fades out by friction each step.
+		impactMovement = impactTargetMovement;
+		impactTargetMovement *= friction;
 	}
 	
 	private void OnDestroy()
