@@ -90,6 +90,7 @@ public class Weapon : MonoBehaviour
         {
             GameObject helper = new GameObject("Helper");
             helper.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+            damagePoints.Add(helper);
 
             if (attack.damagePoint != null)
             {
@@ -250,7 +251,7 @@ public class Weapon : MonoBehaviour
     void ApplyDamage()
     {
         if (alreadyDestroyed) { return; }
-        if (currentAttack == null) { return; }
+        if (currentAttack == null || currentAttack.damagePoint == null) { return; }
         // Rounded after scaling. Damage 7 gives 21 under the size bonus (x3) and 6 at the 0.8
         // multiplier (5.6 rounds to 6).
         int damage = Mathf.RoundToInt(currentAttack.damage * damageMultiplier);
