@@ -89,13 +89,13 @@ public class TriggerDamagePoint : DamagePoint
 				}
 				else
 				{
-					// Damage is applied every third frame only, with the amount scaled by one
-					// frame's deltaTime.
+					// Damage is applied every third frame only, with the amount scaled by three
+					// frames' deltaTime.
 					if(Time.frameCount % 3 == 0 && !GameModule.isGamePaused())
 					{
-						// At 60 fps: 700 * 1/60 rounds up to 12 per application, 24 under the size
+						// At 60 fps: 700 * 3/60 gives 35 per application, 70 under the size
 						// power-up.
-						ApplyDamage(hitTargets[i], FallofType.Constant, Mathf.CeilToInt(damagePerSecond * sizemulitplier * Time.deltaTime));
+						ApplyDamage(hitTargets[i], FallofType.Constant, Mathf.CeilToInt(damagePerSecond * sizemulitplier * Time.deltaTime * 3));
 						if(i < hitTargets.Count && hitTargets[i] != null && hitTargets[i].gameObject.activeSelf) hitTargets[i].AddForce((transform.up + new Vector3(0f, 1.25f, 0f)).normalized*250f, ForceMode.Force);
 					}
 
