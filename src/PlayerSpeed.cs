@@ -109,6 +109,13 @@ public class PlayerSpeed : MonoBehaviour
 		PowerupSpeed.BonusSpeedEnded -= onBonusSpeedDisable;
 		PowerupSpeed.BonusSpeedEnded += onBonusSpeedDisable;
 	}
+
+	private void OnDestroy()
+	{
+		SloMo.timeFlowChanged -= onTimeScaleChange;
+		PowerupSpeed.BonusSpeedStarted -= onBonusSpeedEnable;
+		PowerupSpeed.BonusSpeedEnded -= onBonusSpeedDisable;
+	}
 	
 	private void recalculateTotals() 
 	{
