@@ -58,7 +58,6 @@ public class HorizontalLineDamagePoint : DamagePoint
 					Vector3 dirr = (transform.up*0.4f + transform.right)*forceModifier;
 					
 					Debug.DrawRay(getForcePosition(c), dirr );
-                    Debug.Break();
                     
                     if(c != null && c.gameObject.activeSelf)
 					{
