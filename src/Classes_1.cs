@@ -754,6 +754,8 @@ public class NukeImpact1 : MonoBehaviour{
         }
       }
     }
+    // Also started when nothing was hit, so an empty blast is removed too.
+    this.StartCoroutine(this.DestroyThis());
   }
 
   private void removeBuildup(GameObject _gameObject)
