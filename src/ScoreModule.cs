@@ -291,6 +291,7 @@ public class ScoreModule : AbstractModule
 
             Lantalin.dispatchEvent(new PEventObject(PEvent.StopUpdatingScores));
             StopAllCoroutines();
+            yield break;
         }
 
         // Rolls up from 0 in steps of one twentieth of the result, then signals StopUpdatingScores

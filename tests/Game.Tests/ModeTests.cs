@@ -1,5 +1,8 @@
+using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -125,5 +128,23 @@ public class ModeTests
 		Assert.Contains( "object FpsWall", s[0] );
 		Assert.StartsWith( "Menu", s[1] );
 		Assert.Equal( "0", run.savedValue( "LastScore" ) );
+	}
+
+	[Fact]
+	public void aCarRecordPlaysItsFanfareOnce()
+	{
+		// In-process, to count the fanfare's post-it effects once the menu shows the time.
+		GameRun run = seeded( "gameModeUnlocked4=1" );
+		StringWriter output = new StringWriter();
+		Action<string> log = Engine.log;
+		Engine.log = output.WriteLine;
+		try {
+			GameHost.start( run.dataDir );
+			foreach ( string c in concat( toLevelSelection, destroyCar, new[] { "wait 2" } ) ) GameHost.command( c, output );
+			Assert.Single( UnityEngine.Object.FindObjectsOfType( typeof( GameObject ) ), o => o.name == "PostIt" );
+		} finally {
+			Engine.log = log;
+		}
+		Assert.DoesNotContain( "Exception", output.ToString() );
 	}
 }
