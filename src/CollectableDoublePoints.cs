@@ -8,6 +8,7 @@ public class CollectableDoublePoints : PowerUpItem
 	/// collected last.
 	/// </summary>
 	private static bool isEnabled = false;
+	private static CollectableDoublePoints lastCollected;
 	
 	public const int DOUBLE_POINTS_LENGTH = 5;
 	public static event Action DoublePointsStarted;
@@ -32,6 +33,9 @@ public class CollectableDoublePoints : PowerUpItem
 	{
 		if (DoublePointsStarted != null) { DoublePointsStarted(); }
 		isEnabled = true;
+		// A bonus still running gives way to this one, so its timer cannot end double points early.
+		if (lastCollected != null && lastCollected != this) { Destroy(lastCollected.gameObject); }
+		lastCollected = this;
 
 		Lantalin.dispatchEvent(new EffectTextPEventObject(PEvent.EffectText, "DOUBLE SCORE", FontColor.Gold, 1.0f, FAlign.CENTER, FAlign.CENTER, EffectTextStyle.Default, 3));
 		Lantalin.dispatchEvent(new PEventObject(PEvent.DoublePointsStarted));
