@@ -101,7 +101,7 @@ public class PowerUpEffectModule : AbstractModule {
 	// Exit game
 	void onExitGame()
 	{
-		Time.timeScale = 1;
+		updateTimeScales(1);
 	}
 
 	/// <summary>
@@ -148,7 +148,7 @@ public class PowerUpEffectModule : AbstractModule {
 		}
 		// The last step can overshoot past 1, so the scale is clamped, then both scales are
 		// rewritten together.
-		Time.timeScale = 1;
+		modifier = 1;
 		updateTimeScales(modifier);
 	}
 }
