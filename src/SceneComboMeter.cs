@@ -47,11 +47,10 @@ public class SceneComboMeter : MonoBehaviour
 	{
 		if ( meterPips != null )
 		{
-			// Destroy is given the pip component, not its GameObject. The pip objects are children
-			// and are removed when the meter object is destroyed.
+			// The pip objects go with their components, so a meter rebuilt in place keeps no old pips.
 			for ( int i = meterPips.Length - 1; i > -1; i-- )
 			{
-				Destroy( meterPips[i] );
+				Destroy( meterPips[i].gameObject );
 			}
 
 			meterPips = null;
