@@ -34,7 +34,8 @@ public class ConstantTime : MonoBehaviour
     {
         // Example: at timeScale 0.5 the modifier is 2, so a scaled delta of 0.008 becomes 0.016.
         m_scaleModifier = 1 / Time.timeScale;
-        m_deltaTime = Time.deltaTime * m_scaleModifier;
+        // At timeScale 0 the scaled delta is 0 and the modifier infinite, so the unscaled delta is taken.
+        m_deltaTime = Time.timeScale > 0 ? Time.deltaTime * m_scaleModifier : Time.unscaledDeltaTime;
     }
 }
 
