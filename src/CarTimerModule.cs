@@ -136,15 +136,14 @@ public class CarTimerModule : AbstractModule
 
 	/// <summary>
 	/// Formats as minutes:seconds:tenths. Seconds and tenths are rounded up, so 65.42 gives
-	/// "1:06:5" and 5.0 gives "0:05:0"; an exact 60-second remainder cannot occur because the
-	/// remainder is taken modulo 60.
+	/// "1:06:5", 5.0 gives "0:05:0" and 59.5 carries into the minutes as "1:00:5".
 	/// </summary>
 	public static string buildString(float time)
 	{
-		float num = time / 60f;
+		float num = Mathf.CeilToInt(time) / 60f;
 		int num2 = Mathf.FloorToInt(num);
 		float num3 = time % 60f;
-		int num4 = Mathf.CeilToInt(num3);
+		int num4 = Mathf.CeilToInt(num3) % 60;
 		int num5 = Mathf.CeilToInt(num3 % 1f * 10f);
 		// A tenths value of 10 is caused by floating-point remainders just under a whole number
 		// and wraps to 0.
