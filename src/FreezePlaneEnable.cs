@@ -19,6 +19,8 @@ public class FreezePlaneEnable : MonoBehaviour {
 	}
 	
 	private void OnFreeze(){
+        // A fade-out still pending from the last freeze must not hide the plane during this one.
+        StopAllCoroutines();
         m_animation.Play(fadeIn.name);
         // The clip plays forward from its start so the plane fades in.
         fadeIn.time = 0.0f;
