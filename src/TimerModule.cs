@@ -50,6 +50,8 @@ public class TimerModule : AbstractModule
 			ended = false;		
 			paused = true;						
 			sleep = false;		
+			// A sleep left over from the last game would end a new sleep early.
+			StopCoroutine( "timerSleep" );
 			// Starts paused; the clock runs only after StartGame or Resume clears the flag.
 			// endCounter marks the last 5 seconds, which tick with a bounce.
 			gameLength = getLength();		
