@@ -48,6 +48,7 @@ public class FpsCameratarget : MonoBehaviour {
 
 		Vector3 localMoveTarget = lookTarget.localPosition;
 		localMoveTarget.y = lookTargetOriginalY;
+		lookTarget.localPosition = localMoveTarget;
 
 		// Parenting the move target to the camera at zero offset keeps the camera still during the
 		// frenzy.
