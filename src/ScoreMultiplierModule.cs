@@ -30,6 +30,8 @@ public class ScoreMultiplierModule : AbstractModule
                 StartCoroutine(exitIngame());
                 break;
             case PEvent.Resume:
+                // The label removal pending from the pause must not remove the label shown now.
+                StopAllCoroutines();
                 // Multiplier is zeroed so the equality check in createMultiplier cannot skip
                 // re-showing the label after a pause.
                 float mp2 = multiplier;
