@@ -62,8 +62,8 @@ public class EffectTextClass : MonoBehaviour {
 		fontEngine.setStringColor(entityId, stringColor);
 		
 		// Shrink to 0.6 and fade out over the final 0.5 seconds: delay 4.5, duration 0.5.
-		fontEngine.m_spriteEngine.addTweenToSprite(entityId, TweenProperty.child_and_local_scale, TweenStyle.linear, Vector3.one, new Vector3(0.6f, 0.6f, 0.6f), lifetime-0.5f, 0.5f);
-		fontEngine.m_spriteEngine.addTweenToSprite(entityId, TweenProperty.alpha, TweenStyle.linear, Vector3.one, Vector3.zero, lifetime-0.5f, 0.5f);
+		fontEngine.m_spriteEngine.addTweenToSprite(entityId, TweenProperty.child_and_local_scale, TweenStyle.linear, Vector3.one, new Vector3(0.6f, 0.6f, 0.6f), 0.5f, lifetime-0.5f);
+		fontEngine.m_spriteEngine.addTweenToSprite(entityId, TweenProperty.alpha, TweenStyle.linear, Vector3.one, Vector3.zero, 0.5f, lifetime-0.5f);
 		
 		// Pops in from zero scale with a bounce over the first half second.
 		fontEngine.m_spriteEngine.addTweenToSprite(entityId, TweenProperty.child_and_local_scale, TweenStyle.out_bounce, Vector3.zero, Vector3.one, 0.5f, 0f);
