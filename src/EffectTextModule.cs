@@ -165,8 +165,8 @@ public class EffectTextModule : AbstractModule
         }
 
         if(maxTextPerFrame > 0) {
-            // The first text in a new frame resets the counter without incrementing it, so a frame
-            // can take maxTextPerFrame + 1 texts.
+            // The first text in a new frame starts the count at one, so a frame takes at most
+            // maxTextPerFrame texts.
             if(Time.frameCount == currentFrame) {
                 if(spawnedAtCurrentFrame >= maxTextPerFrame) {
                     return;
@@ -174,7 +174,7 @@ public class EffectTextModule : AbstractModule
                 spawnedAtCurrentFrame++;
             } else {
                 currentFrame = Time.frameCount;
-                spawnedAtCurrentFrame = 0;
+                spawnedAtCurrentFrame = 1;
             }
         }
 
