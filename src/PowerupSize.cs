@@ -34,8 +34,8 @@ public class PowerupSize : MonoBehaviour{
         
         Lantalin.dispatchEvent(new EffectTextPEventObject(PEvent.EffectText, "DOUBLE SIZE", FontColor.Gold, 1f, FAlign.CENTER, FAlign.CENTER, EffectTextStyle.Default, 3));
         
-		// Only the first pickup raises the start events. Later pickups just restart the same
-		// timer.
+		// Only a pickup with no boost running raises the start events. One during the boost just
+		// restarts the same timer.
 		if(bonusSpeedTimer == null){
 			if (BonusSizeStarted != null) { BonusSizeStarted(); }
             Lantalin.dispatchEvent(new PEventObject(PEvent.DoubleSizeStarted));
@@ -74,8 +74,8 @@ public class PowerupSize : MonoBehaviour{
     }
 	
 	private void endBonusSize(){
-        // The timer is destroyed but the field keeps pointing at it, so the next pickup takes the
-        // resetClear branch and raises no start event.
+        // The timer is destroyed, and a destroyed timer reads as null, so the next pickup makes a
+        // new one and raises the start event again.
         isEnabled = false;
         if (BonusSizeEnded != null) { 
             BonusSizeEnded();

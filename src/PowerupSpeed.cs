@@ -81,8 +81,8 @@ public class PowerupSpeed : MonoBehaviour{
         // Unlike the size boost, the speed-ended event is sent before the timer is destroyed.
         Lantalin.dispatchEvent(new PEventObject(PEvent.DoubleSpeedEnded));
         
-		// The field is not cleared here, so a later pickup takes the resetClear branch and raises
-		// no start event.
+		// A destroyed timer reads as null, so a later pickup makes a new one and raises the start
+		// event again.
 		if(bonusSpeedTimer != null){
 			bonusSpeedTimer.destroy();
 		}
