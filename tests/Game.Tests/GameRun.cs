@@ -66,6 +66,26 @@ public class GameRun
 		return output;
 	}
 
+	/// <summary>
+	/// Starts the program in this process instead, so the test can reach the game's objects, and
+	/// runs the body with a way to type commands (';' separated); returns everything logged.
+	/// </summary>
+	public string playInProcess( Action<Action<string>> body )
+	{
+		StringWriter output = new StringWriter();
+		Action<string> log = UnityEngine.Engine.log;
+		UnityEngine.Engine.log = output.WriteLine;
+		try {
+			GameHost.start( dataDir );
+			body( commands => { foreach ( string line in commands.Split( ';' ) ) GameHost.command( line, output ); } );
+		} finally {
+			UnityEngine.Engine.log = log;
+		}
+		this.output = output.ToString();
+		Assert.DoesNotContain( "Exception", this.output );
+		return this.output;
+	}
+
 	/// <summary>The values the game has written to storage.</summary>
 	public Dictionary<string, string> saved()
 	{

@@ -1,6 +1,4 @@
-using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -134,41 +132,25 @@ public class ModeTests
 	public void aSizeBonusEndingInAModeRoundKeepsTheModesLowerDamage()
 	{
 		// In-process, to reach the character's weapon; the bonus starts as its pickup starts it.
-		GameRun run = seeded( "gameModeUnlocked2=1" );
-		StringWriter output = new StringWriter();
-		Action<string> log = Engine.log;
-		Engine.log = output.WriteLine;
-		try {
-			GameHost.start( run.dataDir );
-			foreach ( string c in concat( toLevelSelection, new[] { pointlessCard, "wait 6" } ) ) GameHost.command( c, output );
+		seeded( "gameModeUnlocked2=1" ).playInProcess( type => {
+			type( string.Join( ";", concat( toLevelSelection, new[] { pointlessCard, "wait 6" } ) ) );
 			Weapon weapon = GameObject.Find( "Character0" ).GetComponentInChildren<Weapon>();
 			Assert.Equal( 0.8f, weapon.damageMultiplier );
 			PowerupSize.StartPowerUp();
-			GameHost.command( "wait 1", output );
+			type( "wait 1" );
 			Assert.Equal( 3f, weapon.damageMultiplier );
-			GameHost.command( "wait 5", output );
+			type( "wait 5" );
 			Assert.Equal( 0.8f, weapon.damageMultiplier );
-		} finally {
-			Engine.log = log;
-		}
-		Assert.DoesNotContain( "Exception", output.ToString() );
+		} );
 	}
 
 	[Fact]
 	public void aCarRecordPlaysItsFanfareOnce()
 	{
 		// In-process, to count the fanfare's post-it effects once the menu shows the time.
-		GameRun run = seeded( "gameModeUnlocked4=1" );
-		StringWriter output = new StringWriter();
-		Action<string> log = Engine.log;
-		Engine.log = output.WriteLine;
-		try {
-			GameHost.start( run.dataDir );
-			foreach ( string c in concat( toLevelSelection, destroyCar, new[] { "wait 2" } ) ) GameHost.command( c, output );
+		seeded( "gameModeUnlocked4=1" ).playInProcess( type => {
+			type( string.Join( ";", concat( toLevelSelection, destroyCar, new[] { "wait 2" } ) ) );
 			Assert.Single( UnityEngine.Object.FindObjectsOfType( typeof( GameObject ) ), o => o.name == "PostIt" );
-		} finally {
-			Engine.log = log;
-		}
-		Assert.DoesNotContain( "Exception", output.ToString() );
+		} );
 	}
 }

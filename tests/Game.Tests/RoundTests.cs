@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -170,23 +168,15 @@ public class RoundTests
 	public void theServerRoomSometimesHoldsItsMaximumOfThreeMonitors()
 	{
 		// In-process: the server room asks for two to three of its three monitors.
-		GameRun run = new GameRun();
-		StringWriter output = new StringWriter();
-		Action<string> log = Engine.log;
-		Engine.log = output.WriteLine;
 		List<int> counts = new List<int>();
-		try {
-			GameHost.start( run.dataDir );
+		new GameRun().playInProcess( type => {
 			for ( int i = 0; i < 8; i++ ) {
 				GameObject room = (GameObject)UnityEngine.Object.Instantiate( Resources.Load( "NewRoomLoaderFolder/Level3/RoomLoader_L3_Server" ) );
 				Transform monitors = room.transform.FindChild( "Monitors" );
 				monitors.GetComponent<RandomizedPrefabLoader>().activateAllLoaded();
 				counts.Add( monitors.Cast<Transform>().Count( t => t.name.StartsWith( "ob_monitor" ) ) );
 			}
-		} finally {
-			Engine.log = log;
-		}
-		Assert.DoesNotContain( "Exception", output.ToString() );
+		} );
 		Assert.All( counts, n => Assert.InRange( n, 2, 3 ) );
 		Assert.Contains( 3, counts );
 	}
@@ -195,22 +185,14 @@ public class RoundTests
 	public void theLessonStartsWithAFlashDrawnInTheBackgroundsFrame()
 	{
 		// In-process, to see the sprite the flash draws.
-		GameRun run = new GameRun();
-		StringWriter output = new StringWriter();
-		Action<string> log = Engine.log;
-		Engine.log = output.WriteLine;
 		SpriteEngineSprite flash = null;
-		try {
-			GameHost.start( run.dataDir );
+		new GameRun().playInProcess( type => {
 			for ( int frame = 0; frame < 600 && flash == null; frame++ ) {
 				Engine.runFrame();
 				flash = T2D.spriteEngine.m_sprites.FirstOrDefault( s => s.alive && s.order == 3000 );
 			}
-		} finally {
-			Engine.log = log;
-		}
+		} );
 		Assert.NotNull( flash );
 		Assert.NotNull( flash.frame );
-		Assert.DoesNotContain( "Exception", output.ToString() );
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Prime31;
@@ -36,12 +35,7 @@ public class ServicesTests
 	{
 		// In-process: only the test's own call can mark a product bought in the billing stand-in.
 		GameRun run = new GameRun( "Coins=20000", "RoundCount=4", "freeRewardC=1", "TutorialsRewarder=1" );
-		StringWriter output = new StringWriter();
-		Action<string> log = Engine.log;
-		Engine.log = output.WriteLine;
-		Action<string> type = commands => { foreach ( string c in commands.Split( ';' ) ) GameHost.command( c, output ); };
-		try {
-			GameHost.start( run.dataDir );
+		string output = run.playInProcess( type => {
 			type( string.Join( ";", MENU, SHOP, STORE ) );
 			GoogleIAB.testMarkBought( "iap002v2" );
 			type( "tap 640 469;wait 0.5" );
@@ -51,18 +45,15 @@ public class ServicesTests
 			Assert.Equal( 20000 + 12500, coins( run ) );
 			Assert.Equal( "1", run.savedValue( "Coindoubler" ) );
 			Assert.Equal( "1", run.savedValue( "adsRemoved" ) );
-			Assert.Contains( "[analytics] business USD 999 coinPack iap002v2 shop", output.ToString() );
-			Assert.Contains( "[analytics] business USD 499 coinDoubler iap004 shop", output.ToString() );
 
 			// The next start restores a booster that billing lists as owned.
 			GameHost.start( run.dataDir );
 			GoogleIAB.testMarkBought( "iap005" );
 			type( "wait 3;saved" );
 			Assert.Equal( "1", run.savedValue( "coinmagnet" ) );
-		} finally {
-			Engine.log = log;
-		}
-		Assert.DoesNotContain( "Exception", output.ToString() );
+		} );
+		Assert.Contains( "[analytics] business USD 999 coinPack iap002v2 shop", output );
+		Assert.Contains( "[analytics] business USD 499 coinDoubler iap004 shop", output );
 	}
 
 	[Fact]
