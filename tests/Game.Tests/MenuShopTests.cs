@@ -129,6 +129,8 @@ public class MenuShopTests
 		foreach ( string tag in new[] { "'$10000' at (467", "'$15000' at (640", "'$5000' at (813", "'GET FREE' at (986" } ) {
 			Assert.Contains( "string " + tag, shown[0] );
 		}
+		// The five cards are centred on the 1280-wide screen: the first at 294, the last at 986.
+		Assert.Matches( @"button3d \w+ action at \(294, 454\)", shown[0] );
 		Assert.Contains( "[dialog] Unlock for 10000 Coins? | Printer Jam: 60 seconds to smash as many printers as you can!", shown[0] );
 		// Unlocked, the tag is gone; the car (15000) is out of reach and opens no dialog.
 		Assert.StartsWith( "LevelSelection", shown[1] );
@@ -174,16 +176,6 @@ public class MenuShopTests
 		// Granted on the offer, dropped on the way back, granted again for the round, dropped at its end.
 		Assert.Equal( new[] { "1", "0", "1", "0" }, values( output, grant ) );
 		Assert.All( values( output, other ), v => Assert.Equal( "0", v ) );
-	}
-
-	[Fact]
-	public void theFiveModeCardsAreCentredOnTheScreen()
-	{
-		string output = seeded( "RoundCount=2" ).play( LEVELS + ";screen" );
-		int[] x = Regex.Matches( output, @"button3d \w+ action at \((\d+), 454\)" ).Select( m => int.Parse( m.Groups[1].Value ) ).ToArray();
-
-		Assert.Equal( 5, x.Length );
-		Assert.InRange( x[0] + x[4], 1279, 1281 );
 	}
 
 	[Fact]
