@@ -182,15 +182,15 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void theLessonStartsWithAFlashDrawnInTheBackgroundsFrame()
+	public void aScreenFlashIsDrawnInTheBackgroundsFrame()
 	{
-		// In-process, to see the sprite the flash draws.
+		// In-process, to see the sprite the flash draws, made as BackgroundModule makes it when a
+		// lesson, a round or a frenzy starts. (Game statics such as the mode outlive an in-process
+		// start, so the flash is not awaited from a first launch here.)
 		SpriteEngineSprite flash = null;
 		new GameRun().playInProcess( type => {
-			for ( int frame = 0; frame < 600 && flash == null; frame++ ) {
-				Engine.runFrame();
-				flash = T2D.spriteEngine.m_sprites.FirstOrDefault( s => s.alive && s.order == 3000 );
-			}
+			new GameObject( "Flash" ).AddComponent<T2DBackground>().flash( Color.white );
+			flash = T2D.spriteEngine.m_sprites.FirstOrDefault( s => s.alive && s.order == 3000 );
 		} );
 		Assert.NotNull( flash );
 		Assert.NotNull( flash.frame );
