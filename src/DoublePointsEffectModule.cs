@@ -34,8 +34,8 @@ public class DoublePointsEffectModule : AbstractModule {
     
     private void ShowEffect()
     {
-        // A second start before an end replaces the reference, and only the newer effect is
-        // destroyed later.
+        // A second start before an end replaces the effect, so the end leaves none behind.
+        DestroyEffect();
         effectObject = T3D.instantiate("LightningDrip", relativePos, Quaternion.identity);
     }
     
