@@ -16,7 +16,6 @@ public class ProjectilePool : MonoBehaviour
     {
         prefab = Resources.Load("MeleeWeapons/Minigun/Projectile/Projectile") as GameObject;
         projectiles = new Queue<Projectile>(projektileCount);
-        if (projectileParent != null) { Object.Destroy(projectileParent); }
         projectileParent = new GameObject("projectiles");
         projectileParent.transform.position = new Vector3(-99999, -9999, -9999);
         loadProjectiles();
