@@ -64,7 +64,7 @@ public abstract class AbstractHealth : MonoBehaviour
 	
 	public virtual void setHealthAddition( int _newAddition )
 	{
-		currentHealth = maxHealth = (maxHealth + (int)_newAddition);
+		currentHealth = maxHealth = (maxHealth + _newAddition);
 	}
 	
 	public virtual void setHealth( int _health )
