@@ -96,11 +96,10 @@ public abstract class Achievement : MonoBehaviour
         //Complete only for the first time
         if (localState != AchievementState.CompletedLocal)
         {
-            var scorePrefix = isScoreAchievement;
             var notificationMessage = string.Format("{0} done\n${1} bonus", achievementName,
                 ACHIEVEMENT_COIN_REWARD);
             Lantalin.dispatchEvent(new NotificationPEventObject(PEvent.SendNotification, notificationMessage,
-                scorePrefix, rewardNotificationShownCallback));
+                isScoreAchievement, rewardNotificationShownCallback));
 
             SaveManager.addToValue("CompletedAchievementsCount", 1);
 
