@@ -88,9 +88,8 @@ public class AudioModule : AbstractModule
 			
 			// In frenzy the "-silent" variant is asked for; if no such ID exists, nothing plays at
 			// all.
-			bool inFrenzy = isInFrenzy;
 			string audioID = e.m_message; 
-			if (inFrenzy) {
+			if (isInFrenzy) {
 				audioID += "-silent";
 			}
 			
@@ -497,11 +496,11 @@ public class AudioModule : AbstractModule
 				break;
 				
 			case PEvent.TimerTick:
-				IntPEventObject e2 = (IntPEventObject)thisEvent;
+				IntPEventObject tickEvent = (IntPEventObject)thisEvent;
 				// Only the last five ticks sound, using IDs such as "CountdownGameOver3". Zero and
 				// negative values also build an ID, which may not exist.
-				if (e2.m_int <= 5) {
-					AudioController.Play("CountdownGameOver" + e2.m_int.ToString());
+				if (tickEvent.m_int <= 5) {
+					AudioController.Play("CountdownGameOver" + tickEvent.m_int.ToString());
 				}
 				break;
 				
@@ -543,9 +542,9 @@ public class AudioModule : AbstractModule
 				
 			case PEvent.Fanfare:
 				AudioController.stopCategory("Avatar");
-				IntPEventObject e3 = (IntPEventObject)thisEvent;
+				IntPEventObject fanfareEvent = (IntPEventObject)thisEvent;
 				// Values 0 to 2, 4 and anything unlisted play the basic fanfare.
-				switch (e3.m_int)
+				switch (fanfareEvent.m_int)
 				{
 					default:
 					case 0:
