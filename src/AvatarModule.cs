@@ -150,25 +150,25 @@ public class AvatarModule : AbstractModule
 				break;
 			case PEvent.Fanfare:
 			{
-				IntPEventObject intPEventObject = (IntPEventObject)thisEvent;
+				IntPEventObject fanfareEvent = (IntPEventObject)thisEvent;
 				// Range with int arguments excludes the upper bound, so this picks
 				// menuFanfareNormal1 to 3.
-				string text = "menuFanfareNormal" + UnityEngine.Random.Range(1, 4);
-				float num = 0.3f;
-				switch (intPEventObject.m_int)
+				string fanfareAnimation = "menuFanfareNormal" + UnityEngine.Random.Range(1, 4);
+				float fadeLength = 0.3f;
+				switch (fanfareEvent.m_int)
 				{
 					case 3:
-						text = "menuFanfareRich";
-						num = 0.2f;
+						fanfareAnimation = "menuFanfareRich";
+						fadeLength = 0.2f;
 						break;
 					case 5:
-						text = "menuFanfareHighscore";
-						num = 0.3f;
+						fanfareAnimation = "menuFanfareHighscore";
+						fadeLength = 0.3f;
 						break;
 				}
-				crossFadeAnimation(text, num);
+				crossFadeAnimation(fanfareAnimation, fadeLength);
 				nextIdleAnimationCrossfade = 0.5f;
-				float length = avatar.animation[text].length;
+				float length = avatar.animation[fanfareAnimation].length;
 				// The next idle clip is scheduled 0.5 s before the fanfare ends to match the 0.5 s
 				// crossfade set just above. For example, a 3 s clip started at time 10 gives an
 				// idle switch at 12.5.
@@ -176,7 +176,7 @@ public class AvatarModule : AbstractModule
 				// FanfareHighlight fires at two thirds of the clip, so a 3 s fanfare highlights at
 				// about 2 s and ends at 3 s.
 				dispatchDelayedEvent(length * 0.67f, new PEventObject(PEvent.FanfareHighlight));
-				dispatchDelayedEvent(avatar.animation[text].length, new PEventObject(PEvent.FanfareOver));
+				dispatchDelayedEvent(avatar.animation[fanfareAnimation].length, new PEventObject(PEvent.FanfareOver));
 				idle = true;
 				break;
 			}
@@ -208,29 +208,29 @@ public class AvatarModule : AbstractModule
 		}
 		if (idle && Time.time >= nextIdleAnimationTime)
 		{
-			string text = idleAnimations[UnityEngine.Random.Range(0, idleAnimations.Length)];
+			string nextAnimation = idleAnimations[UnityEngine.Random.Range(0, idleAnimations.Length)];
 			idleSpecialCounter++;
 			// Every third idle pick is replaced by a special clip, and then the counter resets.
 			if (idleSpecialCounter > 2)
 			{
-				text = idleSpecialAnimations[UnityEngine.Random.Range(0, idleSpecialAnimations.Length)];
+				nextAnimation = idleSpecialAnimations[UnityEngine.Random.Range(0, idleSpecialAnimations.Length)];
 				idleSpecialCounter = 0;
 			}
 			// Crossfading a clip into itself does not restart it, so the same clip is replayed
 			// from the start after the crossfade delay instead.
-			if (text == currentIdleAnimation)
+			if (nextAnimation == currentIdleAnimation)
 			{
-				StartCoroutine(playAnimation(text, nextIdleAnimationCrossfade));
-				nextIdleAnimationTime = Time.time + avatar.animation[text].length;
+				StartCoroutine(playAnimation(nextAnimation, nextIdleAnimationCrossfade));
+				nextIdleAnimationTime = Time.time + avatar.animation[nextAnimation].length;
 			}
 			else
 			{
-				crossFadeAnimation(text, nextIdleAnimationCrossfade);
+				crossFadeAnimation(nextAnimation, nextIdleAnimationCrossfade);
 				// Here the crossfade overlaps the end of the clip, so its length is subtracted
 				// from the wait.
-				nextIdleAnimationTime = Time.time + avatar.animation[text].length - nextIdleAnimationCrossfade;
+				nextIdleAnimationTime = Time.time + avatar.animation[nextAnimation].length - nextIdleAnimationCrossfade;
 			}
-			currentIdleAnimation = text;
+			currentIdleAnimation = nextAnimation;
 			// Any longer crossfade, such as the 0.5 s after a fanfare, is used only once before
 			// falling back to 0.4 s.
 			nextIdleAnimationCrossfade = 0.4f;
@@ -247,36 +247,34 @@ public class AvatarModule : AbstractModule
 	/// </summary>
 	private void LookAt(Vector3 touchPosition)
 	{
-		Vector3 vector = Camera.main.ScreenToWorldPoint(touchPosition);
-		vector.y -= 500f;
-		vector *= -1f;
-		vector.z = avatarHead.position.z;
-		vector.z += 400f;
+		Vector3 lookTarget = Camera.main.ScreenToWorldPoint(touchPosition);
+		lookTarget.y -= 500f;
+		lookTarget *= -1f;
+		lookTarget.z = avatarHead.position.z;
+		lookTarget.z += 400f;
 		// An identity prevRotation is treated as unset, so the first call starts from the head's
 		// current rotation.
 		if (prevRotation == Quaternion.identity)
 		{
 			prevRotation = avatarHead.rotation;
 		}
-		Quaternion quaternion = Quaternion.LookRotation(vector - avatarHead.position, Vector3.right);
-		prevRotation = Quaternion.Slerp(prevRotation, quaternion, Time.deltaTime * lookSpeed);
+		Quaternion targetRotation = Quaternion.LookRotation(lookTarget - avatarHead.position, Vector3.right);
+		prevRotation = Quaternion.Slerp(prevRotation, targetRotation, Time.deltaTime * lookSpeed);
 		avatarHead.rotation = prevRotation;
 	}
 
 	private Vector3 convertTouchToWorld(Vector3 position)
 	{
-		Vector3 vector = Vector3.zero;
-		vector = Camera.main.WorldToScreenPoint(position) - new Vector3((float)Screen.width, (float)Screen.height, 0f);
-		vector *= Lantalin.screenInverseScaleFactor;
-		return new Vector3(-vector.x + avatar.transform.position.x, -vector.y + avatar.transform.position.y, defaultLookPosition.z);
+		Vector3 screenOffset = Camera.main.WorldToScreenPoint(position) - new Vector3(Screen.width, Screen.height, 0f);
+		screenOffset *= Lantalin.screenInverseScaleFactor;
+		return new Vector3(-screenOffset.x + avatar.transform.position.x, -screenOffset.y + avatar.transform.position.y, defaultLookPosition.z);
 	}
 
 	private Vector3 convertLantalinToWorld(Vector3 position)
 	{
-		Vector3 vector = Vector3.zero;
-		vector = Camera.main.WorldToScreenPoint(position) - new Vector3((float)Screen.width * 0.5f, (float)Screen.height * 0.5f, 0f);
-		vector *= Lantalin.screenInverseScaleFactor;
-		return new Vector3(-vector.x + avatar.transform.position.x, -vector.y + avatar.transform.position.y, defaultLookPosition.z);
+		Vector3 screenOffset = Camera.main.WorldToScreenPoint(position) - new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+		screenOffset *= Lantalin.screenInverseScaleFactor;
+		return new Vector3(-screenOffset.x + avatar.transform.position.x, -screenOffset.y + avatar.transform.position.y, defaultLookPosition.z);
 	}
 
 	private IEnumerator countdown()
