@@ -35,7 +35,7 @@ public class BackgroundModule : AbstractModule
 			case PEvent.EnterMenu:
 				// showBackground does nothing while backgroundSolid already exists, so repeated
 				// events never stack layers.
-				showBackground(ref backgroundSolid, T2DSpriteFrames.getFrame(9), Color.black, 0.45f, 0f);
+				showBackground(ref backgroundSolid, T2DSpriteFrames.getFrame(9), Color.black, ALPHA_SOLID_MENU, 0f);
 				break;
 			case PEvent.ExitGame:
 				StopAllCoroutines();
@@ -47,7 +47,7 @@ public class BackgroundModule : AbstractModule
 				break;
 			case PEvent.EnterGame:
 			case PEvent.ExitTutorial:
-				showBackground(ref backgroundSolid, T2DSpriteFrames.getFrame(9), Color.black, 0.45f, 0.5f);
+				showBackground(ref backgroundSolid, T2DSpriteFrames.getFrame(9), Color.black, ALPHA_SOLID_INGAME, 0.5f);
 				hideScreenBorders();
 				break;
 			case PEvent.StartGame:
@@ -188,8 +188,7 @@ public class BackgroundModule : AbstractModule
 	private void flashScreen(Color _color)
 	{
 		// Each flash adds a new component that is not tracked, so overlapping flashes are allowed.
-		T2DBackground t2DBackground = base.gameObject.AddComponent<T2DBackground>();
-		t2DBackground.flash(_color);
+		base.gameObject.AddComponent<T2DBackground>().flash(_color);
 	}
 
 	private void showTopScreenBorder(Color _color)
