@@ -20,8 +20,7 @@ public class BuzzModule : AbstractModule
 		{
 			case PEvent.ActivateBuzz:
 			{
-				BuzzPEventObject buzzPEventObject = (BuzzPEventObject)thisEvent;
-				activeBuzz = buzzPEventObject.buzzType;
+				activeBuzz = ((BuzzPEventObject)thisEvent).buzzType;
 				break;
 			}
 			case PEvent.DeActivateBuzz:
