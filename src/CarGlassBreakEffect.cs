@@ -39,12 +39,12 @@ public class CarGlassBreakEffect : MonoBehaviour {
             Vector3 origin = targetObject.position + Random.insideUnitSphere; // using relative only to center
             // The piece name is the base plus a suffix of 0, 1 or 2, so three pooled variants must
             // exist for each base.
-            GameObject extra = PropBreakPool.borrow(pieceObjectBase + Random.Range(0, 3), origin, Quaternion.identity);
+            GameObject piece = PropBreakPool.borrow(pieceObjectBase + Random.Range(0, 3), origin, Quaternion.identity);
 
             // The pool may return null, and such a piece is skipped.
-            if (extra != null)
+            if (piece != null)
             {
-                extra.rigidbody.AddExplosionForce(Random.Range(50, 150), targetObject.position, 5, 0.3f, ForceMode.Impulse);
+                piece.rigidbody.AddExplosionForce(Random.Range(50, 150), targetObject.position, 5, 0.3f, ForceMode.Impulse);
             }
         }
 		
