@@ -14,9 +14,9 @@ public class CarPartHealth : AbstractHealth
 		if ( carPartDestroyed != null )
 			carPartDestroyed(this);
 
-		Renderer parentRenderer = GetComponentInChildren<Renderer>();
-		if ( parentRenderer != null )
-			parentRenderer.material.color = Color.black;
+		Renderer partRenderer = GetComponentInChildren<Renderer>();
+		if ( partRenderer != null )
+			partRenderer.material.color = Color.black;
 		
 		Destroy(this);
 	}
