@@ -75,8 +75,7 @@ public class CarTimerModule : AbstractModule
 					StopCoroutine("timerSleep");
 				}
 				sleep = true;
-				FloatPEventObject floatPEventObject = (FloatPEventObject)thisEvent;
-				StartCoroutine("timerSleep", floatPEventObject.m_float);
+				StartCoroutine("timerSleep", ((FloatPEventObject)thisEvent).m_float);
 				break;
 			}
 		}
@@ -126,7 +125,7 @@ public class CarTimerModule : AbstractModule
 		yield return new WaitForSeconds(_delay);
 		removeString();
 		string timerString = buildString(timer);
-		uiText = T2DString.createString<T2DString>(timerString, new Vector3(-(float)Screen.width * 0.5f * Lantalin.screenInverseScaleFactor + 20f, Camera.main.orthographicSize - 10f, 0f), 0.8f, FAlign.LEFT, FAlign.TOP, FontColor.Silver);
+		uiText = T2DString.createString<T2DString>(timerString, new Vector3(-Screen.width * 0.5f * Lantalin.screenInverseScaleFactor + 20f, Camera.main.orthographicSize - 10f, 0f), 0.8f, FAlign.LEFT, FAlign.TOP, FontColor.Silver);
 		if (_tweenTransition)
 		{
 			uiText.bounceOnceFast(0f);
@@ -140,33 +139,33 @@ public class CarTimerModule : AbstractModule
 	/// </summary>
 	public static string buildString(float time)
 	{
-		float num = Mathf.CeilToInt(time) / 60f;
-		int num2 = Mathf.FloorToInt(num);
-		float num3 = time % 60f;
-		int num4 = Mathf.CeilToInt(num3) % 60;
-		int num5 = Mathf.CeilToInt(num3 % 1f * 10f);
+		float minutes = Mathf.CeilToInt(time) / 60f;
+		int wholeMinutes = Mathf.FloorToInt(minutes);
+		float seconds = time % 60f;
+		int wholeSeconds = Mathf.CeilToInt(seconds) % 60;
+		int tenths = Mathf.CeilToInt(seconds % 1f * 10f);
 		// A tenths value of 10 is caused by floating-point remainders just under a whole number
 		// and wraps to 0.
-		if (num5 == 10)
+		if (tenths == 10)
 		{
-			num5 = 0;
+			tenths = 0;
 		}
-		string text = null;
-		if (num4 < 10)
+		string secondsText = null;
+		if (wholeSeconds < 10)
 		{
-			text = ":0" + num4;
+			secondsText = ":0" + wholeSeconds;
 		}
 		else
 		{
-			text = ":" + num4;
+			secondsText = ":" + wholeSeconds;
 		}
-		string text2 = num2.ToString();
+		string minutesText = wholeMinutes.ToString();
 		return string.Concat(new string[]
 		{
-			text2,
-			text,
+			minutesText,
+			secondsText,
 			":",
-			num5.ToString()
+			tenths.ToString()
 		});
 	}
 
@@ -211,7 +210,6 @@ public class CarTimerModule : AbstractModule
 
 	private void tweenText(string _text, float _time = 1f)
 	{
-		T2DString t2DString = T2DString.createString<T2DString>(_text, Vector3.zero, 1f, FAlign.CENTER, FAlign.CENTER, FontColor.Gold);
-		t2DString.tweenAnnouncementAndRemoval(Vector3.zero, _time);
+		T2DString.createString<T2DString>(_text, Vector3.zero, 1f, FAlign.CENTER, FAlign.CENTER, FontColor.Gold).tweenAnnouncementAndRemoval(Vector3.zero, _time);
 	}
 }
