@@ -9,10 +9,10 @@ public class CoinCollector : MonoBehaviour
 	/// </summary>
 	void OnTriggerEnter(Collider c)
 	{
-		CollectableItem col = c.GetComponent<CollectableItem>();
-		if(col != null)
+		CollectableItem item = c.GetComponent<CollectableItem>();
+		if(item != null)
 		{
-			col.collect(this.gameObject);
+			item.collect(this.gameObject);
 		}
 	}
 }
