@@ -26,8 +26,7 @@ public class CoinMagnet : MonoBehaviour
 	
 	public void AddCoin(GameObject _object)
 	{
-		Rigidbody temp = _object.rigidbody;
-		coins.Add(temp);
+		coins.Add(_object.rigidbody);
 	}
 
 	private void OnDestroy()
