@@ -37,7 +37,7 @@ public class CoinModule : AbstractModule
     {
         // Left screen edge in UI units plus a 35 margin, and 70 below the top of the orthographic
         // view.
-        COINS_POSITION_INGAME = new Vector3(-(float)Screen.width * 0.5f * Lantalin.screenInverseScaleFactor + 35,
+        COINS_POSITION_INGAME = new Vector3(-Screen.width * 0.5f * Lantalin.screenInverseScaleFactor + 35,
                                        Camera.main.orthographicSize - 70,
                                        0);
     }
@@ -393,7 +393,7 @@ public class CoinModule : AbstractModule
         shopCoinUIText.StopAllCoroutines();
         // Roll step is a tenth of the change, e.g. 500 to 1500 uses 100; changes under 10 give 0,
         // which rolls by 1.
-        shopCoinUIText.rollNumber(lastCoinsInShop, _newCoins, (int)Mathf.Abs(_newCoins - lastCoinsInShop) / 10, null, true);
+        shopCoinUIText.rollNumber(lastCoinsInShop, _newCoins, Mathf.Abs(_newCoins - lastCoinsInShop) / 10, null, true);
         // Kept as the start of the next roll, including the reserved-money view set by
         // ActivateWeapon.
         lastCoinsInShop = _newCoins;
