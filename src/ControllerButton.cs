@@ -157,9 +157,9 @@ public class ControllerButton : BasicEntity
 
         // Shifts the sprite left by a quarter of the scaled screen width, matching the offset
         // given to the entity position in enableJoystickButton.
-        Vector3 b = new Vector3(Screen.width * Lantalin.screenInverseScaleFactor / 4f, 0, 0);
+        Vector3 offset = new Vector3(Screen.width * Lantalin.screenInverseScaleFactor / 4f, 0, 0);
 
-        Vector3 ctrlPos = drawPosition - b;
+        Vector3 ctrlPos = drawPosition - offset;
 
         m_joystickButtonId = entityEngine.createEntitySprite(entityId, spriteEngine, ctrlPos, sprite);
         spriteEngine.setSpriteOrder(m_joystickButtonId, (int)ParallaxType.GUI + 7, false);
