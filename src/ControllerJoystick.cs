@@ -103,42 +103,42 @@ public class ControllerJoystick : BasicEntity
 
     protected virtual void moveJoystick(int _touchId)
     {
-        Vector2 t = TouchManager2D.touches[_touchId].position;
-        Vector2 p = new Vector2(m_screenPosition.x, m_screenPosition.y);
-        Vector2 v = t - p;
+        Vector2 touchPosition = TouchManager2D.touches[_touchId].position;
+        Vector2 centre = new Vector2(m_screenPosition.x, m_screenPosition.y);
+        Vector2 drag = touchPosition - centre;
 
-        var d = innerRingRadius * m_scale;
+        var maxOffset = innerRingRadius * m_scale;
         // The drag distance is doubled, so the knob reaches the ring edge after half the radius;
         // with radius 50 at scale 1, a 25 px drag already gives full deflection.
-        float m = v.magnitude * 2;
-        if (m > d) {
-            m = d;
+        float offsetLength = drag.magnitude * SENSITIVITY;
+        if (offsetLength > maxOffset) {
+            offsetLength = maxOffset;
         }
 
-        float a = Mathf.Atan2(v.y, v.x);
-        Vector3 vp = new Vector3(Mathf.Cos(a) * m, Mathf.Sin(a) * m);
-        Vector3 pos = m_position + vp;
+        float angle = Mathf.Atan2(drag.y, drag.x);
+        Vector3 knobOffset = new Vector3(Mathf.Cos(angle) * offsetLength, Mathf.Sin(angle) * offsetLength);
+        Vector3 pos = m_position + knobOffset;
 
         entityEngine.setEntityPosition(entityId, pos);
 
-        Vector2 v2 = new Vector2(vp.x, vp.y);
+        Vector2 knobOffset2D = new Vector2(knobOffset.x, knobOffset.y);
         // The vector is divided by the clamped radius, so its length is in 0..1; a zero scale
-        // makes d zero and this division invalid.
-        Vector2 v2n = v2 / d;
+        // makes maxOffset zero and this division invalid.
+        Vector2 input = knobOffset2D / maxOffset;
 
         if (m_isDigital) {
-            Vector2 v2d = new Vector2(v2n.x, v2n.y);
+            Vector2 digitalInput = new Vector2(input.x, input.y);
             // In digital mode, input below 0.15 counts as a release, and anything above it becomes
             // a unit vector, so speed is either full or none.
-            if (v2d.magnitude > m_digitalDeadZone) {
-                v2d.Normalize();
-                controller.joystickMoved(v2d);
+            if (digitalInput.magnitude > m_digitalDeadZone) {
+                digitalInput.Normalize();
+                controller.joystickMoved(digitalInput);
             }else{
                 controller.joystickReleased();
             }
         }
         else {
-            controller.joystickMoved(v2n);
+            controller.joystickMoved(input);
         }
     }
 
