@@ -143,7 +143,7 @@ public class DailyRewardModule : AbstractModule
         // Fridays always pay 1500 instead of a random amount.
         if(DateTime.Now.DayOfWeek == DayOfWeek.Friday)
         {
-            rewardAmount = 1500;
+            rewardAmount = Constants.FRIDAY_REWARD_AMOUNT;
             Lantalin.dispatchEvent(new MessagePEventObject(PEvent.SendNotification, "Friday Party!\n$" + rewardAmount.ToString()));
         }
         else
