@@ -68,14 +68,12 @@ public class DamageParticlePool : MonoBehaviour {
 
 	GameObject LoadPrefabAs( string prefabname, string name)
 	{
-		GameObject go = (GameObject)Resources.Load(poolsPath + prefabname);
-		return go;
+		return (GameObject)Resources.Load(poolsPath + prefabname);
 	}
 
 	GameObject LoadPrefab( string name )
 	{
-		GameObject go = (GameObject)Resources.Load(poolsPath + name);
-		return go;
+		return (GameObject)Resources.Load(poolsPath + name);
 	}
 	
 	GameObject InstantiateElement( GameObject prefab )
