@@ -22,10 +22,10 @@ public class DirectionalSphereDamagePoint : DamagePoint
 				{
 					if(c != null && c.gameObject.activeSelf)
 					{
-						var forcePos = transform.forward * forceModifer;
-						var dir = getForceDirection(c);
+						var pushForce = transform.forward * forceModifer;
+						var forcePosition = getForcePosition(c);
 
-						c.AddForceAtPosition(forcePos, dir, ForceMode.Impulse);
+						c.AddForceAtPosition(pushForce, forcePosition, ForceMode.Impulse);
 						c.AddExplosionForce(2f, transform.position, radius);
 					}
 				}
@@ -39,7 +39,7 @@ public class DirectionalSphereDamagePoint : DamagePoint
 	}
 	
 
-	private Vector3 getForceDirection(Rigidbody body)
+	private Vector3 getForcePosition(Rigidbody body)
 	{
 		return body.ClosestPointOnBounds(transform.position);
 	}
