@@ -188,9 +188,9 @@ public class EffectTextModule : AbstractModule
         }
 
         // Maps the world point through the game camera to screen space, then into UI world space.
-        Vector3 potatoScrenPos = GameCamera.cam.WorldToScreenPoint(worldPos);
-        potatoScrenPos = Lantalin.uiCamera.ScreenToWorldPoint(potatoScrenPos);
-        int id = fontEngine.createString(_text, potatoScrenPos, _fontSize, _xAlign, _yAlign, _fontColor);
+        Vector3 textPosition = GameCamera.cam.WorldToScreenPoint(worldPos);
+        textPosition = Lantalin.uiCamera.ScreenToWorldPoint(textPosition);
+        int id = fontEngine.createString(_text, textPosition, _fontSize, _xAlign, _yAlign, _fontColor);
         fontEngine.m_spriteEngine.addTweenToSprite(id, TweenProperty.child_and_local_scale, TweenStyle.linear, scale, Vector3.zero, 0.1f, 0.3f, true);
     }
 }
