@@ -193,11 +193,11 @@ public class AvatarAccessoryModule : AbstractModule
 	private void removeAccessory(string _prefabName) {
 		AccessoryCategory accessoryCategory = AccessoryCategory.None;
 		
-		foreach(KeyValuePair<AccessoryCategory, GameObject> combo in accessoryObjects) 
+		foreach(KeyValuePair<AccessoryCategory, GameObject> entry in accessoryObjects) 
 		{
         	// With duplicate names the last match wins; with no match, None makes removal a no-op.
-        	if (combo.Value.name == _prefabName) {
-				accessoryCategory = combo.Key;
+        	if (entry.Value.name == _prefabName) {
+				accessoryCategory = entry.Key;
 			}
         }
 		removeAccessory(accessoryCategory);		
