@@ -44,11 +44,11 @@ public class ComboPropDestruction : MonoBehaviour {
 	#region -private-
 	
 	private void addToCombo(BaseProp _prop) {
-		PropTypeComponent propType = _prop.GetComponent<PropTypeComponent>();
-		if(propType == null){
+		PropTypeComponent typeComponent = _prop.GetComponent<PropTypeComponent>();
+		if(typeComponent == null){
 			return;
 		}
-		PropType type = propType.myType;
+		PropType type = typeComponent.myType;
 		
 		//process:
 		if (this.typeRequired == type) {
