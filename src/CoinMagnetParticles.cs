@@ -47,20 +47,20 @@ public class CoinMagnetParticles : MonoBehaviour
 		}
 	}
 
-	void setTransform(Transform _body)
+	void setTransform(Transform _particle)
 	{
 		
-		if(_body == null)
+		if(_particle == null)
 		{
 			return;
 		}
 		// Start points lie 18 units from this object in a random direction, pushed 10 units along
 		// world forward.
-		_body.transform.position = transform.position + (Random.onUnitSphere * 18) + (Vector3.forward * 10);
-		_body.localScale = new Vector3(0.4f,0.4f,0.4f);
+		_particle.transform.position = transform.position + (Random.onUnitSphere * 18) + (Vector3.forward * 10);
+		_particle.localScale = new Vector3(0.4f,0.4f,0.4f);
 		// Requires a RotateThis component on the prefab; without one this throws.
-		_body.GetComponent<RotateThis>().rotationSpeed = Random.rotation.eulerAngles * Random.Range(0.3f, 3.0f);
-		StartCoroutine(moveTransform(_body, Random.Range(0.1f, 0.8f), Random.Range(0.5f, 0.7f), Random.Range(0, 0.7f)));
+		_particle.GetComponent<RotateThis>().rotationSpeed = Random.rotation.eulerAngles * Random.Range(0.3f, 3.0f);
+		StartCoroutine(moveTransform(_particle, Random.Range(0.1f, 0.8f), Random.Range(0.5f, 0.7f), Random.Range(0, 0.7f)));
 	}
 
 	/// <summary>
