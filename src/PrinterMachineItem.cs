@@ -15,17 +15,17 @@ public class PrinterMachineItem : MonoBehaviour {
 
 	// Called from the script. Set the angle of this item and the child items to face the next direction.
 	public void rotateToNext() {
-		var randomR = Random.Range(0, 360);
+		var randomAngle = Random.Range(0, 360);
 
 		// round the rotation to the nearest angleMode.
-		var ratioR = (float)randomR/rotationAngleMode;
-		var floor = Mathf.RoundToInt(ratioR)*rotationAngleMode;
+		var steps = (float)randomAngle/rotationAngleMode;
+		var roundedAngle = Mathf.RoundToInt(steps)*rotationAngleMode;
 
-		setRotation(floor);
+		setRotation(roundedAngle);
 	}
 
 	void setRotation(int angle) {
-		transform.localEulerAngles = new Vector3(0, (float)angle, 0);
+		transform.localEulerAngles = new Vector3(0, angle, 0);
 	}
 
 }
