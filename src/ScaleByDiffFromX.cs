@@ -22,8 +22,8 @@ public class ScaleByDiffFromX : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		var rt = Vector3.Distance(transform.position, Vector3.zero);
+		var distance = Vector3.Distance(transform.position, Vector3.zero);
 		// Lerp clamps t, so past the screen edge the scale stays at the minimum.
-		transform.localScale = Vector3.Lerp(maxScale, minScale, rt / maxMagnitude);
+		transform.localScale = Vector3.Lerp(maxScale, minScale, distance / maxMagnitude);
 	}
 }
