@@ -7,8 +7,8 @@ public class PropSpawner : MonoBehaviour {
 	public GameObject prefab;
 
     public void Awake() { 
-		var newPrefab = (GameObject) Instantiate(prefab, transform.position, transform.rotation) ;
-		newPrefab.transform.parent = transform;
+		var instance = (GameObject) Instantiate(prefab, transform.position, transform.rotation) ;
+		instance.transform.parent = transform;
 		Destroy(this);
 	}
 }
