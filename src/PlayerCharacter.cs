@@ -303,7 +303,6 @@ public class PlayerCharacter : MonoBehaviour
                     angleDifference += limiter;
 
                 Boolean neg = angleDifference < 0;
-                Single oldd = angleDifference;
                 angleDifference = easeInQuart ( 0, 1.2f, Mathf.Abs ( angleDifference ) );
 
                 if ( neg )
@@ -320,13 +319,13 @@ public class PlayerCharacter : MonoBehaviour
 
             Boolean negative = joystick.y < 0;
             // Forward input uses ease-out: y = 0.5 gives 0.75, with the sign restored after.
-            Single a = easeOutQuad ( 0, 1, Mathf.Abs ( joystick.y ) );
+            Single forward = easeOutQuad ( 0, 1, Mathf.Abs ( joystick.y ) );
 
             if ( negative )
-                a = -a;
+                forward = -forward;
 
             // Moves along transform.right, matching the left-facing spawn orientation.
-            movement.startMoving ( transform.right * a );
+            movement.startMoving ( transform.right * forward );
         }
     }
 
