@@ -195,18 +195,16 @@ public class PlayerMovement : MonoBehaviour
 	
 	public void setRotationImmediately(Vector3 _rotation)
 	{
-		Vector3 euler = _rotation;
 		// The same 45 degree camera offset as the movement input is added to the requested
 		// rotation.
-		Quaternion rotation = Quaternion.Euler(euler) * Quaternion.AngleAxis(cameraRotation, Vector3.up);
+		Quaternion rotation = Quaternion.Euler(_rotation) * Quaternion.AngleAxis(cameraRotation, Vector3.up);
 		m_transform.rotation = rotation;
 		targetRotation = rotation;
 	}
 	
 	public void setRotation(Vector3 _rotation)
 	{
-		Vector3 euler = _rotation;
-		this.targetRotation = Quaternion.Euler(euler) * Quaternion.AngleAxis(cameraRotation, Vector3.up);
+		this.targetRotation = Quaternion.Euler(_rotation) * Quaternion.AngleAxis(cameraRotation, Vector3.up);
 	}
 	
 	public void setRotationFps(Quaternion target)
