@@ -12,7 +12,7 @@ public class PowerupSize : MonoBehaviour{
 	
 	static private PowerupSize instance = null;
 	
-	private Timer bonusSpeedTimer;
+	private Timer bonusSizeTimer;
     /// <summary>
     /// The flag is static, so it outlives this instance. The timer field does not.
     /// </summary>
@@ -36,16 +36,16 @@ public class PowerupSize : MonoBehaviour{
         
 		// Only a pickup with no boost running raises the start events. One during the boost just
 		// restarts the same timer.
-		if(bonusSpeedTimer == null){
+		if(bonusSizeTimer == null){
 			if (BonusSizeStarted != null) { BonusSizeStarted(); }
             Lantalin.dispatchEvent(new PEventObject(PEvent.DoubleSizeStarted));
-            bonusSpeedTimer = Timer.create();
+            bonusSizeTimer = Timer.create();
 		}
 		else{
-			bonusSpeedTimer.resetClear();
+			bonusSizeTimer.resetClear();
 		}
 		// With a base of 5 and a saved bonus of 2, the boost lasts 7 seconds.
-		bonusSpeedTimer.setTimer(DOUBLE_SIZE_LENGTH + SaveManager.loadValueInt ("UiSuperSize"), endBonusSize, false);
+		bonusSizeTimer.setTimer(DOUBLE_SIZE_LENGTH + SaveManager.loadValueInt ("UiSuperSize"), endBonusSize, false);
 		
 	}
 	
@@ -57,13 +57,13 @@ public class PowerupSize : MonoBehaviour{
 		// The size timer stops during freeze time and continues from where it was when the freeze
 		// ends.
 		if(isEnabled){
-			bonusSpeedTimer.pause();
+			bonusSizeTimer.pause();
 		}
 	}
 	
 	private void onTimeResume(){
 		if(isEnabled){
-			bonusSpeedTimer.resume();
+			bonusSizeTimer.resume();
 		}
 	}
     
@@ -81,8 +81,8 @@ public class PowerupSize : MonoBehaviour{
             BonusSizeEnded();
         }
         
-		if(bonusSpeedTimer != null){
-			bonusSpeedTimer.destroy();
+		if(bonusSizeTimer != null){
+			bonusSizeTimer.destroy();
 		}
         Lantalin.dispatchEvent(new PEventObject(PEvent.DoubleSizeEnded));
     }
