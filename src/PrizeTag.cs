@@ -15,26 +15,26 @@ public class PrizeTag : MonoBehaviour
 	/// </summary>
 	public void createPrizeTag(bool showCoinSymbol, string _text = null, bool _ignoreAnimateIn = false, float _fontSize = 0.7f)
 	{
-		string _string = string.Empty;
+		string label = string.Empty;
 
 		if(showCoinSymbol)
 		{
-			_string = "$" + _text;
+			label = "$" + _text;
 		}
 		else
 		{
-			_string = _text;
+			label = _text;
 		}
 		// Drops any earlier label first so repeat calls do not stack text.
 		T2D.safeDestroy(ref prizeTag);
 		if(_ignoreAnimateIn)
 		{
-			prizeTag = T2D.createString(_string, Lantalin.ConvertT3DtoT2DPoint(transform.position + new Vector3(0, yOffset,0)), _fontSize, FAlign.CENTER, FAlign.CENTER, FontColor.Gold);
+			prizeTag = T2D.createString(label, Lantalin.ConvertT3DtoT2DPoint(transform.position + new Vector3(0, yOffset,0)), _fontSize, FAlign.CENTER, FAlign.CENTER, FontColor.Gold);
 		}
 		else
 		{
 			// Deferred by 0.1 s, then created with a tween in.
-			StartCoroutine(tweenInText(_string, _fontSize));
+			StartCoroutine(tweenInText(label, _fontSize));
 		}
 
 		Vector3 lockIconPos = transform.position;
