@@ -50,27 +50,27 @@ public class PropBreakPool : MonoBehaviour
             pools[item.Key].Enqueue(GO);
         }
     }
-    private void removeDestroyComponents(GameObject _o)
+    private void removeDestroyComponents(GameObject _pooled)
     {
-        DestroyOnPrepareScene oo = _o.GetComponentInChildren<DestroyOnPrepareScene>();
-        DestroyOnBecameHidden ko = _o.GetComponentInChildren<DestroyOnBecameHidden>();
-        DestroyThisTimed to = _o.GetComponentInChildren<DestroyThisTimed>();
-        if (oo != null) { Destroy(oo); }
-        if (ko != null) { Destroy(ko); }
-        if (to != null) { Destroy(to); }
+        DestroyOnPrepareScene prepareSceneDestroy = _pooled.GetComponentInChildren<DestroyOnPrepareScene>();
+        DestroyOnBecameHidden hiddenDestroy = _pooled.GetComponentInChildren<DestroyOnBecameHidden>();
+        DestroyThisTimed timedDestroy = _pooled.GetComponentInChildren<DestroyThisTimed>();
+        if (prepareSceneDestroy != null) { Destroy(prepareSceneDestroy); }
+        if (hiddenDestroy != null) { Destroy(hiddenDestroy); }
+        if (timedDestroy != null) { Destroy(timedDestroy); }
     }
 
-    private void addPoolComponents(GameObject _o)
+    private void addPoolComponents(GameObject _pooled)
     {
-        DestroyThisTimed dTimed = _o.GetComponent<DestroyThisTimed>();
-        if (dTimed == null)
+        DestroyThisTimed timedDestroy = _pooled.GetComponent<DestroyThisTimed>();
+        if (timedDestroy == null)
         {
-            _o.AddComponent<ReturnToPoolOnBecameHidden>();
-            _o.AddComponent<ReturnToPoolOnPrepareScene>();
+            _pooled.AddComponent<ReturnToPoolOnBecameHidden>();
+            _pooled.AddComponent<ReturnToPoolOnPrepareScene>();
         }
         else
         {
-            _o.AddComponent<ReturnToPoolTimed>();
+            _pooled.AddComponent<ReturnToPoolTimed>();
         }
     }
     Dictionary<string, int> itemData = new Dictionary<string, int>()
