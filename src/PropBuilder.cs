@@ -14,8 +14,8 @@ public class PropBuilder : MonoBehaviour {
 		// propType is assumed to be already set, either in the editor or by the spawning code.
 		PropType pType = propType;
 		//set type
-		PropTypeComponent c = gameObject.AddComponent<PropTypeComponent>();
-		c.myType = pType;
+		PropTypeComponent typeComponent = gameObject.AddComponent<PropTypeComponent>();
+		typeComponent.myType = pType;
 
 		//editor props doesn't have to change according to the proptype
 		setLayer(pType);
@@ -63,46 +63,46 @@ public class PropBuilder : MonoBehaviour {
     /// and 3 always gives 2.
     /// </summary>
     void addBreakEffects(PropType _myPropType) {
-        PropBreakEffect p = null;
+        PropBreakEffect breakEffect = null;
         switch (_myPropType) {
             case PropType.Table:
-                p = gameObject.AddComponent<PropBreakEffect>();
-                p.pieceObjectBase = "breakTable";
+                breakEffect = gameObject.AddComponent<PropBreakEffect>();
+                breakEffect.pieceObjectBase = "breakTable";
                 // Copier and Server share the same server fragment pieces and differ only in
                 // count.
-                p.setPieceLimits(2, 4);
+                breakEffect.setPieceLimits(2, 4);
                 break;
 
             case PropType.Copier:
-                p = gameObject.AddComponent<PropBreakEffect>();
-                p.pieceObjectBase = "breakServer";
-                p.setPieceLimits(4, 7);
+                breakEffect = gameObject.AddComponent<PropBreakEffect>();
+                breakEffect.pieceObjectBase = "breakServer";
+                breakEffect.setPieceLimits(4, 7);
                 break;
 
             case PropType.Server:
-                p = gameObject.AddComponent<PropBreakEffect>();
-                p.pieceObjectBase = "breakServer";
-                p.setPieceLimits(5, 8);
+                breakEffect = gameObject.AddComponent<PropBreakEffect>();
+                breakEffect.pieceObjectBase = "breakServer";
+                breakEffect.setPieceLimits(5, 8);
                 break;
 
             case PropType.Cubiclewall:
-                p = gameObject.AddComponent<PropBreakEffect>();
-                p.pieceObjectBase = "breakWall";
-                p.setPieceLimits(2, 3); 
+                breakEffect = gameObject.AddComponent<PropBreakEffect>();
+                breakEffect.pieceObjectBase = "breakWall";
+                breakEffect.setPieceLimits(2, 3); 
                 break;
             
             case PropType.DestroyableWall:
-                p = gameObject.AddComponent<PropBreakEffect>();
-                p.pieceObjectBase = "breakTable";
-                p.setPieceLimits(6, 7);
+                breakEffect = gameObject.AddComponent<PropBreakEffect>();
+                breakEffect.pieceObjectBase = "breakTable";
+                breakEffect.setPieceLimits(6, 7);
                 break;
 
             case PropType.FileCabinet:
                 // The FileCabinet uses the coin-capable subclass, which falls back to normal
                 // fragments.
-                p = gameObject.AddComponent<CustomFileCabinetBreakEffect>(); 
-                p.pieceObjectBase = "breakCabin";
-                p.setPieceLimits(3, 5);
+                breakEffect = gameObject.AddComponent<CustomFileCabinetBreakEffect>(); 
+                breakEffect.pieceObjectBase = "breakCabin";
+                breakEffect.setPieceLimits(3, 5);
                 break;
         }
     }
@@ -154,27 +154,27 @@ public class PropBuilder : MonoBehaviour {
 
 	void setScoreValue(PropType _myPropType){
 		// Types that are not listed get no PropValue at all, not the default of 50.
-		PropValue p = null;
+		PropValue propValue = null;
 		switch(_myPropType){
 			case PropType.Copier:
-				p =	gameObject.AddComponent<PropValue>();
-				p.setValue(5000);
+				propValue =	gameObject.AddComponent<PropValue>();
+				propValue.setValue(5000);
 				break;
 			case PropType.Monitor:
-				p = gameObject.AddComponent<PropValue>();
-				p.setValue(300);
+				propValue = gameObject.AddComponent<PropValue>();
+				propValue.setValue(300);
 				break;
 			case PropType.Watercooler:
-				p = gameObject.AddComponent<PropValue>();
-				p.setValue(400);
+				propValue = gameObject.AddComponent<PropValue>();
+				propValue.setValue(400);
 				break;
 			case PropType.Server:
-				p = gameObject.AddComponent<PropValue>();
-				p.setValue(2000);
+				propValue = gameObject.AddComponent<PropValue>();
+				propValue.setValue(2000);
 				break;	
 			case PropType.FileCabinet:
-				p = gameObject.AddComponent<PropValue>();
-				p.setValue(250);
+				propValue = gameObject.AddComponent<PropValue>();
+				propValue.setValue(250);
 				break;	
 		}
 	}
