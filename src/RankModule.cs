@@ -88,7 +88,7 @@ public class RankModule : AbstractModule {
 	
 	//this function forcs the rank to increase at most by one.
 	private void hiddenLevelUp(PlayerRank _previous, PlayerRank _current) {
-		int newRankRun;
+		int newRankScore;
 		PlayerRank newRank;
 		// For a jump of two or more ranks, index previous.rankNumber holds the next rank, e.g.
 		// from rank 3 it picks index 3, which is rank 4.
@@ -96,21 +96,21 @@ public class RankModule : AbstractModule {
 			//the rank has apparently increased by two or more, we want to only increase by one at most
 			int nextRankNumber = _previous.rankNumber - 1; //rank index = rank number - 1
 			newRank = PLAYER_RANKS[nextRankNumber + 1];
-			newRankRun = newRank.scoreRequirement;
+			newRankScore = newRank.scoreRequirement;
 		} else {
-			newRankRun = SaveManager.loadValueInt("allTimeScoreTotal");
-			newRank = getPlayerRankForScore(newRankRun);
+			newRankScore = SaveManager.loadValueInt("allTimeScoreTotal");
+			newRank = getPlayerRankForScore(newRankScore);
 		}
 		// Saving the required score of the new rank, not the real total, leaves any remaining
 		// ranks to be shown one per later menu visit.
-		SaveManager.saveValue("LastRankUpScore", newRankRun);
+		SaveManager.saveValue("LastRankUpScore", newRankScore);
 		currentRank = newRank;
 		currentTitle = getRankTitle(newRank.rankNumber);
 	}
 
 	private void updateRankMembers(ref PlayerRank _currentRank, ref PlayerRank _previousRank, ref string _currentTitle, ref string _previousTitle) {
-		int playerRankAtLastSession = SaveManager.loadValueInt("LastRankUpScore");
-		_previousRank = getPlayerRankForScore(playerRankAtLastSession);
+		int lastRankUpScore = SaveManager.loadValueInt("LastRankUpScore");
+		_previousRank = getPlayerRankForScore(lastRankUpScore);
 		_previousTitle = getRankTitle(_previousRank.rankNumber);
 		
 		int playersAllTimeScore = SaveManager.loadValueInt("allTimeScoreTotal");
