@@ -6,8 +6,7 @@ public static class ResourcesHelper
 {
 	public static T Load<T>( string _resourcePath ) where T : UnityEngine.Object
 	{
-		var resource = Resources.Load( _resourcePath, typeof( T ) );
-		return (T)resource;
+		return (T)Resources.Load( _resourcePath, typeof( T ) );
 	}
 	
 	public static T[] LoadAllAssetsOfType<T>( string _resourcePath ) where T : UnityEngine.Object
@@ -65,7 +64,7 @@ public static class ResourcesHelper
 	/// </summary>
 	public static GameObject LoadAndInstantiate( string _assetPath )
 	{
-		GameObject gameObject = (GameObject)Resources.Load( _assetPath );
-		return (GameObject)UnityEngine.Object.Instantiate( gameObject );
+		GameObject prefab = (GameObject)Resources.Load( _assetPath );
+		return (GameObject)UnityEngine.Object.Instantiate( prefab );
 	}
 }
