@@ -41,7 +41,7 @@ public class RewardLotteryModule : AbstractModule
 
     private void show()
     {
-        slotObject = (GameObject)T3D.instantiateRaw("SlotMachine");
+        slotObject = T3D.instantiateRaw("SlotMachine");
 
         TextPositionMarkers markers = slotObject.GetComponent<TextPositionMarkers>();
 
@@ -194,9 +194,7 @@ public class RewardLotteryModule : AbstractModule
 			StopAllCoroutines();
 			
             // Example: digits 3, 7 and 2 for ones, tens and hundreds pay 273 coins.
-            int number = single + (tens * 10) + (hundreds * 100);
-
-            rewardAmount = number;
+            rewardAmount = single + (tens * 10) + (hundreds * 100);
             rewardFromAdCallback();
 
 			StartCoroutine(selfhide());
