@@ -153,21 +153,15 @@ public class Room : MonoBehaviour {
 	}
 
 	public static GameObject getPrinterJamPrefab() {
-		GameObject loader = (GameObject)Resources.Load(gameModeLoaderPath+"/JamLoader", typeof(GameObject));
-
-		return loader;
+		return (GameObject)Resources.Load(gameModeLoaderPath+"/JamLoader", typeof(GameObject));
 	}
 	public static GameObject getCarModePrefab() {
-		GameObject loader = (GameObject)Resources.Load(gameModeLoaderPath+"/RoomLoader_CarMode", typeof(GameObject));
-
-		return loader;
+		return (GameObject)Resources.Load(gameModeLoaderPath+"/RoomLoader_CarMode", typeof(GameObject));
 	}
 
 	public static GameObject getTutorialRoomPrefab(int _nextRoundCount) {
 		var roundText = string.Format("{0:00}", _nextRoundCount);
-		var prefab = (GameObject)Resources.Load("TutorialLoaders/TutorialLoader" + roundText, typeof(GameObject));
-
-		return prefab;
+		return (GameObject)Resources.Load("TutorialLoaders/TutorialLoader" + roundText, typeof(GameObject));
 	}
 
 
@@ -187,8 +181,7 @@ public class Room : MonoBehaviour {
 			return specialLoaderPrefabs.getNext();
 		} else {
 			// Continue with the normal loaders.
-			var prefab = leveledRoomLoaderPrefabs[roomLevel].getNext();
-			return prefab;
+			return leveledRoomLoaderPrefabs[roomLevel].getNext();
 		}
 	}
 
@@ -205,8 +198,7 @@ public class Room : MonoBehaviour {
 			return specialLoaderPrefabs.getNext();
 		} else {
 			// Continue with the normal loaders.
-			var prefab = leveledRoomLoaderPrefabs[randomRoomLevel].getNext();
-			return prefab;
+			return leveledRoomLoaderPrefabs[randomRoomLevel].getNext();
 		}
 	}
 
