@@ -431,9 +431,9 @@ public class Room : MonoBehaviour {
 		// This addition is for the first-person mode.
 
 		var prefab = (GameObject)Resources.Load("OfficePermanent/ob_room_first");
-		var badass = (GameObject)GameObject.Instantiate(prefab, transform.position - Vector3.forward*23, prefab.transform.rotation);
+		var wall = (GameObject)GameObject.Instantiate(prefab, transform.position - Vector3.forward*23, prefab.transform.rotation);
 
-		badass.transform.parent = lowWall.transform.parent;
+		wall.transform.parent = lowWall.transform.parent;
 	}
 
 	public bool hasCompletedLoading() {
