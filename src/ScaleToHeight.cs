@@ -31,11 +31,11 @@ public class ScaleToHeight : MonoBehaviour
 			this.targetCamera	= Camera.main;
 		}
 		
-		Material tex	= this.gameObject.renderer.material;
+		Material material	= this.gameObject.renderer.material;
 		// The renderer's main texture must be set before scale is called, because its pixel size
 		// sets the aspect.
-		this.targetWidth	= tex.mainTexture.width;
-		this.targetHeight	= tex.mainTexture.height;
+		this.targetWidth	= material.mainTexture.width;
+		this.targetHeight	= material.mainTexture.height;
 		
 		this.setAspect();
 	}
