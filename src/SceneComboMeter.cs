@@ -116,42 +116,42 @@ public class SceneComboMeter : MonoBehaviour
 		// max 3 shows two active pips and one inactive.
 		for ( int i = _max - 1; i > -1; i-- )
 		{
-			DeactivateableObject DPrefab = pipPrefab.GetComponent<DeactivateableObject>();
+			DeactivateableObject prefabPip = pipPrefab.GetComponent<DeactivateableObject>();
 
-			float height;
+			float width;
 			bool deactive = (i >= _current);
 			if ( deactive )
 			{
-				height = DPrefab.getWidthDeactivated();
+				width = prefabPip.getWidthDeactivated();
 			}
 			else
 			{
-				height = DPrefab.getWidthActive();
+				width = prefabPip.getWidthActive();
 			}
 
 			// Pips are laid out diagonally along +x and −z. Spacing is 0.8 × the pip width, so
 			// with mixed widths the gaps are uneven.
 			Vector3 unitVector = ( Vector3.right - Vector3.forward );
-			Vector3 spawnPosition = worldAnchorPosition + ( unitVector * height * 0.8f * i);
+			Vector3 spawnPosition = worldAnchorPosition + ( unitVector * width * 0.8f * i);
 
-			GameObject PipGO = (GameObject)Instantiate( 
+			GameObject pipObject = (GameObject)Instantiate( 
 				pipPrefab, 
 				spawnPosition,
 				pipPrefab.transform.rotation );
 			
-			DeactivateableObject DPipGO = PipGO.GetComponent<DeactivateableObject>();
-			DPipGO.transform.parent = transform;
+			DeactivateableObject pip = pipObject.GetComponent<DeactivateableObject>();
+			pip.transform.parent = transform;
 
 			if ( deactive )
 			{
-				DPipGO.deactivate( );
+				pip.deactivate( );
 			}
 			else
 			{
-				DPipGO.activate( );
+				pip.activate( );
 			}
 
-			meterPips[i] = DPipGO;
+			meterPips[i] = pip;
 		}
 
 		StartCoroutine( fadeAway( 1f ) );
