@@ -67,10 +67,10 @@ public class ScoreModule : AbstractModule
 
                 break;
             case PEvent.AddScore:
-                ScorePEventObject temp2 = (ScorePEventObject)thisEvent;
-                if(!temp2.tutorial)
+                ScorePEventObject scoreEvent = (ScorePEventObject)thisEvent;
+                if(!scoreEvent.tutorial)
                 {
-                    addScore(temp2.scoreCount);
+                    addScore(scoreEvent.scoreCount);
                 }
 				break;
 			case PEvent.StartCountdown:
@@ -87,15 +87,15 @@ public class ScoreModule : AbstractModule
 
 				break;
             case PEvent.ResultLoop:
-				MessagePEventObject message2 = (MessagePEventObject)thisEvent;
+				MessagePEventObject message = (MessagePEventObject)thisEvent;
 
                 StopAllCoroutines();
 				
-				if (message2.m_message == "Score") 
+				if (message.m_message == "Score") 
 				{
 					StartCoroutine(resultIn(SaveManager.loadValueLong("LastScore")));
 				} 
-				else if (message2.m_message == "Coins") 
+				else if (message.m_message == "Coins") 
 				{
                     resultOut();
 				}
