@@ -21,7 +21,7 @@ public class ScoreModule : AbstractModule
     public void Start()
     {
         // Left screen edge in world units plus 35, 10 below the top.
-        ScoreModule.SCORE_POSITION_INGAME = new Vector3(-(float)Screen.width * 0.5f * Lantalin.screenInverseScaleFactor + 35, Camera.main.orthographicSize - 10, 0); 
+        ScoreModule.SCORE_POSITION_INGAME = new Vector3(-Screen.width * 0.5f * Lantalin.screenInverseScaleFactor + 35, Camera.main.orthographicSize - 10, 0); 
     }
 
     public override void handleEvent(PEventObject thisEvent)
