@@ -34,13 +34,13 @@ public class ScoreMultiplierModule : AbstractModule
                 StopAllCoroutines();
                 // Multiplier is zeroed so the equality check in createMultiplier cannot skip
                 // re-showing the label after a pause.
-                float mp2 = multiplier;
+                float shownMultiplier = multiplier;
                 multiplier = 0;
-                createMultiplier(mp2);
+                createMultiplier(shownMultiplier);
                 break;
             case PEvent.ScoreMultiplierChange:
-                FloatPEventObject temp2 = (FloatPEventObject)thisEvent;
-                createMultiplier(temp2.m_float);
+                FloatPEventObject multiplierEvent = (FloatPEventObject)thisEvent;
+                createMultiplier(multiplierEvent.m_float);
                 break;
         }
     }
@@ -65,32 +65,30 @@ public class ScoreMultiplierModule : AbstractModule
 
         // Truncates to one decimal by splitting the text on the dot, e.g. 2.37 becomes 2.3; this
         // relies on a culture whose decimal separator is a dot.
-        string temp = _multiplier.ToString();
-        string[] tempS = temp.Split(char.Parse("."));
+        string[] parts = _multiplier.ToString().Split(char.Parse("."));
 
-        float m = _multiplier;
-        if(tempS.Length > 1)
+        float truncated = _multiplier;
+        if(parts.Length > 1)
         {
-            float t = float.Parse(tempS[0]) + float.Parse(tempS[1].Substring(0, 1)) * 0.1f;
-            m = t;
+            truncated = float.Parse(parts[0]) + float.Parse(parts[1].Substring(0, 1)) * 0.1f;
         }
 
-        if(multiplier == m)
+        if(multiplier == truncated)
         {
             return;
         }
 
         removeMultiplier();
-        multiplier = m;
+        multiplier = truncated;
 
         // A 1x multiplier is stored but shows no label.
-        if(m == 1)
+        if(truncated == 1)
         {
             return;
         }
 
         Vector3 multiplierPosition = new Vector3(0, Camera.main.orthographicSize - 60, 0);
-        multiplierUIText = T2DString.createString<T2DString>(string.Format("{0:0.0}x", m), multiplierPosition, 0.8f, FAlign.CENTER, FAlign.TOP, FontColor.Epic);
+        multiplierUIText = T2DString.createString<T2DString>(string.Format("{0:0.0}x", truncated), multiplierPosition, 0.8f, FAlign.CENTER, FAlign.TOP, FontColor.Epic);
         multiplierUIText.slamInScreenSmall();
     }
 
