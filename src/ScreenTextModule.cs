@@ -26,16 +26,16 @@ public class ScreenTextModule : AbstractModule
     {
         switch (thisEvent.m_event) {
             case PEvent.SendNotification:
-                CallbackMessagePEventObject temp = null;
+                CallbackMessagePEventObject message = null;
                 if (thisEvent is CallbackMessagePEventObject) {
-                    temp = (CallbackMessagePEventObject)thisEvent;
+                    message = (CallbackMessagePEventObject)thisEvent;
                 }
                 // Notifications of any other event type are dropped.
-                if (temp == null) {
+                if (message == null) {
                     return;
                 }
                 
-                messageList.Add(temp);
+                messageList.Add(message);
                 break;
             case PEvent.ResetApplication:
                 StopAllCoroutines();
@@ -92,9 +92,9 @@ public class ScreenTextModule : AbstractModule
         // Messages are shown one at a time, in arrival order.
         if(readyForNextMessage && listCount > 0)
         {
-            CallbackMessagePEventObject temp = messageList[0];
-            StartCoroutine(messageDisplayCoroutine(temp));    //Takes the preference from list
-            temp = null;
+            CallbackMessagePEventObject message = messageList[0];
+            StartCoroutine(messageDisplayCoroutine(message));    //Takes the preference from list
+            message = null;
             messageList.RemoveAt(0);
         }
     }
