@@ -186,7 +186,7 @@ public class ShopModule : AbstractModule {
 		backButton.setEntity(T2DSpriteFrames.getFrame(16));
 		// Sits 50 units in from the left screen edge. With width 640 and scale factor 1, x is -320
 		// + 50 = -270.
-		backButton.setPosition(new Vector3(-((float)Screen.width * 0.5f * Lantalin.screenInverseScaleFactor) + 50, 0, 0));
+		backButton.setPosition(new Vector3(-(Screen.width * 0.5f * Lantalin.screenInverseScaleFactor) + 50, 0, 0));
 		backButton.setTouchMultiplier(2.5f);
 		backButton.tweenIn();
 		
