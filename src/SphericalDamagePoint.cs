@@ -11,19 +11,19 @@ public class SphericalDamagePoint : DamagePoint
 
 		foreach(Collider hitCollider in hitColliders)
 		{
-			Rigidbody c = hitCollider.attachedRigidbody;
-			if(c!= null)
+			Rigidbody body = hitCollider.attachedRigidbody;
+			if(body!= null)
 			{
-				ApplyDamage(c, _fallof, maxDamage);
+				ApplyDamage(body, _fallof, maxDamage);
 				
 				// This falloff uses the raw force and skips the layer rules of getForce.
-				float forceModifier = Fallof.getFallOffToValue(forceFallof, getPositionFalloff(c), force);
+				float forceModifier = Fallof.getFallOffToValue(forceFallof, getPositionFalloff(body), force);
 				
 				if(forceModifier > minForceValue)
 				{
-				    var forcePos = getForceDirection(c);
+				    var forcePos = getForceDirection(body);
 				
-					Vector3 dirr = (c.transform.position - forcePos).normalized;
+					Vector3 dirr = (body.transform.position - forcePos).normalized;
 
 					// The push always lifts at least 0.2 before scaling, so bodies below the
 					// centre still rise.
@@ -34,9 +34,9 @@ public class SphericalDamagePoint : DamagePoint
 
 					dirr *= forceModifier;
 					
-					if(c != null && c.gameObject.activeSelf)
+					if(body != null && body.gameObject.activeSelf)
 					{
-						c.AddForceAtPosition(dirr, forcePos, ForceMode.Impulse);
+						body.AddForceAtPosition(dirr, forcePos, ForceMode.Impulse);
 					}
 				}
 			}
