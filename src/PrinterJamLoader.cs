@@ -38,14 +38,14 @@ public class PrinterJamLoader : MonoBehaviour {
 
 	void loadTargetTransforms(string currentPath) {
 		var loaderData = Resources.LoadAll(currentPath, typeof(GameObject));
-		List<PrinterMachineItem> loaders = new List<PrinterMachineItem>();
+		List<PrinterMachineItem> machines = new List<PrinterMachineItem>();
 
 		foreach (var item in loaderData) {
 			var instance = (GameObject)Instantiate((GameObject)item);
-			loaders.Add(instance.GetComponent<PrinterMachineItem>());
+			machines.Add(instance.GetComponent<PrinterMachineItem>());
 		}
 			
-		spawnTargetMachine = loaders.ToArray();
+		spawnTargetMachine = machines.ToArray();
 	}
 
 
