@@ -33,9 +33,9 @@ public class Player
             startPosition = powerupSpawner.transform;
         }
 
-        GameObject playerCharacter = (GameObject)Resources.Load ( "Characters/PlayerCharacter" );
+        GameObject characterPrefab = (GameObject)Resources.Load ( "Characters/PlayerCharacter" );
 		// The character faces world left when it spawns, and its name carries the player index.
-		character = (GameObject)GameObject.Instantiate( playerCharacter, startPosition.position, Quaternion.LookRotation( Vector3.left ) );
+		character = (GameObject)GameObject.Instantiate( characterPrefab, startPosition.position, Quaternion.LookRotation( Vector3.left ) );
 		character.name = "Character" + playerIndex;
     }
 
