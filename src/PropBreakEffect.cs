@@ -67,15 +67,15 @@ public class PropBreakEffect : MonoBehaviour {
 		{			
 		    // Yaw of 10 to 900 degrees scattered around the origin, at a radius of 0.1 to 1.
 		    Vector3 target = origin + Quaternion.Euler(0, Random.Range(1f, 90f) * 10, 0) *Vector3.forward * Random.Range(0.1f, 1f);
-            GameObject extra = PropBreakPool.borrow(pieceObjectBase + Random.Range(0, 3), target, Quaternion.identity);
+            GameObject fragment = PropBreakPool.borrow(pieceObjectBase + Random.Range(0, 3), target, Quaternion.identity);
 			
-			if(extra != null)
+			if(fragment != null)
             {
                 fragmentsInScene++;
                 // The shared count drops again when the fragment is destroyed, which frees room
                 // under the cap.
-                extra.AddComponent<EventWhenDestroyed>().isBeingDestroyed += fragmentDestroyed;
-                extra.rigidbody.AddExplosionForce(Random.Range(100, 200), origin, 30, 2, ForceMode.Impulse);
+                fragment.AddComponent<EventWhenDestroyed>().isBeingDestroyed += fragmentDestroyed;
+                fragment.rigidbody.AddExplosionForce(Random.Range(100, 200), origin, 30, 2, ForceMode.Impulse);
             }
 		}
     }
