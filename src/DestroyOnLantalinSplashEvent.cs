@@ -4,13 +4,13 @@ public class DestroyOnLantalinSplashEvent : MonoBehaviour
 {
 	void Awake()
 	{
-		SplashModule.LantalinLoadToSplashComplete += onLoadToSplashComplete;
+		SplashModule.LantalinLoadToSplashComplete += onPohjnmaaSplasEvent;
 		
 		// Detached to the scene root so the object survives its parent until the splash event.
 		transform.parent = null;
 	}
 	
-	void onLoadToSplashComplete()
+	void onPohjnmaaSplasEvent()
 	{
 		Destroy( gameObject );
 	}
@@ -18,6 +18,6 @@ public class DestroyOnLantalinSplashEvent : MonoBehaviour
 	void OnDestroy()
 	{
 		// Unsubscribes from the static event so it does not keep calling a destroyed object.
-		SplashModule.LantalinLoadToSplashComplete -= onLoadToSplashComplete;
+		SplashModule.LantalinLoadToSplashComplete -= onPohjnmaaSplasEvent;
 	}
 }
