@@ -100,7 +100,7 @@ public class PlayerMovement : MonoBehaviour
 		if (m_transform.position.y < 0.001f || m_transform.position.y > 0.2f)
 		{
 			Vector3 temp = m_transform.position;
-			temp.y = 0.1f;
+			temp.y = m_rotateDiffMultiplier;
 			m_transform.position = temp;
 		}
 	}
