@@ -22,7 +22,7 @@ public class RankModule : AbstractModule {
 			float multiplier = 1f + frac * 0.1f;
 			// Each rank needs 500000 more points, e.g. rank 1 needs 0 and rank 3 needs 1000000.
 			int scoreRequirement = (indexNumber-1) * 500000;
-			PLAYER_RANKS[i] = new PlayerRank(indexNumber, scoreRequirement, 100, multiplier);
+			PLAYER_RANKS[i] = new PlayerRank(indexNumber, scoreRequirement, MAX_RANK_NUMBER, multiplier);
 		}
     }
 	
