@@ -18,9 +18,9 @@ public class SwitchT3DCameraToOrthoOnShopModule : AbstractModule {
 			camera3d.orthographic = false;
 			break;
 		case PEvent.CloseStoreKit:
-			MessagePEventObject orthoObject = (MessagePEventObject)thisEvent;
+			MessagePEventObject messageEvent = (MessagePEventObject)thisEvent;
 			
-			if(orthoObject.m_message == "shop")
+			if(messageEvent.m_message == "shop")
 			{
 				StopAllCoroutines();
 				StartCoroutine(switchDelayed(0.35f , true));
