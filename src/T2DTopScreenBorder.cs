@@ -6,7 +6,7 @@ using UnityEngine;
 public class T2DTopScreenBorder : MonoBehaviour
 {
     private SpriteEngine spriteEngine;
-    private int borderSpriteId3 = -1;
+    private int borderSpriteId = -1;
 
     public void Awake()
     {
@@ -15,17 +15,17 @@ public class T2DTopScreenBorder : MonoBehaviour
         float leftOffset = 0f;
 
         // Frame 14 is placed so its top edge sits 1 unit above the camera's top, centred on x 0.
-        borderSpriteId3 = spriteEngine.addSprite(new Vector3(0f + leftOffset, Camera.main.orthographicSize - T2DSpriteFrames.getFrame(14).height * 0.5f + 1f, 0),
+        borderSpriteId = spriteEngine.addSprite(new Vector3(0f + leftOffset, Camera.main.orthographicSize - T2DSpriteFrames.getFrame(14).height * 0.5f + 1f, 0),
                                             T2DSpriteFrames.getFrame(14));
-        spriteEngine.setSpriteOrder(borderSpriteId3, 2);
-        spriteEngine.rotateSprite(borderSpriteId3, new Vector3(0, 0, 180));
+        spriteEngine.setSpriteOrder(borderSpriteId, 2);
+        spriteEngine.rotateSprite(borderSpriteId, new Vector3(0, 0, 180));
         // Made 200 wider than the screen so both ends reach past the edges.
-        spriteEngine.setSpriteDimensions(borderSpriteId3, Screen.width + 200, T2DSpriteFrames.getFrame(14).height);
+        spriteEngine.setSpriteDimensions(borderSpriteId, Screen.width + 200, T2DSpriteFrames.getFrame(14).height);
     }
 
     public void setColor(Color _color)
     {
-        spriteEngine.setSpriteColor(borderSpriteId3, _color, true);
+        spriteEngine.setSpriteColor(borderSpriteId, _color, true);
     }
 
     public void destroy()
@@ -33,10 +33,10 @@ public class T2DTopScreenBorder : MonoBehaviour
         StopAllCoroutines();
 
         // Guard lets destroy run twice without removing the sprite again.
-        if (borderSpriteId3 != -1)
+        if (borderSpriteId != -1)
         {
-            spriteEngine.removeSprite(borderSpriteId3);
-            borderSpriteId3 = -1;
+            spriteEngine.removeSprite(borderSpriteId);
+            borderSpriteId = -1;
         }
 
         Destroy(this);
