@@ -44,18 +44,18 @@ public class VerticalLineDamagePoint : DamagePoint
 		foreach(RaycastHit hit in hits)
 		{
 			
-			Rigidbody c = hit.collider.attachedRigidbody;
-			if(c != null)
+			Rigidbody body = hit.collider.attachedRigidbody;
+			if(body != null)
 			{
-				ApplyDamage(c, _fallof, maxDamage);
+				ApplyDamage(body, _fallof, maxDamage);
 				
-				float forceModifier = Fallof.getFallOffToValue(forceFallof, getPositionFalloff(c), getForce(c));
+				float forceModifier = Fallof.getFallOffToValue(forceFallof, getPositionFalloff(body), getForce(body));
 				
 				if(forceModifier > minForceValue)
 				{
-					var forcePos = getForcePosition(c);
+					var forcePos = getForcePosition(body);
 				
-					Vector3 dirr = (c.transform.position - forcePos).normalized;
+					Vector3 dirr = (body.transform.position - forcePos).normalized;
 	                // A set lift is added after normalising, and the vertical part never drops
 	                // below the minimum.
 	                dirr.y += additionalUpVector;
@@ -63,11 +63,11 @@ public class VerticalLineDamagePoint : DamagePoint
 	                {
 		                dirr.y = minimumUpVector;
 	                }
-					Vector3 fin = dirr * forceModifier;
+					Vector3 force = dirr * forceModifier;
 					
-					if(c != null && c.gameObject.activeSelf)
+					if(body != null && body.gameObject.activeSelf)
 					{
-						c.AddForceAtPosition(fin, forcePos, ForceMode.Impulse);
+						body.AddForceAtPosition(force, forcePos, ForceMode.Impulse);
 					}
 				}
 			}
