@@ -57,10 +57,10 @@ public class UnlockFps : MonoBehaviour
 
 	void showEffect()
 	{
-		PrizeTag _tag = gameObject.GetComponentInChildren<PrizeTag>();
-		if(_tag != null)
+		PrizeTag prizeTag = gameObject.GetComponentInChildren<PrizeTag>();
+		if(prizeTag != null)
 		{
-			_tag.removeTag();
+			prizeTag.removeTag();
 		}
 		ParticleSystem particles = gameObject.GetComponentInChildren<ParticleSystem>();
 		if(particles != null)
