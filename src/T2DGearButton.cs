@@ -22,21 +22,21 @@ public class T2DGearButton : T2DEventButton
     {
         T2D.safeDestroy <T2DString>( ref myLabel );
 
-        Vector3 _position = position;
+        Vector3 labelPosition = position;
         // First label goes 0.7 sprite heights above; setPosition later moves it to half the frame
         // height instead.
-        _position.y += spriteHeight * 0.7f;
+        labelPosition.y += spriteHeight * 0.7f;
 
-        myLabel = T2D.createString<T2DString>( _label, _position, .3f, FAlign.CENTER, FAlign.CENTER, FontColor.Gold );
+        myLabel = T2D.createString<T2DString>( _label, labelPosition, .3f, FAlign.CENTER, FAlign.CENTER, FontColor.Gold );
     }
     public void setPrizeLabel ( string _label )
     {
         T2D.safeDestroy <T2DString>( ref prizeLabel );
 
-        Vector3 _position = position;
-        _position.y -= spriteHeight * 0.2f;
+        Vector3 labelPosition = position;
+        labelPosition.y -= spriteHeight * 0.2f;
 
-        prizeLabel = T2D.createString<T2DString>( _label, _position, .3f, FAlign.CENTER, FAlign.CENTER, FontColor.Gold );
+        prizeLabel = T2D.createString<T2DString>( _label, labelPosition, .3f, FAlign.CENTER, FAlign.CENTER, FontColor.Gold );
     }
 
     public override void setPosition ( Vector3 _position )
