@@ -42,7 +42,7 @@ public class ConstantTime : MonoBehaviour
 
 public class ShuffleBag<T>
 {
-	List<T> types;
+	List<T> items;
 	
 	int cursorMax;
 	int cursorCurrent;
@@ -56,19 +56,18 @@ public class ShuffleBag<T>
 	public ShuffleBag( int _size = 20 )
 	{
 		// _size only sets capacity; the bag starts empty and needs Add before getNext.
-		types = new List<T>(_size);
+		items = new List<T>(_size);
 	}
 	
 	public ShuffleBag( T[] _array )
 	{
-		types = new List<T>( _array );
+		items = new List<T>( _array );
 		shuffleAll();
 	}
 
     public void shuffleAll()
     {
-        T[] tempArray = ArrayTools.shuffleArray( types.ToArray() );
-        types = new List<T>(tempArray);
+        items = new List<T>(ArrayTools.shuffleArray( items.ToArray() ));
         ResetCursor();
     }
 	
@@ -79,7 +78,7 @@ public class ShuffleBag<T>
 	{
 		for (int i = 0; i < _quantity; i++)
 		{
-			types.Add( _object );
+			items.Add( _object );
 		}
 		
 		// Adding resets the cursor, so a fresh draw cycle starts.
@@ -88,7 +87,7 @@ public class ShuffleBag<T>
 	
 	private void ResetCursor()
 	{
-		cursorMax = types.Count - 1;
+		cursorMax = items.Count - 1;
 		cursorCurrent = cursorMax;
 	}
 	
@@ -97,16 +96,16 @@ public class ShuffleBag<T>
 		if( cursorCurrent < 1 )
 		{
 			ResetCursor();
-			return types[0];
+			return items[0];
 		}
 		
 		// Random.Range with ints excludes the maximum, so the draw is taken from the slots below
 		// the cursor. The drawn item is then swapped behind the cursor, and each cycle returns
 		// every slot once.
 		int rnd = Random.Range( 0, cursorCurrent );
-		T item = types[rnd];
-		types[rnd] = types[cursorCurrent];
-		types[cursorCurrent] = item;
+		T item = items[rnd];
+		items[rnd] = items[cursorCurrent];
+		items[cursorCurrent] = item;
 		
 		cursorCurrent--; 
 		
