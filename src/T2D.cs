@@ -20,25 +20,25 @@ public class T2D : MonoBehaviour
 		for( int i = 0; i < folderLength; i += 1 )
 		{
 			// The cast holds because LoadAll was filtered to GameObject.
-			GameObject t = ( GameObject ) folder[ i ];
-			prefabs.Add( t.name, t );
+			GameObject prefab = ( GameObject ) folder[ i ];
+			prefabs.Add( prefab.name, prefab );
 		}
 	}
 
 
 	public static GameObject instantiate( string _prefabName, Vector3? _position = null )
 	{
-		GameObject t = null;
-		// On a miss, TryGetValue leaves t null.
-		prefabs.TryGetValue( _prefabName, out t );
+		GameObject prefab = null;
+		// On a miss, TryGetValue leaves prefab null.
+		prefabs.TryGetValue( _prefabName, out prefab );
 
-		if( t == null )
+		if( prefab == null )
 		{
 			Debug.LogWarning( "Can't instantiate prefab \"" + _prefabName + "\": not found in library!" );
 			return null;
 		}
 
-		GameObject go = (GameObject) Object.Instantiate( t );
+		GameObject go = (GameObject) Object.Instantiate( prefab );
 		// Renaming to the key drops Unity's "(Clone)" suffix, so the instance name matches its
 		// lookup key.
 		go.name = _prefabName;
