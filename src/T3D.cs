@@ -46,8 +46,8 @@ public static class T3D
 
 		for( int i = 0; i < folderLength; i += 1 )
 		{
-			GameObject t = ( GameObject ) folder[ i ];
-			m_prefabs.Add( t.name, t );
+			GameObject prefab = ( GameObject ) folder[ i ];
+			m_prefabs.Add( prefab.name, prefab );
 		}
 	}
 
@@ -58,12 +58,12 @@ public static class T3D
 	/// </summary>
 	public static GameObject instantiate( string _prefabName, Vector3? _position = null, Quaternion? _rotation = null )
 	{
-		GameObject t = getPrefab( _prefabName );
+		GameObject prefab = getPrefab( _prefabName );
 
-		if( t == null )
+		if( prefab == null )
 			return null;
 
-		GameObject go = (GameObject) Object.Instantiate( t );
+		GameObject go = (GameObject) Object.Instantiate( prefab );
 		// Named by its key, without Unity's "(Clone)" suffix.
 		go.name = _prefabName;
 
@@ -81,15 +81,15 @@ public static class T3D
 	/// </summary>
 	public static GameObject instantiateRaw( string _prefabName, Vector3? _position = null, Quaternion? _rotation = null )
 	{
-		GameObject t = getPrefab( _prefabName );
+		GameObject prefab = getPrefab( _prefabName );
 
-		if( t == null )
+		if( prefab == null )
 			return null;
 
-		Vector3    position = _position != null ? _position.Value : t.transform.position;
-		Quaternion rotation = _rotation != null ? _rotation.Value : t.transform.rotation;
+		Vector3    position = _position != null ? _position.Value : prefab.transform.position;
+		Quaternion rotation = _rotation != null ? _rotation.Value : prefab.transform.rotation;
 
-		GameObject go = (GameObject) Object.Instantiate( t, position, rotation );
+		GameObject go = (GameObject) Object.Instantiate( prefab, position, rotation );
 		// Named by its key: AvatarModule finds "Avatar/Armature/Bust/Head" right after.
 		go.name = _prefabName;
 
@@ -98,13 +98,13 @@ public static class T3D
 
 	private static GameObject getPrefab( string _prefabName )
 	{
-		GameObject t = null;
-		m_prefabs.TryGetValue( _prefabName, out t );
+		GameObject prefab = null;
+		m_prefabs.TryGetValue( _prefabName, out prefab );
 
-		if( t == null )
+		if( prefab == null )
 			Debug.LogWarning( "Can't instantiate prefab \"" + _prefabName + "\": not found in library!" );
 
-		return t;
+		return prefab;
 	}
 
 	/// <summary>
