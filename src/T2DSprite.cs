@@ -99,9 +99,9 @@ public class T2DSprite : MonoBehaviour, T2DEntity
     {
         spriteEngine.removeTweens( spriteID );
         // Grows back to its current engine scale rather than fullScale.
-        float _scaleValue = spriteEngine.m_sprites[ spriteID ].scale;
-        Vector3 _scale = new Vector3 ( _scaleValue , _scaleValue , _scaleValue);
-        spriteEngine.addTweenToSprite( spriteID, TweenProperty.scale, TweenStyle.linear, Vector3.zero, _scale, 0.1f, 0 );
+        float scaleValue = spriteEngine.m_sprites[ spriteID ].scale;
+        Vector3 scale = new Vector3 ( scaleValue , scaleValue , scaleValue);
+        spriteEngine.addTweenToSprite( spriteID, TweenProperty.scale, TweenStyle.linear, Vector3.zero, scale, 0.1f, 0 );
     }
 
     public virtual void fadeIn( float _alpha = 1f , float _duration = .25f , float _delay = 0 )
@@ -114,9 +114,9 @@ public class T2DSprite : MonoBehaviour, T2DEntity
     {
         // Alpha is read before tweens are cleared, so a fade in progress continues from where it
         // is.
-        float _alpha = spriteEngine.m_sprites[ spriteID ].color.a;
+        float alpha = spriteEngine.m_sprites[ spriteID ].color.a;
         spriteEngine.removeTweens( spriteID );
-        spriteEngine.addTweenToSprite( spriteID, TweenProperty.alpha, TweenStyle.linear, new Vector3( _alpha, _alpha, _alpha), Vector3.zero, 0.25f, 0 );
+        spriteEngine.addTweenToSprite( spriteID, TweenProperty.alpha, TweenStyle.linear, new Vector3( alpha, alpha, alpha), Vector3.zero, 0.25f, 0 );
     }
 
     public void bounceOnceFast ( float _delay = 0 )
