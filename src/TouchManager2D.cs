@@ -154,12 +154,12 @@ public class TouchManager2D
         {
             if (touches[i].phase == phase)
             {
-                float touchPosX = touches[i].position.x - x;
-                float touchPosY = touches[i].position.y - y;
+                float offsetX = touches[i].position.x - x;
+                float offsetY = touches[i].position.y - y;
 
-                float h = touchPosX * touchPosX + touchPosY * touchPosY;
+                float squaredDistance = offsetX * offsetX + offsetY * offsetY;
 
-                if (h < radius * radius)
+                if (squaredDistance < radius * radius)
                     return true;
             }
         }
@@ -171,9 +171,9 @@ public class TouchManager2D
         // touchId is an index into touches, not a finger id; it is not range checked.
         Vector2 distance = touches[touchId].position - position;
 
-        float h = distance.x * distance.x + distance.y * distance.y;
+        float squaredDistance = distance.x * distance.x + distance.y * distance.y;
 
-        if (h < radius * radius)
+        if (squaredDistance < radius * radius)
             return true;
 
         return false;
