@@ -70,9 +70,8 @@ public class Timer : MonoBehaviour
 	 */
 	public static Timer create()
 	{
-		GameObject tmpGameObject = new GameObject("Timer");
-		Timer tmpTimer = tmpGameObject.AddComponent<Timer>();
-		return tmpTimer;		
+		GameObject hostObject = new GameObject("Timer");
+		return hostObject.AddComponent<Timer>();		
 	}
 	
 	public static Timer doThisAndSelfDestruct( float _timerDuration = -1, System.Action _onCompleteCallback = null )
