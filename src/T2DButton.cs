@@ -34,7 +34,7 @@ public abstract class T2DButton : MonoBehaviour, T2DEntity, IEntityLogic
     /// Both scales are overwritten together by setScale; the tween methods reset only lastSetScale
     /// to one.
     /// </summary>
-    protected Vector3 torvetiaScale = Vector3.one; 
+    protected Vector3 appliedScale = Vector3.one; 
     protected Vector3 lastSetScale = Vector3.one; 
 
     protected abstract void onButtonRelease();
@@ -109,12 +109,11 @@ public abstract class T2DButton : MonoBehaviour, T2DEntity, IEntityLogic
     /// </summary>
     public virtual void switchSprite ( int _frame, int _width , int _height )
     {
-        T2DSpriteFrame tempFrame;
-        tempFrame = T2DSpriteFrames.getFrame( _frame );
+        T2DSpriteFrame newFrame = T2DSpriteFrames.getFrame( _frame );
 
         spriteEngine.removeSprite( buttonSpriteId );
 
-        buttonSpriteId = entityEngine.createEntitySprite( entityId, spriteEngine, Vector3.zero, tempFrame );
+        buttonSpriteId = entityEngine.createEntitySprite( entityId, spriteEngine, Vector3.zero, newFrame );
         spriteEngine.setSpriteDimensions( buttonSpriteId, _width, _height );
         spriteEngine.setSpriteOrder( buttonSpriteId, (int)SpriteGUIOrder.Menu_Button, false );
         entityEngine.addEntitySprite( entityId, buttonSpriteId, spriteEngine );
@@ -128,10 +127,10 @@ public abstract class T2DButton : MonoBehaviour, T2DEntity, IEntityLogic
     public virtual void setScale ( Vector3 _scale )
     {
         lastSetScale = _scale;
-        torvetiaScale = _scale;
+        appliedScale = _scale;
         
-        entityEngine.setEntityVisualScale( entityId, torvetiaScale.x );
-        entityEngine.setEntityPhysicalScale( entityId, torvetiaScale.x );
+        entityEngine.setEntityVisualScale( entityId, appliedScale.x );
+        entityEngine.setEntityPhysicalScale( entityId, appliedScale.x );
     }
 
     public virtual void setColor ( Color _c )
@@ -316,8 +315,7 @@ public abstract class T2DButton : MonoBehaviour, T2DEntity, IEntityLogic
         if ( entity.hasVisualData )
             scaleUniform = entity.visualData.scale;
         
-        Vector3 finalScale = new Vector3( scaleUniform, scaleUniform, scaleUniform );
-        return finalScale;
+        return new Vector3( scaleUniform, scaleUniform, scaleUniform );
     }
 
     public virtual void pulseOut ( int pulseCount , float delayBetweenPulses)
