@@ -63,8 +63,8 @@ public class TimerModule : AbstractModule
 			StartCoroutine(hide());
 			break;				
 		case PEvent.EnterTutorial:			
-			IntPEventObject i1 = (IntPEventObject)thisEvent;
-			StartCoroutine(enterTutorial(i1.m_int));			
+			IntPEventObject enterTutorialParameters = (IntPEventObject)thisEvent;
+			StartCoroutine(enterTutorial(enterTutorialParameters.m_int));			
 			break;						
 		case PEvent.Pause:					
 			paused = true;			
@@ -293,27 +293,25 @@ public class TimerModule : AbstractModule
 	/// </summary>
 	private string buildString(int time)
 	{		
-		float s = ((float)timerSeconds) /60.0f;
-		int min = Mathf.FloorToInt(s);		
-		float sec = timerSeconds%60;
-		int s2 = Mathf.CeilToInt(sec);
+		float exactMinutes = timerSeconds /60.0f;
+		int minutes = Mathf.FloorToInt(exactMinutes);		
+		float remainder = timerSeconds%60;
+		int seconds = Mathf.CeilToInt(remainder);
 		
-		string str_s2= null;		
-		if ( s2 < 10) 
+		string secondsPart= null;		
+		if ( seconds < 10) 
 		{
-			str_s2 = ":0" + s2.ToString();
+			secondsPart = ":0" + seconds.ToString();
 		}
 		else
 		{		
-			str_s2 = ":" + s2.ToString();			
+			secondsPart = ":" + seconds.ToString();			
 		}
 		
 		
 		
-		string str_min = min.ToString();
-		string str = str_min + str_s2;
-
-		return str;
+		string minutesPart = minutes.ToString();
+		return minutesPart + secondsPart;
 	}
 	
 	
