@@ -217,13 +217,13 @@ public class WeaaponShopModule : AbstractModule
 	}
 	
 	// Call only from events which are only dispatched when we really want to update the ui text or the text will not disappear / appear properly.
-	private void updateTitleText(BuzzType _t)
+	private void updateTitleText(BuzzType _buzzType)
 	{
 		// The title is created late in showShop, after about 0.5 s of waits, so it may not exist
 		// yet.
 		if (titleText == null) return; // Title
 		
-		switch(_t)
+		switch(_buzzType)
 		{
 		case BuzzType.None:
 			titleText.setText("buzz up?"); // CONST
