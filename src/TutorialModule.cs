@@ -87,8 +87,7 @@ public class TutorialModule : AbstractModule
 		// Lesson numbers are 1-based: the title above reads TUTORIALTEXT[n-1], so lesson 1 uses
 		// index 0. The title is unmanaged, so this managed subtitle does not replace it and both
 		// show together.
-		string text = "TUTORIAL";
-		tweenTutorialText(text, 0, 0.6f, FontColor.Silver,TEXT_LIFETIME_DEFAULT, subtitlePosition);
+		tweenTutorialText("TUTORIAL", 0, 0.6f, FontColor.Silver,TEXT_LIFETIME_DEFAULT, subtitlePosition);
 		
 		// Get the door of the tutorial room
 		Room room = Room.getLatestRoom ();
@@ -134,7 +133,7 @@ public class TutorialModule : AbstractModule
 				previousInstruction = "WALK";
 				tweenTutorialText(previousInstruction,0, 1, FontColor.Silver, TEXT_LIFETIME_DEFAULT);
 				
-				Timer movementSubLessonCountTimer = Timer.doThisAndSelfDestruct(0.5f, () => { } );
+				Timer.doThisAndSelfDestruct(0.5f, () => { } );
 			}; 
 			break;
 		}
@@ -151,8 +150,8 @@ public class TutorialModule : AbstractModule
 		PlayerMovement movement = player.character.GetComponent<PlayerMovement>();
 		movement.startMovingEvent -= timeoutMovementSubLesson;
 
-		GameObject timer = new GameObject("TutorialTimer");
-		movementSubLessonTimer = timer.AddComponent<Timer>();
+		GameObject timerObject = new GameObject("TutorialTimer");
+		movementSubLessonTimer = timerObject.AddComponent<Timer>();
 		movementSubLessonTimer.setTimer(2f, onMovementLearned);
 	}
 
