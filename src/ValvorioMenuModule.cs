@@ -89,9 +89,9 @@ public class ValvorioMenuModule : AbstractModule
 			T2D.safeDestroy(ref settingsButton);
 						
 			
-			int i = SaveManager.loadValueInt("RoundCount");
+			int roundCount = SaveManager.loadValueInt("RoundCount");
 			// Despite its name, this is true after one or more rounds.
-			bool roundCountGreaterThanOne = (i>=1);
+			bool roundCountGreaterThanOne = (roundCount>=1);
 						
 		
 			//show settings button if rounds played >= 1 and no fanfare
@@ -107,7 +107,7 @@ public class ValvorioMenuModule : AbstractModule
 					// Prompts appear only on odd round counts, and only once per visit to the
 					// menu. Facebook is offered first; the promo appears only after Facebook has
 					// been visited.
-					if(i%2 == 1)
+					if(roundCount%2 == 1)
 					{
 						//check playerdata to see if visited facebook
 						bool visitedFacebook = SaveManager.loadValueBool("visitedFacebook");
@@ -203,8 +203,7 @@ public class ValvorioMenuModule : AbstractModule
 			openAppStore("610320088", true);
 			break;				
 		case PEvent.OpenTwitter:			
-			string tweetMsg = getTweetMessage();			
-			showTweetComposer(tweetMsg );			
+			showTweetComposer(getTweetMessage() );			
 			hideClippy();
 			break;			
 		case PEvent.ScreenDragStarted:			
@@ -219,8 +218,8 @@ public class ValvorioMenuModule : AbstractModule
 		case PEvent.SendNotification:
 			if(thisEvent is NotificationPEventObject)		//could be a regular MessagePEventObject
 			{
-				NotificationPEventObject nPEvent = (NotificationPEventObject)thisEvent;
-				if(nPEvent.isScreenShottable)
+				NotificationPEventObject notification = (NotificationPEventObject)thisEvent;
+				if(notification.isScreenShottable)
 				{
 					expectingAchievement = true;
 				}
@@ -310,8 +309,8 @@ public class ValvorioMenuModule : AbstractModule
 		}
 		else
 		{
-			int i = SaveManager.loadValueInt("LastScore");
-			tweetMessage = "Woohoo! I scored "+i+" in Smash the Office! Can you beat that? http://bit.ly/WjnW2x #smashtheoffice";
+			int lastScore = SaveManager.loadValueInt("LastScore");
+			tweetMessage = "Woohoo! I scored "+lastScore+" in Smash the Office! Can you beat that? http://bit.ly/WjnW2x #smashtheoffice";
 		}
 		
 		return tweetMessage;	
@@ -348,8 +347,8 @@ public class ValvorioMenuModule : AbstractModule
 			}
 		}
 		
-		int i = SaveManager.loadValueInt("RoundCount");
-		bool roundCountGreaterThanOne = (i>=1);
+		int roundCount = SaveManager.loadValueInt("RoundCount");
+		bool roundCountGreaterThanOne = (roundCount>=1);
 			
 		//	show settings button if rounds played >= 1
 		if(roundCountGreaterThanOne)
@@ -496,8 +495,7 @@ public class ValvorioMenuModule : AbstractModule
 		char[] numbers 		= {'0','1','2','3','4','5','6','7','8','9'};		
 		int indexOfNumber 	= osVersion.IndexOfAny(numbers);
 		string osNumber 	= osVersion.Substring(indexOfNumber);		
-		Version converted	= new Version(osNumber);		
-		return converted;
+		return new Version(osNumber);
 	}
 	
 	
