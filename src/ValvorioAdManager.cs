@@ -71,8 +71,7 @@ public class ValvorioAdManager : MonoBehaviour
 
 	private void shufflePriorityList()
 	{
-		IAdService[] tempArray	= ArrayTools.shuffleArray<IAdService>( this.adServices.ToArray() );
-		this.adServices			= new List<IAdService>( tempArray );
+		this.adServices			= new List<IAdService>( ArrayTools.shuffleArray<IAdService>( this.adServices.ToArray() ) );
 	}
 
 	void Start()
