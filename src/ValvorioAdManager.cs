@@ -51,7 +51,7 @@ public class ValvorioAdManager : MonoBehaviour
 		    this.loadService<AdServiceAdColonyMulti>( true );
 		    this.loadService<AdServiceAppLovinMulti>( true );
 		    // Vungle is left out on Android API level 15.
-		    if( ValvorioAndroidTools.apiLevel != 15 )
+		    if( ValvorioAndroidTools.apiLevel != ValvorioAndroidTools.ANDROID_API_15_ICE_CREAM_SANDWICH_MR1 )
 		    {
 		    	this.loadService<AdServiceVungleAndroid>( false );
 		    }
