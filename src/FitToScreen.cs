@@ -5,14 +5,14 @@ public class FitToScreen : MonoBehaviour {
     
     void Start() {
         Camera c = Camera.main;
-		Vector3 _1 = c.ViewportToWorldPoint(new Vector3(0,0,0));
-		Vector3 _2 = c.ViewportToWorldPoint(new Vector3(1,0,0));
-		Vector3 _3 = c.ViewportToWorldPoint(new Vector3(0,1,0));
+		Vector3 bottomLeft = c.ViewportToWorldPoint(new Vector3(0,0,0));
+		Vector3 bottomRight = c.ViewportToWorldPoint(new Vector3(1,0,0));
+		Vector3 topLeft = c.ViewportToWorldPoint(new Vector3(0,1,0));
 		 
 		// Both sizes are the full view span at depth zero shrunk by divider. With a 10-unit width
 		// and a divider of 1.17, the scale is about 8.55.
-		float width = Vector3.Distance(_1, _2) / divider;
-		float height = Vector3.Distance(_1, _3) / divider;
+		float width = Vector3.Distance(bottomLeft, bottomRight) / divider;
+		float height = Vector3.Distance(bottomLeft, topLeft) / divider;
         
 		transform.localScale = new Vector3(width, height, 1);
         
