@@ -12,17 +12,17 @@ public class ExplosionDamagePoint : DamagePoint
 
 		foreach(Collider hitCollider in hitColliders)
 		{
-			Rigidbody c = hitCollider.attachedRigidbody;
+			Rigidbody body = hitCollider.attachedRigidbody;
 
-			if(c != null)
+			if(body != null)
 			{
-				if(c.gameObject.activeSelf)
+				if(body.gameObject.activeSelf)
 				{
-					ApplyDamage(c, _fallof, damage);
+					ApplyDamage(body, _fallof, damage);
 				    
-				    if(affectPhysics && c.gameObject.activeSelf)
+				    if(affectPhysics && body.gameObject.activeSelf)
 					{
-						float forceAmount = getForce(c);
+						float forceAmount = getForce(body);
 					    
 					    if(forceAmount > minForceValue)
 					    {
@@ -31,7 +31,7 @@ public class ExplosionDamagePoint : DamagePoint
 						    // thrown up as well as out.
 						    forcePosition.y = 0.3f;
 						    
-						    c.AddExplosionForce(forceAmount, forcePosition, radius*1.6f, 2.0f, ForceMode.Impulse);
+						    body.AddExplosionForce(forceAmount, forcePosition, radius*1.6f, 2.0f, ForceMode.Impulse);
 					    }
 					}
 				}
