@@ -26,27 +26,27 @@ public class HalfSphereDamagePoint : DamagePoint
 
 		foreach(Collider hitCollider in hitColliders)
 		{
-			Rigidbody c = hitCollider.attachedRigidbody;
-			if(c != null)
+			Rigidbody body = hitCollider.attachedRigidbody;
+			if(body != null)
 			{
-			    if(transform.InverseTransformPoint(getClosestPoint(c)).x < dividerX)
+			    if(transform.InverseTransformPoint(getClosestPoint(body)).x < dividerX)
 			    {
-					ApplyDamage(c, _fallof, maxDamage);
+					ApplyDamage(body, _fallof, maxDamage);
 					
-					float forceModifier = Fallof.getFallOffToValue(forceFallof, getPositionFalloff(c), getForce(c));
+					float forceModifier = Fallof.getFallOffToValue(forceFallof, getPositionFalloff(body), getForce(body));
 					
 					if(forceModifier > minForceValue)
 					{
-						Vector3 dir = getForceDirection(c);
-						Vector3 dirr = (c.transform.position - ForcePoint.position).normalized;
+						Vector3 forcePosition = getForcePosition(body);
+						Vector3 direction = (body.transform.position - ForcePoint.position).normalized;
 						// A small upward part is forced so hit bodies never get pushed down into
 						// the ground.
-						if(dirr.y <= 0) dirr.y = 0.1f;
-						Vector3 fin = (dirr + ForcePoint.forward) * forceModifier;
+						if(direction.y <= 0) direction.y = 0.1f;
+						Vector3 impulse = (direction + ForcePoint.forward) * forceModifier;
 
-						if(c != null && c.gameObject.activeSelf)
+						if(body != null && body.gameObject.activeSelf)
 						{
-							c.AddForceAtPosition(fin, dir, ForceMode.Impulse);
+							body.AddForceAtPosition(impulse, forcePosition, ForceMode.Impulse);
 						}
 					}
 				}
@@ -64,7 +64,7 @@ public class HalfSphereDamagePoint : DamagePoint
 		return _body.ClosestPointOnBounds(transform.position);
 	}
 
-	private Vector3 getForceDirection(Rigidbody _body)
+	private Vector3 getForcePosition(Rigidbody _body)
 	{
 		return _body.ClosestPointOnBounds(ForcePoint.position);
 	}
