@@ -43,25 +43,25 @@ public class HorizontalLineDamagePoint : DamagePoint
 		foreach(RaycastHit hit in hits)
 		{
 			
-			Rigidbody c = hit.collider.attachedRigidbody;
-			if(c != null)
+			Rigidbody body = hit.collider.attachedRigidbody;
+			if(body != null)
 			{
-				ApplyDamage(c, _fallof, maxDamage);
+				ApplyDamage(body, _fallof, maxDamage);
 				
-				float forceModifier = Fallof.getFallOffToValue(forceFallof, getPositionFalloff(c), getForce(c));
+				float forceModifier = Fallof.getFallOffToValue(forceFallof, getPositionFalloff(body), getForce(body));
 				
 				if(forceModifier > minForceValue)
 				{
 				
 					// Push is mostly sideways with a lift of 0.4, scaled by the distance falloff
 					// of the force.
-					Vector3 dirr = (transform.up*0.4f + transform.right)*forceModifier;
+					Vector3 impulse = (transform.up*0.4f + transform.right)*forceModifier;
 					
-					Debug.DrawRay(getForcePosition(c), dirr );
+					Debug.DrawRay(getForcePosition(body), impulse );
                     
-                    if(c != null && c.gameObject.activeSelf)
+                    if(body != null && body.gameObject.activeSelf)
 					{
-						c.AddForceAtPosition(dirr, getForcePosition(c), ForceMode.Impulse);
+						body.AddForceAtPosition(impulse, getForcePosition(body), ForceMode.Impulse);
 					}
 				}
 			}
