@@ -30,11 +30,11 @@ public class FrenzyWeaponCollideAttack : MonoBehaviour
 		int damageInt = Mathf.RoundToInt(-damage * damageMultiplier);
 
 		// Only the PropHealth on the body is hit, not other health components.
-		var a = _other.attachedRigidbody != null ? _other.attachedRigidbody.GetComponent<PropHealth>() : null;
+		var health = _other.attachedRigidbody != null ? _other.attachedRigidbody.GetComponent<PropHealth>() : null;
 
-		if(a != null)
+		if(health != null)
 		{
-			a.changeHealthBy(damageInt);
+			health.changeHealthBy(damageInt);
 		}
 		
 		if(_other.attachedRigidbody != null)
