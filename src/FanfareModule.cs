@@ -66,11 +66,11 @@ public class FanfareModule : AbstractModule
                 break;
                
             case PEvent.FanfareParameter:
-                IntPEventObject vt = (IntPEventObject)thisEvent;
+                IntPEventObject parameterEvent = (IntPEventObject)thisEvent;
                 // Keeps the maximum, so a lower later request cannot downgrade the fanfare.
-                if (vt.m_int > fanfareParameter)
+                if (parameterEvent.m_int > fanfareParameter)
                 {
-                    fanfareParameter = vt.m_int;
+                    fanfareParameter = parameterEvent.m_int;
                 }
                 break;
                 
