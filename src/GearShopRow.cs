@@ -57,10 +57,10 @@ public class GearShopRow : MonoBehaviour
 	{
 		// The clamp keeps a stored level above the button count on the last button, e.g. a level
 		// of 5 with 3 buttons selects index 2.
-		int l = Mathf.Clamp(currentLevel-1,0,buttons.Length-1);
+		int index = Mathf.Clamp(currentLevel-1,0,buttons.Length-1);
 		if(currentLevel>0)
 		{
-			buttons[l].setSelected();
+			buttons[index].setSelected();
 		}
 	}
 
