@@ -98,8 +98,8 @@ public class GamecenterImageGallery : MonoBehaviour
 		divider = new char[1];
 		divider[0] = '/';
 		// Creates its own host object so coroutines can run without a scene component.
-		GameObject obj  = new GameObject("GCimageGallery");
-		instance = obj.AddComponent<GamecenterImageGallery>();
+		GameObject host  = new GameObject("GCimageGallery");
+		instance = host.AddComponent<GamecenterImageGallery>();
 		images = new Dictionary<string, Texture2D>();
 		proseccQueue = new Queue<string>();
 		// A load cut off with the old host object will never complete, so none is in progress.
