@@ -223,7 +223,7 @@ public class Lantalin : MonoBehaviour
 	
 	public void addModule<T>() where T : AbstractModule
 	{
-		AbstractModule m = (AbstractModule)gameObject.AddComponent<T>();
+		AbstractModule m = gameObject.AddComponent<T>();
 		modules.Add( m );
 	}
 	
@@ -249,9 +249,7 @@ public class Lantalin : MonoBehaviour
 		
 		Vector3 point = ui3DCamera.WorldToScreenPoint( _T3DCoordinate );
         point.z = 0;
-        Vector3 pnt = uiCamera.ScreenToWorldPoint( point );
-        
-        return pnt;
+        return uiCamera.ScreenToWorldPoint( point );
     }
 	
 	/// <summary>
