@@ -249,7 +249,7 @@ public class NewCheevosModuleAndroid : AbstractModule
                 PostGamePEventObject postGameObject = (PostGamePEventObject)thisEvent;
                 long newValue = postGameObject.lastGameValue;
                 
-                checkAllAgainstScore((long)newValue);
+                checkAllAgainstScore(newValue);
 
                 if( PlayGameServices.isSignedIn() )
                 {
@@ -392,8 +392,7 @@ public class NewCheevosModuleAndroid : AbstractModule
             }
 
             // Sort the reported achievements by required score and show the one with the lowest requirement.
-            Dictionary<string, GPGAchievementMetadata>.KeyCollection keyColl = waitingForReportingScore.Keys;
-            List<string> keys = new List<string>(keyColl);
+            List<string> keys = new List<string>(waitingForReportingScore.Keys);
             List<AchievementData> datas = new List<AchievementData>();
             for( int i = keys.Count - 1; i > -1; --i )
             {
