@@ -15,7 +15,7 @@ public class GameAnalyticsModule : AbstractModule
 		{	
 		case PEvent.NewScore:
 			PostGamePEventObject tmpScoreObj = (PostGamePEventObject) thisEvent;
-			long scoreResult = (long) tmpScoreObj.lastGameValue;
+			long scoreResult = tmpScoreObj.lastGameValue;
 			string weaponScore = tmpScoreObj.weaponName;
 			// A missing weapon name is reported as GolfClub, so the event id never ends in an
 			// empty segment.
@@ -23,17 +23,17 @@ public class GameAnalyticsModule : AbstractModule
 			weaponScore = "GolfClub";
 			string sObjName = "results:score per play:" + weaponScore;
 			Debug.Log(sObjName + " ==> " + scoreResult);
-			GameAnalytics.NewDesignEvent(sObjName, (float)scoreResult);
+			GameAnalytics.NewDesignEvent(sObjName, scoreResult);
 			break;
 		case PEvent.NewCoins:
 			PostGamePEventObject tmpCoinObj = (PostGamePEventObject) thisEvent;
-			int coinResult = (int) tmpCoinObj.lastIntGameValue;
+			int coinResult = tmpCoinObj.lastIntGameValue;
 			string weaponCoin = tmpCoinObj.weaponName;
 			if(weaponCoin == null || weaponCoin == string.Empty)
 			weaponCoin = "GolfClub";
 			string cObjName = "results:coins per play:" + weaponCoin;
 			Debug.Log(cObjName + " ==> " + coinResult);
-			GameAnalytics.NewDesignEvent(cObjName, (float)coinResult);
+			GameAnalytics.NewDesignEvent(cObjName, coinResult);
 			break;
 			
 		case PEvent.NoCoins:
@@ -46,7 +46,7 @@ public class GameAnalyticsModule : AbstractModule
 			IntPEventObject tmpObj = (IntPEventObject) thisEvent;
 			string iapType 	 	= "shop"; // source of IAP 
 			string packType 	= "coinPack";
-			string carModelID 	= null;
+			string itemID 		= null;
 			string currenceID   = "USD"; // Currence Used
 			int amountValue 	= 0; // Value of Item
 						
@@ -54,13 +54,13 @@ public class GameAnalyticsModule : AbstractModule
 			switch(tmpObj.m_int)
 			{
 			// Amounts are in cents: 199 is 1.99 USD.
-			case 0: carModelID = "iap001"; amountValue = 199; break;
-			case 1: carModelID = "iap002v2"; amountValue = 999; break;
-			case 2: carModelID = "iap003"; amountValue = 2999; break;
-			case 3: packType = "coinDoubler"; carModelID = "iap004";  amountValue = 499; break;
-			case 4: packType = "coinMagnet"; carModelID = "iap005"; amountValue = 199; break;
+			case 0: itemID = "iap001"; amountValue = 199; break;
+			case 1: itemID = "iap002v2"; amountValue = 999; break;
+			case 2: itemID = "iap003"; amountValue = 2999; break;
+			case 3: packType = "coinDoubler"; itemID = "iap004";  amountValue = 499; break;
+			case 4: packType = "coinMagnet"; itemID = "iap005"; amountValue = 199; break;
 			}
-			GameAnalytics.NewBusinessEventGooglePlay(currenceID, amountValue, packType, carModelID, iapType);
+			GameAnalytics.NewBusinessEventGooglePlay(currenceID, amountValue, packType, itemID, iapType);
 			break;
 		case PEvent.GameOver:
 			// Only rounds 1 to 5 are reported; later counts send nothing.
@@ -96,7 +96,7 @@ public class GameAnalyticsModule : AbstractModule
 			// Reports every tenth round (10, 20, …). Zero is excluded because 0 % 10 is also 0.
 			if(totalCount % 10 == 0  && totalCount != 0)
 			{
-				GameAnalytics.NewDesignEvent("RoundData: Played rounds", (float)totalCount);
+				GameAnalytics.NewDesignEvent("RoundData: Played rounds", totalCount);
 			}
 			// activatedBuzz holds the last ActivateBuzz or DeActivateBuzz seen, so each round is
 			// tagged with the buzz active when it starts.
