@@ -95,11 +95,11 @@ public class LevelSelectionModule : AbstractModule
         switch (thisEvent.m_event)
         {
             case PEvent.OpenStoreKit:
-                var openStoreIssueEvent = (MessagePEventObject)thisEvent;
+                var openStoreEvent = (MessagePEventObject)thisEvent;
 
                 // Only store events tagged "level" belong to this screen; the others are left to
                 // their own modules.
-                if (openStoreIssueEvent.m_message == "level")
+                if (openStoreEvent.m_message == "level")
                 {
                     StopAllCoroutines();
 
@@ -114,9 +114,9 @@ public class LevelSelectionModule : AbstractModule
                 }
                 break;
             case PEvent.CloseStoreKit:
-                var closeStoreIssueEvent = (MessagePEventObject)thisEvent;
+                var closeStoreEvent = (MessagePEventObject)thisEvent;
 
-                if (closeStoreIssueEvent.m_message == "level")
+                if (closeStoreEvent.m_message == "level")
                 {
                     StopAllCoroutines();
 
@@ -201,12 +201,12 @@ public class LevelSelectionModule : AbstractModule
 
 		Action onClick = () => startWithMode(null, GameMode.Normal);
 
-        GameObject o = T3D.instantiateRaw("LevelCard1");
+        GameObject normalCard = T3D.instantiateRaw("LevelCard1");
 
-        T3DEventActionButton normalLevelButton = T3D.makeEventActionButton(o, null, onClick);
+        T3DEventActionButton normalLevelButton = T3D.makeEventActionButton(normalCard, null, onClick);
 		levelCards.Add(normalLevelButton);
 
-        width = o.GetComponent<Renderer>().bounds.extents.x;
+        width = normalCard.GetComponent<Renderer>().bounds.extents.x;
         // Row width adds half the first and last card extents and full extents of the middle
         // cards, plus one spacing per gap; its half is used to start the first card left of
         // centre.
@@ -214,10 +214,10 @@ public class LevelSelectionModule : AbstractModule
         sliderWidth += spacing;
 
         {
-            GameObject levelCardImage = T3D.instantiateRaw("LevelCard2");
-            onClick = () => startWithMode(levelCardImage, GameMode.PrinterJam);
+            GameObject printerJamCard = T3D.instantiateRaw("LevelCard2");
+            onClick = () => startWithMode(printerJamCard, GameMode.PrinterJam);
 
-            T3DEventActionButton popArtLevelButton = T3D.makeEventActionButton(levelCardImage, null, onClick);
+            T3DEventActionButton popArtLevelButton = T3D.makeEventActionButton(printerJamCard, null, onClick);
 
             if (!Lantalin.isUnlocked(GameMode.PrinterJam))
             {
@@ -230,14 +230,14 @@ public class LevelSelectionModule : AbstractModule
 
             levelCards.Add(popArtLevelButton);
 
-            width = levelCardImage.GetComponent<Renderer>().bounds.extents.x;
+            width = printerJamCard.GetComponent<Renderer>().bounds.extents.x;
             sliderWidth += width;
             sliderWidth += spacing;
 
-            GameObject levelCardImage2 = T3D.instantiateRaw("LevelCard4");
-            onClick = () => startWithMode(levelCardImage2, GameMode.Car);
+            GameObject carCard = T3D.instantiateRaw("LevelCard4");
+            onClick = () => startWithMode(carCard, GameMode.Car);
 
-            T3DEventActionButton carLevelButton = T3D.makeEventActionButton(levelCardImage2, null, onClick);
+            T3DEventActionButton carLevelButton = T3D.makeEventActionButton(carCard, null, onClick);
 
             if (!Lantalin.isUnlocked(GameMode.Car))
             {
@@ -249,7 +249,7 @@ public class LevelSelectionModule : AbstractModule
 
             levelCards.Add(carLevelButton);
 
-            width = levelCardImage2.GetComponent<Renderer>().bounds.extents.x;
+            width = carCard.GetComponent<Renderer>().bounds.extents.x;
             sliderWidth += width;
             sliderWidth += spacing;
         }
@@ -399,13 +399,13 @@ public class LevelSelectionModule : AbstractModule
         }
 
         {
-            string s_title = "Unlock?";
-            string s_message = "Install and play smash the school to play";
+            string title = "Unlock?";
+            string message = "Install and play smash the school to play";
 
             ongoingConfirmationDialog = new NativeDialog("Open store", "Cancel");
             ongoingConfirmationDialog.positiveEvent += confirmationPositive;
             ongoingConfirmationDialog.negativeEvent += confirmationNegative;
-            ongoingConfirmationDialog.show(s_title, s_message);
+            ongoingConfirmationDialog.show(title, message);
         }
     }
 
@@ -417,13 +417,13 @@ public class LevelSelectionModule : AbstractModule
             return;
         }
 
-        string s_title1 = string.Format(CONFIRMATION_TITLE_MODES, gameModePricesL[_selectedMode].ToString());
-        string s_message1 = string.Format(CONFIRMATION_MESSAGE_MODES, gameModeDescriptionsL[_selectedMode].ToString());
+        string title = string.Format(CONFIRMATION_TITLE_MODES, gameModePricesL[_selectedMode].ToString());
+        string message = string.Format(CONFIRMATION_MESSAGE_MODES, gameModeDescriptionsL[_selectedMode].ToString());
 
         ongoingConfirmationDialog = new NativeDialog(CONFIRMATION_POSITIVE, "Cancel");
         ongoingConfirmationDialog.positiveEvent += confirmationPositive;
         ongoingConfirmationDialog.negativeEvent += confirmationNegative;
-        ongoingConfirmationDialog.show(s_title1, s_message1);
+        ongoingConfirmationDialog.show(title, message);
     }
 
     private void clearOngoingConfirmationDialog()
