@@ -170,14 +170,14 @@ public class GameModule : AbstractModule {
 		case PEvent.EnterMenu:
 			// Stored RoundCount plus one is the current round number, so on the first round both
 			// features below are already on.
-			int roundsFinished = SaveManager.loadValueInt("RoundCount") + 1;
+			int currentRound = SaveManager.loadValueInt("RoundCount") + 1;
 			
 			//PowerUp Monday
-			bool true_PowerupSpawnr_monday = roundsFinished >= 1;		
-			PowerupSpawner.powerupsEnabled = true_PowerupSpawnr_monday;
+			bool powerupsAllowed = currentRound >= 1;		
+			PowerupSpawner.powerupsEnabled = powerupsAllowed;
 			
 			//coins
-			bool coinsAllowed = roundsFinished >= 1;
+			bool coinsAllowed = currentRound >= 1;
 			CoinSpawner.setCoinsAllowed(coinsAllowed);
 			
 			break;
@@ -217,10 +217,10 @@ public class GameModule : AbstractModule {
 			this.resetCharacter();
 			this.cameraController.OnStartCountDown();
 
-			System.Action<GameObject> doingTupleRounds = (otherGO) => {
+			System.Action<GameObject> enteringIngame = (otherGO) => {
 				otherGO.SendMessage("OnEnterIngame", SendMessageOptions.DontRequireReceiver);
 			};
-			this.doTaskForAllGameObjectsInScene(doingTupleRounds);
+			this.doTaskForAllGameObjectsInScene(enteringIngame);
 			break;
 		}
 		
@@ -251,10 +251,10 @@ public class GameModule : AbstractModule {
 			
 			// OnExitIngame is sent before exitGame and before characters are destroyed, so
 			// receivers can still reach the live player.
-			System.Action<GameObject> byingNonDispatchedEvent = (thatGO) => {
+			System.Action<GameObject> exitingIngame = (thatGO) => {
 				thatGO.SendMessage("OnExitIngame", SendMessageOptions.DontRequireReceiver);
 			};
-			this.doTaskForAllGameObjectsInScene(byingNonDispatchedEvent);
+			this.doTaskForAllGameObjectsInScene(exitingIngame);
 			
 			if (exitGame != null) {
 				exitGame();
@@ -316,11 +316,11 @@ public class GameModule : AbstractModule {
 	}
 	
 	void doTaskForAllGameObjectsInScene(System.Action<GameObject> _task) {
-		Object[] ayOfObjects  = FindObjectsOfType(typeof(GameObject));
+		Object[] allObjects  = FindObjectsOfType(typeof(GameObject));
 		// Iterates in reverse; the array is a snapshot, so objects created by a task are not
 		// visited.
-		for (var i = ayOfObjects.Length-1;i>-1;i--) {
-			GameObject go = (GameObject)ayOfObjects[i];
+		for (var i = allObjects.Length-1;i>-1;i--) {
+			GameObject go = (GameObject)allObjects[i];
 			_task(go);
 		}
 	}
@@ -371,8 +371,7 @@ public class GameModule : AbstractModule {
 			break;
 		}
 		GameObject roomGO = (GameObject)Object.Instantiate(roomPrefab);
-		Room room = roomGO.GetComponent<Room>();		
-		return room;
+		return roomGO.GetComponent<Room>();
 	}
 	
 	private void createPlayers() {
