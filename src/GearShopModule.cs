@@ -42,12 +42,12 @@ public class GearShopModule : AbstractModule
 
 	private ShopState currentState;
 	private List<GearShopWeapon> weaponObjects;
-	private List<GearShopUpgrade> upgradeObjectsObjects;
+	private List<GearShopUpgrade> upgradeObjects;
 	private List<GearShopAccessory> accessoryObjects;
 	private List<GearShopSelectButton> tabButtons;
 	private GearShopSelectButton weapons;
 	private GearShopSelectButton upgrades;
-	private GearShopSelectButton levels;
+	private GearShopSelectButton accessories;
 
 	private ShopState dialogTarget = ShopState.NotSet;
 	private NativeDialog ongoingConfirmationDialog;
@@ -218,14 +218,14 @@ public class GearShopModule : AbstractModule
 				}
 				break;
 			case ShopState.Upgrades:
-				// Unlike the weapons case, upgrades and levels are not null-checked, so leaving
+				// Unlike the weapons case, upgrades and accessories are not null-checked, so leaving
 				// these tabs after removeTabs has run would throw.
 				upgrades.DeSelect();
 				removeUpgradeButtons();
 				break;
 			case ShopState.Accessories:
 				removeAccessoryButtons();
-				levels.DeSelect();
+				accessories.DeSelect();
 				break;
 			default:
 				break;
@@ -249,7 +249,7 @@ public class GearShopModule : AbstractModule
 				break;
 			case ShopState.Accessories:
 				createAccessoryButtons();
-				levels.Select();
+				accessories.Select();
 				break;
 			default:
 				break;
@@ -321,18 +321,18 @@ public class GearShopModule : AbstractModule
 	
 	private void removeUpgradeButtons()
 	{
-		if ( upgradeObjectsObjects == null )
+		if ( upgradeObjects == null )
 			return;
 		
-		for ( int ii = 0; ii < upgradeObjectsObjects.Count; ii++ )
+		for ( int ii = 0; ii < upgradeObjects.Count; ii++ )
 		{
-			if ( upgradeObjectsObjects[ii] != null )
+			if ( upgradeObjects[ii] != null )
 			{
-				GameObject.Destroy( upgradeObjectsObjects[ii].gameObject );
+				GameObject.Destroy( upgradeObjects[ii].gameObject );
 			}
 		}
 		
-		upgradeObjectsObjects.Clear();
+		upgradeObjects.Clear();
 	}
 
 	/// <summary>
@@ -341,7 +341,7 @@ public class GearShopModule : AbstractModule
 	/// </summary>
 	private void removeTabs()
 	{
-		levels = null;
+		accessories = null;
 		weapons = null;
 		upgrades = null;
 		
@@ -493,9 +493,9 @@ public class GearShopModule : AbstractModule
 		
 		float UPGRADE_MARGIN = MARGIN_UPGRADES * relativeScaleFactorTM;
 		
-		if ( upgradeObjectsObjects == null )
+		if ( upgradeObjects == null )
 		{
-			upgradeObjectsObjects = new List<GearShopUpgrade>();
+			upgradeObjects = new List<GearShopUpgrade>();
 		}
 
 		// Centres the five upgrades on x = 0: with a scale of 1 they sit at -0.9, -0.45, 0, 0.45,
@@ -504,13 +504,13 @@ public class GearShopModule : AbstractModule
 		
 		for ( int ii = 0; ii < upgradeNames.Length; ii++ )
 		{
-			GearShopUpgrade acessoryObj = T3D.instantiateRaw( upgradeNames[ii], origin ).GetComponent<GearShopUpgrade>();
-			acessoryObj.transform.localScale = acessoryObj.transform.localScale*relativeScaleFactorTM;
-			upgradeObjectsObjects.Add( acessoryObj );
+			GearShopUpgrade upgradeObj = T3D.instantiateRaw( upgradeNames[ii], origin ).GetComponent<GearShopUpgrade>();
+			upgradeObj.transform.localScale = upgradeObj.transform.localScale*relativeScaleFactorTM;
+			upgradeObjects.Add( upgradeObj );
 
 			// The index set here is the one sent back in UpgradeButtonPressed and used to index
-			// upgradeObjectsObjects.
-			acessoryObj.setButtonIndex( ii );
+			// upgradeObjects.
+			upgradeObj.setButtonIndex( ii );
 			
 			origin.x += UPGRADE_MARGIN;
 		}
@@ -578,11 +578,11 @@ public class GearShopModule : AbstractModule
 
 		origin.x += MENU_MARGIN;
 
-		levels = T3D.instantiate("tabButton", origin).GetComponent<GearShopSelectButton>();
-		levels.setData( ShopState.Accessories, "HATS" );
-		levels.DeSelect();
+		accessories = T3D.instantiate("tabButton", origin).GetComponent<GearShopSelectButton>();
+		accessories.setData( ShopState.Accessories, "HATS" );
+		accessories.DeSelect();
 
-		tabButtons.Add( levels );
+		tabButtons.Add( accessories );
 	}
 
 	private void onAccessoryPressed( string _accessoryName )
@@ -631,7 +631,7 @@ public class GearShopModule : AbstractModule
 	{
 		// The index comes from setButtonIndex, so it matches the list order built in
 		// createUpgradeButtons.
-		GearShopUpgrade upgrade = upgradeObjectsObjects[_index];
+		GearShopUpgrade upgrade = upgradeObjects[_index];
 		
 		// Unlike weapons and hats, the balance is checked before the pending-purchase guard, so a
 		// press during an open dialog can still raise NoCoins.
