@@ -14,8 +14,7 @@ public class FontTestModule : AbstractModule {
 	private float testFontScale = 0.4f;
 
 	public override void handleEvent(PEventObject thisEvent) {
-		PEvent _event = thisEvent.m_event;
-		switch(_event) {
+		switch(thisEvent.m_event) {
 			case PEvent.ExitMenu:
 				this.StartCoroutine(fontTest(0.4f));
 				break;
