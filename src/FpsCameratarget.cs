@@ -46,9 +46,9 @@ public class FpsCameratarget : MonoBehaviour {
 	// Stop following. Seagulls must be the target now.
 	void onFrenzyEnter() {
 
-		Vector3 localMoveTarget = lookTarget.localPosition;
-		localMoveTarget.y = lookTargetOriginalY;
-		lookTarget.localPosition = localMoveTarget;
+		Vector3 lookLocalPosition = lookTarget.localPosition;
+		lookLocalPosition.y = lookTargetOriginalY;
+		lookTarget.localPosition = lookLocalPosition;
 
 		// Parenting the move target to the camera at zero offset keeps the camera still during the
 		// frenzy.
@@ -70,11 +70,11 @@ public class FpsCameratarget : MonoBehaviour {
 			
 			Vector3 theTarget = relativemovementOfTarget();
 	
-			Vector3 localMoveTarget = lookTarget.localPosition;
+			Vector3 lookLocalPosition = lookTarget.localPosition;
 			// The look height eases toward the value set by relativemovementOfTarget at about 5
 			// per second.
-			localMoveTarget.y = lookTargetY = Mathf.Lerp(localMoveTarget.y, lookTargetY, Time.deltaTime*5);
-			lookTarget.localPosition = localMoveTarget;
+			lookLocalPosition.y = lookTargetY = Mathf.Lerp(lookLocalPosition.y, lookTargetY, Time.deltaTime*5);
+			lookTarget.localPosition = lookLocalPosition;
 				
 			// Position behind the Plate Mate's origin
 			transform.position = Vector3.SmoothDamp(transform.position,  theTarget, ref velocity, smoothTime);
@@ -87,7 +87,7 @@ public class FpsCameratarget : MonoBehaviour {
 		localTarget.z = Mathf.Clamp(localTarget.z, -.4f, .4f);
 		localTarget.x = Mathf.Clamp(localTarget.x, -.3f, .3f);
 
-		Vector3 localMoveTarget = lookTarget.localPosition;
+		Vector3 lookLocalPosition = lookTarget.localPosition;
 
 		if (localTarget.y < 0) {
 			// Only downward offsets lower the look point, scaled 1.3; a target 1 below drops it by
