@@ -171,12 +171,10 @@ public class LeaderboardsModule : AbstractModule
                     return CarTimerModule.buildString(SaveManager.loadValueFloat("hi_car"));
                 }
             case GameMode.PrinterJam:
-                var pjHi = SaveManager.loadValueInt("hi_jam");
-                return pjHi.ToString();
+                return SaveManager.loadValueInt("hi_jam").ToString();
             default:
                 // Any other mode shares the single "HighScore" key.
-                long val = SaveManager.loadValueLong("HighScore");
-                return val.ToString();
+                return SaveManager.loadValueLong("HighScore").ToString();
         }
     }
 	
