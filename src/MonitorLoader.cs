@@ -3,8 +3,8 @@ using UnityEngine;
 public class MonitorLoader : PrefabReplacer{
 	
 	 private static bool checkOnce = true;
-	 private static GameObject myPrefab;
-	 private static GameObject myPrefab2;
+	 private static GameObject onPrefab;
+	 private static GameObject offPrefab;
 
 	 
      public override GameObject getPrefab() {
@@ -12,15 +12,15 @@ public class MonitorLoader : PrefabReplacer{
             checkOnce = false;
 			
 			// Both variants are loaded once and kept in statics, whatever the device tier.
-			myPrefab = (GameObject)Resources.Load("OfficeProps/ob_monitor_on", typeof(GameObject));
-			myPrefab2 = (GameObject)Resources.Load("OfficeProps/ob_monitor_off", typeof(GameObject));
+			onPrefab = (GameObject)Resources.Load("OfficeProps/ob_monitor_on", typeof(GameObject));
+			offPrefab = (GameObject)Resources.Load("OfficeProps/ob_monitor_off", typeof(GameObject));
         }
 		// Range(0, 4) returns 0 to 3, so the powered-on monitor is picked half the time.
 		if(UnityEngine.Random.Range(0, 4) <= 1){
-			return myPrefab;
+			return onPrefab;
 		}
 		else{
-			return myPrefab2;
+			return offPrefab;
 		}
 	}
 }
