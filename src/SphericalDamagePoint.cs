@@ -21,7 +21,7 @@ public class SphericalDamagePoint : DamagePoint
 				
 				if(forceModifier > minForceValue)
 				{
-				    var forcePos = getForceDirection(body);
+				    var forcePos = getForcePosition(body);
 				
 					Vector3 dirr = (body.transform.position - forcePos).normalized;
 
@@ -51,7 +51,7 @@ public class SphericalDamagePoint : DamagePoint
 	}
 
 
-	private Vector3 getForceDirection(Rigidbody _body)
+	private Vector3 getForcePosition(Rigidbody _body)
 	{
 		return _body.ClosestPointOnBounds(transform.position);
 	}
