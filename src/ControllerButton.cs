@@ -39,7 +39,7 @@ public class ControllerButton : BasicEntity
         controller = _controllerGroup;
 
         // Removing first means enable() never leaves an earlier entity registered; on a fresh
-        // object the -1 id makes the removal a no-op.
+        // object the id is still 0, which the entity engine ignores.
         disable();
         enable();
     }
