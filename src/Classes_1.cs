@@ -23,20 +23,18 @@ public static class SloMo
     // leaves time untouched but still raises the event.
     if (Time.timeScale == 1f)
     {
-      // Divides by 10 literally rather than by SLOW_FACTOR, so changing the constant alone has no
-      // effect.
-      SloMo.newTimeScale = Time.timeScale / 10f;
+      SloMo.newTimeScale = Time.timeScale / SloMo.SLOW_FACTOR;
       Time.timeScale = SloMo.newTimeScale;
       // Physics step and max frame delta shrink by the same factor so physics stays smooth in slow
       // motion; restoring multiplies them back, so the two branches must stay paired.
-      Time.fixedDeltaTime /= 10f;
-      Time.maximumDeltaTime /= 10f;
+      Time.fixedDeltaTime /= SloMo.SLOW_FACTOR;
+      Time.maximumDeltaTime /= SloMo.SLOW_FACTOR;
     }
     else if (Time.timeScale == SloMo.newTimeScale)
     {
       Time.timeScale = 1f;
-      Time.fixedDeltaTime *= 10f;
-      Time.maximumDeltaTime *= 10f;
+      Time.fixedDeltaTime *= SloMo.SLOW_FACTOR;
+      Time.maximumDeltaTime *= SloMo.SLOW_FACTOR;
     }
     if (SloMo.timeFlowChanged != null)
       SloMo.timeFlowChanged(Time.timeScale);
