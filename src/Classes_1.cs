@@ -144,7 +144,7 @@ public class CameraShake : MonoBehaviour
   private void OnDestroy()
   {
     iTween.Stop(this.gameObject);
-    CameraShake.instance = (CameraShake) null;
+    CameraShake.instance = null;
   }
   
   public void shake()
@@ -156,7 +156,7 @@ public class CameraShake : MonoBehaviour
   public static void shakeCamera()
   {
     // Unity's overloaded bool conversion also treats a destroyed instance as missing.
-    if (!(bool) ((UnityEngine.Object) CameraShake.instance))
+    if (!(bool) CameraShake.instance)
       return;
     CameraShake.instance.shake();
   }
@@ -172,13 +172,13 @@ public class CoinEffects : MonoBehaviour
   public void Awake()
   {
     // The prefab is loaded once and cached in a static field that SparkleEffect also shares.
-    if ((UnityEngine.Object) CoinEffects.sparkleEffectPrefab == (UnityEngine.Object) null)
+    if (CoinEffects.sparkleEffectPrefab == null)
       CoinEffects.sparkleEffectPrefab = (GameObject) Resources.Load("SparkleStars/SparkleStars", typeof (GameObject));
     // Spawns the sparkle 1.7 units above the object and parents it, so it follows the coin and is
     // removed with it.
-    GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * 1.7f, CoinEffects.sparkleEffectPrefab.transform.rotation);
+    GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * 1.7f, CoinEffects.sparkleEffectPrefab.transform.rotation);
     gameObject.transform.parent = this.transform;
-    ((ParticleSystem) gameObject.GetComponent<ParticleSystem>()).particleSystem.startSize = 1.5f;
+    gameObject.GetComponent<ParticleSystem>().particleSystem.startSize = 1.5f;
   }
 }
 
@@ -216,7 +216,7 @@ public class Colorify : MonoBehaviour
     // unchanged.
     if (this.colorIndex >= this.colors.Length)
       return;
-    if ((double) this.colorFactorNew < 1.0)
+    if (this.colorFactorNew < 1f)
     {
       // The factor can pass 1 by part of a step, so the last blended colour can overshoot slightly
       // before the next index is taken.
@@ -253,8 +253,8 @@ public class DestroyParticleSystemAfterTime : MonoBehaviour
   private IEnumerator wait(float time)
   {
     DestroyParticleSystemAfterTime particleSystemAfterTime = this;
-    yield return (object) new WaitForSeconds(time);
-    UnityEngine.Object.Destroy((UnityEngine.Object) particleSystemAfterTime.gameObject);
+    yield return new WaitForSeconds(time);
+    UnityEngine.Object.Destroy(particleSystemAfterTime.gameObject);
     // Each destruction decrements the shared active-emitter count, so this must run once per
     // emitter that was counted.
     DamageParticles.removeActiveEmmiter();
@@ -270,7 +270,7 @@ public class DestroyThisTimed : MonoBehaviour
   
   private void Start()
   {
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject, this.destroyTime);
+    UnityEngine.Object.Destroy(this.gameObject, this.destroyTime);
   }
 }
 
@@ -290,9 +290,9 @@ public class DieAfter : MonoBehaviour
   private void Update()
   {
     // Uses scaled time, so slow motion or a timeScale of zero stretches the lifetime.
-    if ((double) Time.time <= (double) this.m_dieTime)
+    if (Time.time <= this.m_dieTime)
       return;
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    UnityEngine.Object.Destroy(this.gameObject);
   }
 }
 
@@ -331,9 +331,9 @@ public class DieWithDelayComponent : MonoBehaviour
     }
     else
     {
-      if ((double) Time.time < (double) this.timeToDie)
+      if (Time.time < this.timeToDie)
         return;
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+      UnityEngine.Object.Destroy(this.gameObject);
     }
   }
 }
@@ -394,7 +394,7 @@ public class DisableWithDelayComponent : MonoBehaviour
     }
     else
     {
-      if ((double) Time.time < (double) this.timeToDisable)
+      if (Time.time < this.timeToDisable)
         return;
       this.gameObject.SetActive(false);
     }
@@ -420,18 +420,18 @@ public class EffectLibrary : MonoSingleton<EffectLibrary>
   {
     // Smoke and explosion objects are static and created once, then moved and re-emitted for each
     // use instead of spawning new objects.
-    if ((UnityEngine.Object) EffectLibrary.smokeObject == (UnityEngine.Object) null)
+    if (EffectLibrary.smokeObject == null)
     {
       GameObject original = Resources.Load("Effects2/Smoke2") as GameObject;
-      GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) original);
+      GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(original);
       EffectLibrary.smokeObject = gameObject.transform;
       EffectLibrary.smokeEmiter = gameObject.GetComponentInChildren<ParticleEmitter>();
     }
-    if ((UnityEngine.Object) EffectLibrary.explosionTransform == (UnityEngine.Object) null)
+    if (EffectLibrary.explosionTransform == null)
     {
       // Higher performance tiers get the large explosion; tier 1 and below get the smaller one.
       GameObject original = !(TheDevice.performanceTier > 1) ? Resources.Load("Effects2/Explosion2") as GameObject : Resources.Load("Effects2/ExplosionLarge") as GameObject;
-      GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) original);
+      GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(original);
       EffectLibrary.explosionTransform = gameObject.transform;
       EffectLibrary.explosionEmiter = gameObject.GetComponentsInChildren<ParticleEmitter>();
     }
@@ -464,7 +464,7 @@ public class EffectLibrary : MonoSingleton<EffectLibrary>
       _gameObject.AddComponent<EffectLimiter>();
     // Records the spawn time for the minimum gap check, even for overridden spawns.
     EffectLibrary.previousTime = Time.time;
-    return (GameObject) _gameObject;
+    return _gameObject;
   }
   public static GameObject getObject(string _name, Vector3 _position, bool overrideLimits = false)
   {
@@ -478,7 +478,7 @@ public class EffectLibrary : MonoSingleton<EffectLibrary>
     if (!overrideLimits)
       _gameObject2.AddComponent<EffectLimiter>();
     EffectLibrary.previousTime = Time.time;
-    return (GameObject) _gameObject2;
+    return _gameObject2;
   }
   
   private void replaceWithLowItems()
@@ -519,7 +519,7 @@ public class EffectLibrary : MonoSingleton<EffectLibrary>
   private static bool isLimitedBytime()
   {
     // With minTime 0.3, a request within 0.3 s of the last spawn is refused.
-    if ((double) minTime == 0 || (double) Time.time > minTime + previousTime)
+    if (minTime == 0f || Time.time > minTime + previousTime)
       return false;
     return true;
   }
@@ -574,7 +574,7 @@ public class ParticleSystemAutoDestruct : MonoBehaviour
   {
     if (this.particles.IsAlive())
       return;
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    UnityEngine.Object.Destroy(this.gameObject);
     // Runs in Update after Destroy, which takes effect at frame end, so this line is reached once.
     DamageParticles.removeActiveEmmiter();
   }
@@ -592,11 +592,11 @@ public class SparkleEffect : MonoBehaviour
     // Skipped on tier 1 devices and on Android, so no sparkle child exists there.
     if (TheDevice.performanceTier == 1 || Application.platform == RuntimePlatform.Android)
       return;
-    if ((UnityEngine.Object) CoinEffects.sparkleEffectPrefab == (UnityEngine.Object) null)
+    if (CoinEffects.sparkleEffectPrefab == null)
       CoinEffects.sparkleEffectPrefab = (GameObject) Resources.Load("SparkleStars/SparkleStars", typeof (GameObject));
-    GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * this.upwardsModifier, CoinEffects.sparkleEffectPrefab.transform.rotation);
+    GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * this.upwardsModifier, CoinEffects.sparkleEffectPrefab.transform.rotation);
     gameObject.transform.parent = this.transform;
-    ((ParticleSystem) gameObject.GetComponent<ParticleSystem>()).particleSystem.startSize = this.startSize;
+    gameObject.GetComponent<ParticleSystem>().particleSystem.startSize = this.startSize;
   }
 }
 
@@ -620,9 +620,9 @@ public class Flasher : MonoBehaviour
 
   public void setRenderer(Renderer _renderer)
   {
-    if ((UnityEngine.Object) _renderer != (UnityEngine.Object) null)
+    if (_renderer != null)
       this.m_renderer = _renderer;
-    if (!((UnityEngine.Object) this.m_renderer != (UnityEngine.Object) null))
+    if (!(this.m_renderer != null))
       return;
     // Stores the colour that flashes return to; later setNonFlashingColor calls override it.
     this.m_color = this.m_renderer.material.color;
@@ -636,14 +636,14 @@ public class Flasher : MonoBehaviour
       if (this.gameObject.transform.GetChild(index).tag == "CharacterModel")
         this.m_renderer = this.gameObject.transform.GetChild(index).GetComponentInChildren<Renderer>();
     }
-    if (!((UnityEngine.Object) this.m_renderer == (UnityEngine.Object) null))
+    if (!(this.m_renderer == null))
       return;
     this.m_renderer = this.renderer;
   }
   
   public void flash()
   {
-    if ((UnityEngine.Object) this.m_renderer == (UnityEngine.Object) null)
+    if (this.m_renderer == null)
       return;
     // The colour is set even on an inactive object, but the restore coroutine only starts when
     // active, since coroutines cannot run there.
@@ -655,7 +655,7 @@ public class Flasher : MonoBehaviour
   
   public void flashWithColor(Color _color)
   {
-    if ((UnityEngine.Object) this.m_renderer == (UnityEngine.Object) null)
+    if (this.m_renderer == null)
       return;
     // Blends the base colour and the given one half and half; alpha is left at the Color default
     // of 1.
@@ -668,7 +668,7 @@ public class Flasher : MonoBehaviour
   public IEnumerator flashBack(float _delayTime)
   {
     Flasher flasher = this;
-    yield return (object) new WaitForSeconds(_delayTime);
+    yield return new WaitForSeconds(_delayTime);
     // If the object was deactivated meanwhile the colour is not restored; flashBackNow covers
     // that.
     if (flasher.gameObject.activeSelf)
@@ -677,7 +677,7 @@ public class Flasher : MonoBehaviour
   
   public void flashBackNow()
   {
-    if (!this.gameObject.activeSelf || !((UnityEngine.Object) this.m_renderer != (UnityEngine.Object) null) || !((UnityEngine.Object) this.m_renderer.material != (UnityEngine.Object) null))
+    if (!this.gameObject.activeSelf || !(this.m_renderer != null) || !(this.m_renderer.material != null))
       return;
     this.m_renderer.material.color = this.m_color;
   }
@@ -724,7 +724,7 @@ public class NukeImpact1 : MonoBehaviour{
   
   private void Start()
   {
-    Lantalin.dispatchEvent((PEventObject) new MessagePEventObject(PEvent.EffectAudio, this.audioEffectName));
+    Lantalin.dispatchEvent(new MessagePEventObject(PEvent.EffectAudio, this.audioEffectName));
   }
   
   private void impact()
@@ -733,7 +733,7 @@ public class NukeImpact1 : MonoBehaviour{
     foreach (Collider collider in colliderArray)
     {
       // Skips this object's own collider.
-      if ((UnityEngine.Object) collider != (UnityEngine.Object) this.collider)
+      if (collider != this.collider)
       {
         float magnitude = (this.transform.position - collider.transform.position).sqrMagnitude;
         if (collider.gameObject.name == "--Door")
@@ -759,7 +759,7 @@ public class NukeImpact1 : MonoBehaviour{
   private void removeBuildup(GameObject _gameObject)
   {
     PropHealth component = _gameObject.GetComponentInChildren<PropHealth>();
-    if (!((UnityEngine.Object) component != (UnityEngine.Object) null))
+    if (!(component != null))
       return;
     component.affectBuildUp = false;
   }
@@ -779,7 +779,7 @@ public class NukeImpact1 : MonoBehaviour{
   {
     yield return new WaitForSeconds(_delay);
     // The target may have been destroyed or disabled during the delay, so it is rechecked.
-    if ((UnityEngine.Object) _target != (UnityEngine.Object) null && _target.enabled && (UnityEngine.Object) _target.attachedRigidbody != (UnityEngine.Object) null)
+    if (_target != null && _target.enabled && _target.attachedRigidbody != null)
     {
       GameObject targetObject = _target.attachedRigidbody.gameObject;
       if (targetObject.activeSelf)
@@ -788,7 +788,7 @@ public class NukeImpact1 : MonoBehaviour{
         if (!this.affectFrenzyBuildUp)
           this.removeBuildup(targetObject);
         AbstractHealth _health = targetObject.GetComponent<AbstractHealth>();
-        if ((UnityEngine.Object) _health != (UnityEngine.Object) null)
+        if (_health != null)
         {
           _health.changeHealthBy(Mathf.RoundToInt(-damage));
           // Force is skipped on tier 1 and for props the damage has just killed.
@@ -804,7 +804,7 @@ public class NukeImpact1 : MonoBehaviour{
   private void onGameEnded()
   {
     this.StopAllCoroutines();
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    UnityEngine.Object.Destroy(this.gameObject);
   }
   
   private void OnDestroy()
@@ -815,8 +815,8 @@ public class NukeImpact1 : MonoBehaviour{
   
   private IEnumerator DestroyThis()
   {
-    yield return (object) new WaitForSeconds(this.maxTime + 2f);
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    yield return new WaitForSeconds(this.maxTime + 2f);
+    UnityEngine.Object.Destroy(this.gameObject);
   }
 }
 
@@ -846,7 +846,7 @@ public class PlayAnimationAndDie : MonoBehaviour
   
   private void Start()
   {
-    if ((UnityEngine.Object) this.m_gameObject == (UnityEngine.Object) null || (UnityEngine.Object) this.m_animation == (UnityEngine.Object) null)
+    if (this.m_gameObject == null || this.m_animation == null)
       return;
     this.m_gameObject.animation.Play(this.m_animation.name);
     this.m_timeToDie = Time.time + this.m_gameObject.animation[this.m_animation.name].length;
@@ -858,8 +858,8 @@ public class PlayAnimationAndDie : MonoBehaviour
       return;
     // If Start returned early, the deadline is 0 and the object is destroyed on the first unpaused
     // frame.
-    if ((double) this.m_timeToDie < (double) Time.time)
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    if (this.m_timeToDie < Time.time)
+      UnityEngine.Object.Destroy(this.gameObject);
   }
 }
 
@@ -875,7 +875,7 @@ public class RandomRotation : MonoBehaviour
   
   private void Start()
   {
-    if ((UnityEngine.Object) this.m_spriteObject == (UnityEngine.Object) null)
+    if (this.m_spriteObject == null)
       this.m_spriteObject = this.gameObject;
     float x = this.m_spriteObject.transform.localEulerAngles.x;
     float y = this.m_spriteObject.transform.localEulerAngles.y;
@@ -913,7 +913,7 @@ public class ScaleToSize : MonoBehaviour
     this.sizeStep = this.originalScale / this.scaleTime;
     
     // Targets of exactly 1 or below shrink; only above 1 grows.
-    if ((double) this.targetScale > 1.0)
+    if (this.targetScale > 1f)
       this.scaleBigger = true;
   }
   
@@ -926,14 +926,14 @@ public class ScaleToSize : MonoBehaviour
   {
     if (this.paused)
       return;
-    if ((double) Time.time < (double) this.startTime)
+    if (Time.time < this.startTime)
       return;
     if (!this.scaleBigger)
     {
-      if ((double) this.spriteObject.transform.localScale.x > (double) this.targetScale)
+      if (this.spriteObject.transform.localScale.x > this.targetScale)
         this.spriteObject.transform.localScale -= this.sizeStep * Mathf.Clamp(Time.deltaTime, 0.0f, 0.3f);
     }
-    else if ((double) this.spriteObject.transform.localScale.x < (double) this.targetScale)
+    else if (this.spriteObject.transform.localScale.x < this.targetScale)
       this.spriteObject.transform.localScale += this.sizeStep * Mathf.Clamp(Time.deltaTime, 0.0f, 0.3f);
   }
   
