@@ -717,7 +717,7 @@ public class NukeImpact1 : MonoBehaviour{
       this.impactCollisionMask = 1056768;
     // Stored squared because distances are compared as sqrMagnitude; example radius 15 gives 225.
     this.maxDistance = this.radius * this.radius;
-    GameModule.gameEnded += new Action(this.onGameEnded);
+    GameModule.gameEnded += this.onGameEnded;
     // The blast is resolved in Awake, at spawn time, before Start plays the sound.
     this.impact();
   }
@@ -810,7 +810,7 @@ public class NukeImpact1 : MonoBehaviour{
   private void OnDestroy()
   {
     // Unsubscribes from the static event so the destroyed object is not called later.
-    GameModule.gameEnded -= new Action(this.onGameEnded);
+    GameModule.gameEnded -= this.onGameEnded;
   }
   
   private IEnumerator DestroyThis()
