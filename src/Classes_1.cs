@@ -176,9 +176,9 @@ public class CoinEffects : MonoBehaviour
       CoinEffects.sparkleEffectPrefab = (GameObject) Resources.Load("SparkleStars/SparkleStars", typeof (GameObject));
     // Spawns the sparkle 1.7 units above the object and parents it, so it follows the coin and is
     // removed with it.
-    GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * 1.7f, CoinEffects.sparkleEffectPrefab.transform.rotation);
-    gameObject.transform.parent = this.transform;
-    gameObject.GetComponent<ParticleSystem>().particleSystem.startSize = 1.5f;
+    GameObject sparkle = (GameObject) UnityEngine.Object.Instantiate(CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * 1.7f, CoinEffects.sparkleEffectPrefab.transform.rotation);
+    sparkle.transform.parent = this.transform;
+    sparkle.GetComponent<ParticleSystem>().particleSystem.startSize = 1.5f;
   }
 }
 
@@ -252,9 +252,8 @@ public class DestroyParticleSystemAfterTime : MonoBehaviour
   
   private IEnumerator wait(float time)
   {
-    DestroyParticleSystemAfterTime particleSystemAfterTime = this;
     yield return new WaitForSeconds(time);
-    UnityEngine.Object.Destroy(particleSystemAfterTime.gameObject);
+    UnityEngine.Object.Destroy(this.gameObject);
     // Each destruction decrements the shared active-emitter count, so this must run once per
     // emitter that was counted.
     DamageParticles.removeActiveEmmiter();
@@ -422,22 +421,22 @@ public class EffectLibrary : MonoSingleton<EffectLibrary>
     // use instead of spawning new objects.
     if (EffectLibrary.smokeObject == null)
     {
-      GameObject original = Resources.Load("Effects2/Smoke2") as GameObject;
-      GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(original);
-      EffectLibrary.smokeObject = gameObject.transform;
-      EffectLibrary.smokeEmiter = gameObject.GetComponentInChildren<ParticleEmitter>();
+      GameObject prefab = Resources.Load("Effects2/Smoke2") as GameObject;
+      GameObject smoke = (GameObject) UnityEngine.Object.Instantiate(prefab);
+      EffectLibrary.smokeObject = smoke.transform;
+      EffectLibrary.smokeEmiter = smoke.GetComponentInChildren<ParticleEmitter>();
     }
     if (EffectLibrary.explosionTransform == null)
     {
       // Higher performance tiers get the large explosion; tier 1 and below get the smaller one.
-      GameObject original = !(TheDevice.performanceTier > 1) ? Resources.Load("Effects2/Explosion2") as GameObject : Resources.Load("Effects2/ExplosionLarge") as GameObject;
-      GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(original);
-      EffectLibrary.explosionTransform = gameObject.transform;
-      EffectLibrary.explosionEmiter = gameObject.GetComponentsInChildren<ParticleEmitter>();
+      GameObject prefab = !(TheDevice.performanceTier > 1) ? Resources.Load("Effects2/Explosion2") as GameObject : Resources.Load("Effects2/ExplosionLarge") as GameObject;
+      GameObject explosion = (GameObject) UnityEngine.Object.Instantiate(prefab);
+      EffectLibrary.explosionTransform = explosion.transform;
+      EffectLibrary.explosionEmiter = explosion.GetComponentsInChildren<ParticleEmitter>();
     }
     this.effects = new Dictionary<string, UnityEngine.Object>();
-    foreach (UnityEngine.Object @object in Resources.LoadAll("Effects", typeof (GameObject)))
-      this.effects.Add(@object.name, @object);
+    foreach (UnityEngine.Object prefab in Resources.LoadAll("Effects", typeof (GameObject)))
+      this.effects.Add(prefab.name, prefab);
     // Limits apply only on tier 1; elsewhere maxCount and minTime stay zero and isLimited never
     // blocks.
     if (TheDevice.performanceTier == 1)
@@ -455,42 +454,42 @@ public class EffectLibrary : MonoSingleton<EffectLibrary>
     if (!overrideLimits && isLimited())
       return null;
 
-    UnityEngine.Object _object;
+    UnityEngine.Object prefab;
     // An unknown name leaves the object null and Instantiate fails.
-    MonoSingleton<EffectLibrary>.Instance.effects.TryGetValue(_name, out _object);
-    GameObject _gameObject = (GameObject) UnityEngine.Object.Instantiate(_object, _position, _rotation);
+    MonoSingleton<EffectLibrary>.Instance.effects.TryGetValue(_name, out prefab);
+    GameObject effect = (GameObject) UnityEngine.Object.Instantiate(prefab, _position, _rotation);
     // Only counted effects get a limiter; overridden ones neither add to nor block the count.
     if (!overrideLimits)
-      _gameObject.AddComponent<EffectLimiter>();
+      effect.AddComponent<EffectLimiter>();
     // Records the spawn time for the minimum gap check, even for overridden spawns.
     EffectLibrary.previousTime = Time.time;
-    return _gameObject;
+    return effect;
   }
   public static GameObject getObject(string _name, Vector3 _position, bool overrideLimits = false)
   {
     if (!overrideLimits && isLimited())
       return null;
 
-    UnityEngine.Object _object;
-    MonoSingleton<EffectLibrary>.Instance.effects.TryGetValue(_name, out _object);
-    GameObject _gameObject1 = (GameObject) _object;
-    GameObject _gameObject2 = (GameObject) UnityEngine.Object.Instantiate(_gameObject1, _position, _gameObject1.transform.rotation);
+    UnityEngine.Object entry;
+    MonoSingleton<EffectLibrary>.Instance.effects.TryGetValue(_name, out entry);
+    GameObject prefab = (GameObject) entry;
+    GameObject effect = (GameObject) UnityEngine.Object.Instantiate(prefab, _position, prefab.transform.rotation);
     if (!overrideLimits)
-      _gameObject2.AddComponent<EffectLimiter>();
+      effect.AddComponent<EffectLimiter>();
     EffectLibrary.previousTime = Time.time;
-    return _gameObject2;
+    return effect;
   }
   
   private void replaceWithLowItems()
   {
-    foreach (UnityEngine.Object @object in Resources.LoadAll("EffectsLow", typeof (GameObject)))
+    foreach (UnityEngine.Object lowPrefab in Resources.LoadAll("EffectsLow", typeof (GameObject)))
     {
-      if (this.effects.ContainsKey(@object.name))
+      if (this.effects.ContainsKey(lowPrefab.name))
       {
         // Low-quality versions replace only names already present; extra names in the low folder
         // are ignored.
-        this.effects.Remove(@object.name);
-        this.effects.Add(@object.name, @object);
+        this.effects.Remove(lowPrefab.name);
+        this.effects.Add(lowPrefab.name, lowPrefab);
       }
     }
     // Frees the high-quality assets whose entries were just replaced.
@@ -594,9 +593,9 @@ public class SparkleEffect : MonoBehaviour
       return;
     if (CoinEffects.sparkleEffectPrefab == null)
       CoinEffects.sparkleEffectPrefab = (GameObject) Resources.Load("SparkleStars/SparkleStars", typeof (GameObject));
-    GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * this.upwardsModifier, CoinEffects.sparkleEffectPrefab.transform.rotation);
-    gameObject.transform.parent = this.transform;
-    gameObject.GetComponent<ParticleSystem>().particleSystem.startSize = this.startSize;
+    GameObject sparkle = (GameObject) UnityEngine.Object.Instantiate(CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * this.upwardsModifier, CoinEffects.sparkleEffectPrefab.transform.rotation);
+    sparkle.transform.parent = this.transform;
+    sparkle.GetComponent<ParticleSystem>().particleSystem.startSize = this.startSize;
   }
 }
 
@@ -667,12 +666,11 @@ public class Flasher : MonoBehaviour
   
   public IEnumerator flashBack(float _delayTime)
   {
-    Flasher flasher = this;
     yield return new WaitForSeconds(_delayTime);
     // If the object was deactivated meanwhile the colour is not restored; flashBackNow covers
     // that.
-    if (flasher.gameObject.activeSelf)
-      flasher.m_renderer.material.color = flasher.m_color;
+    if (this.gameObject.activeSelf)
+      this.m_renderer.material.color = this.m_color;
   }
   
   public void flashBackNow()
@@ -729,25 +727,24 @@ public class NukeImpact1 : MonoBehaviour{
   
   private void impact()
   {
-    Collider[] colliderArray = Physics.OverlapSphere(this.transform.position, this.radius, this.impactCollisionMask);
-    foreach (Collider collider in colliderArray)
+    foreach (Collider collider in Physics.OverlapSphere(this.transform.position, this.radius, this.impactCollisionMask))
     {
       // Skips this object's own collider.
       if (collider != this.collider)
       {
-        float magnitude = (this.transform.position - collider.transform.position).sqrMagnitude;
+        float sqrDistance = (this.transform.position - collider.transform.position).sqrMagnitude;
         if (collider.gameObject.name == "--Door")
         {
           // Objects named "--Door" are hit after the farthest delay plus 0.1 s, regardless of
           // distance.
-          this.StartCoroutine(this.AffectDamageAndForce(this.maxTime + 0.1f, collider, this.getDamage(magnitude)));
+          this.StartCoroutine(this.AffectDamageAndForce(this.maxTime + 0.1f, collider, this.getDamage(sqrDistance)));
           // Started once per hit collider; the first to finish destroys the object, which stops
           // the remaining coroutines.
           this.StartCoroutine(this.DestroyThis());
         }
         else
         {
-          this.StartCoroutine(this.AffectDamageAndForce(this.getTime(magnitude), collider, this.getDamage(magnitude)));
+          this.StartCoroutine(this.AffectDamageAndForce(this.getTime(sqrDistance), collider, this.getDamage(sqrDistance)));
           this.StartCoroutine(this.DestroyThis());
         }
       }
@@ -758,10 +755,10 @@ public class NukeImpact1 : MonoBehaviour{
 
   private void removeBuildup(GameObject _gameObject)
   {
-    PropHealth component = _gameObject.GetComponentInChildren<PropHealth>();
-    if (!(component != null))
+    PropHealth health = _gameObject.GetComponentInChildren<PropHealth>();
+    if (!(health != null))
       return;
-    component.affectBuildUp = false;
+    health.affectBuildUp = false;
   }
   private float getTime(float _distance)
   {
