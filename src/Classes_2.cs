@@ -13,7 +13,7 @@ public class EventWhenDestroyed : MonoBehaviour
     if (this.isBeingDestroyed != null)
       this.isBeingDestroyed(this);
     // Clears subscribers so they are not kept alive by this destroyed object.
-    this.isBeingDestroyed = (Action<EventWhenDestroyed>) null;
+    this.isBeingDestroyed = null;
   }
 }
 
@@ -50,48 +50,48 @@ public class Frenzy : MonoBehaviour{
   private void Awake()
   {
     // Freeze powerups pause and resume the frenzy timer only while a frenzy runs.
-    PowerupFreeze.FreezeTimeStarted += new System.Action(this.pauseTimer);
-    PowerupFreeze.FreezeTimeEnded += new System.Action(this.resumeTimer);
-    GameModule.gameEnded += new Action(this.onGameEnd);
-    GameModule.exitGame += new System.Action(this.onGameEnd);
+    PowerupFreeze.FreezeTimeStarted += this.pauseTimer;
+    PowerupFreeze.FreezeTimeEnded += this.resumeTimer;
+    GameModule.gameEnded += this.onGameEnd;
+    GameModule.exitGame += this.onGameEnd;
     // Subscribes to its own static events; StartFrenzy and EndFrenzy invoke them without null
     // checks, so this keeps them non-null.
-    Frenzy.FrenzyStarted += new System.Action(this.OnFrenzyStarted);
-    Frenzy.FrenzyEnded += new System.Action(this.OnFrenzyEnded);
-    BaseProp.PropDestroyed += new BaseProp.PropDestroyedClassDispatcher(this.OnPropDestroyed);
+    Frenzy.FrenzyStarted += this.OnFrenzyStarted;
+    Frenzy.FrenzyEnded += this.OnFrenzyEnded;
+    BaseProp.PropDestroyed += this.OnPropDestroyed;
     m_instance = this;
     this.frenzyTimer = this.gameObject.AddComponent<Timer>();
   }
   
   private void OnDestroy()
   {
-    m_instance = (Frenzy) null;
-    PowerupFreeze.FreezeTimeStarted -= new System.Action(this.pauseTimer);
-    PowerupFreeze.FreezeTimeEnded -= new System.Action(this.resumeTimer);
-    GameModule.gameEnded -= new Action(this.onGameEnd);
-    GameModule.exitGame -= new Action(this.onGameEnd);
-    Frenzy.FrenzyStarted -= new System.Action(this.OnFrenzyStarted);
-    Frenzy.FrenzyEnded -= new System.Action(this.OnFrenzyEnded);
-    BaseProp.PropDestroyed -= new BaseProp.PropDestroyedClassDispatcher(this.OnPropDestroyed);
+    m_instance = null;
+    PowerupFreeze.FreezeTimeStarted -= this.pauseTimer;
+    PowerupFreeze.FreezeTimeEnded -= this.resumeTimer;
+    GameModule.gameEnded -= this.onGameEnd;
+    GameModule.exitGame -= this.onGameEnd;
+    Frenzy.FrenzyStarted -= this.OnFrenzyStarted;
+    Frenzy.FrenzyEnded -= this.OnFrenzyEnded;
+    BaseProp.PropDestroyed -= this.OnPropDestroyed;
   }
   
   private void OnPropDestroyed(BaseProp _prop)
   {
-    PropHealth component = _prop.GetComponent<PropHealth>();
-    if (!((UnityEngine.Object) component != (UnityEngine.Object) null) || !component.affectBuildUp)
+    PropHealth health = _prop.GetComponent<PropHealth>();
+    if (!(health != null) || !health.affectBuildUp)
       return;
     // Buildup uses the prop's maximum health, not damage dealt.
-    this.AddFrenzyBuildUp(component.getMaxHealth());
+    this.AddFrenzyBuildUp(health.getMaxHealth());
   }
 
   private void OnFrenzyStarted()
   {
-    Lantalin.dispatchEvent((PEventObject) new PEventObject(PEvent.EnterFrenzy));
+    Lantalin.dispatchEvent(new PEventObject(PEvent.EnterFrenzy));
   }
   
   private void OnFrenzyEnded()
   {
-    Lantalin.dispatchEvent((PEventObject) new PEventObject(PEvent.ExitFrenzy));
+    Lantalin.dispatchEvent(new PEventObject(PEvent.ExitFrenzy));
   }
   
   private void pauseTimer()
@@ -128,9 +128,9 @@ public class Frenzy : MonoBehaviour{
 
   public static void ForceFrenzyEnter()
   {
-    if ((UnityEngine.Object) Frenzy.m_instance == (UnityEngine.Object) null)
+    if (Frenzy.m_instance == null)
     {
-      Debug.LogError((object) "FRENZY COMPONENT NOT ADDED");
+      Debug.LogError("FRENZY COMPONENT NOT ADDED");
     }
     else
     {
@@ -169,10 +169,10 @@ public class Frenzy : MonoBehaviour{
   private void notifyBuildUp()
   {
     // Fraction from 0 to 1; example 1000 of 2000 gives 0.5.
-    float _procent = (float) this.frenzyCurrentValue / (float) this.frenzyMaxValue;
+    float _procent = (float) this.frenzyCurrentValue / this.frenzyMaxValue;
     if (Frenzy.FrenzyBuildupChanged != null)
       Frenzy.FrenzyBuildupChanged(_procent);
-    Lantalin.dispatchEvent((PEventObject) new FloatPEventObject(PEvent.SetFrenzyBuildup, _procent));
+    Lantalin.dispatchEvent(new FloatPEventObject(PEvent.SetFrenzyBuildup, _procent));
   }
   
   private void StartFrenzy()
