@@ -184,7 +184,7 @@ public class Frenzy : MonoBehaviour{
     this.inFrenzy = true;
     this.frenzyTimer.resetClear();
     // Lasts 8 seconds plus the saved UiDisco value in seconds.
-    this.frenzyTimer.setTimer(8F + (float) SaveManager.loadValueInt("UiDisco"), new Action(this.EndFrenzy), false);
+    this.frenzyTimer.setTimer(Frenzy.FRENZY_LENGTH + SaveManager.loadValueInt("UiDisco"), new Action(this.EndFrenzy), false);
   }
   
   private void EndFrenzy()
