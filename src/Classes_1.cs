@@ -496,9 +496,9 @@ public class EffectLibrary : MonoSingleton<EffectLibrary>
     Resources.UnloadUnusedAssets();
   }
 
-  public static void CreateSmoke(Vector3 smoke)
+  public static void CreateSmoke(Vector3 position)
   {
-    smokeObject.position = smoke;
+    smokeObject.position = position;
     smokeEmiter.Emit();
   }
   public static void CreateExplosion(Vector3 position)
