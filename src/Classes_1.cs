@@ -23,20 +23,18 @@ public static class SloMo
     // leaves time untouched but still raises the event.
     if (Time.timeScale == 1f)
     {
-      // Divides by 10 literally rather than by SLOW_FACTOR, so changing the constant alone has no
-      // effect.
-      SloMo.newTimeScale = Time.timeScale / 10f;
+      SloMo.newTimeScale = Time.timeScale / SloMo.SLOW_FACTOR;
       Time.timeScale = SloMo.newTimeScale;
       // Physics step and max frame delta shrink by the same factor so physics stays smooth in slow
       // motion; restoring multiplies them back, so the two branches must stay paired.
-      Time.fixedDeltaTime /= 10f;
-      Time.maximumDeltaTime /= 10f;
+      Time.fixedDeltaTime /= SloMo.SLOW_FACTOR;
+      Time.maximumDeltaTime /= SloMo.SLOW_FACTOR;
     }
     else if (Time.timeScale == SloMo.newTimeScale)
     {
       Time.timeScale = 1f;
-      Time.fixedDeltaTime *= 10f;
-      Time.maximumDeltaTime *= 10f;
+      Time.fixedDeltaTime *= SloMo.SLOW_FACTOR;
+      Time.maximumDeltaTime *= SloMo.SLOW_FACTOR;
     }
     if (SloMo.timeFlowChanged != null)
       SloMo.timeFlowChanged(Time.timeScale);
@@ -146,7 +144,7 @@ public class CameraShake : MonoBehaviour
   private void OnDestroy()
   {
     iTween.Stop(this.gameObject);
-    CameraShake.instance = (CameraShake) null;
+    CameraShake.instance = null;
   }
   
   public void shake()
@@ -158,7 +156,7 @@ public class CameraShake : MonoBehaviour
   public static void shakeCamera()
   {
     // Unity's overloaded bool conversion also treats a destroyed instance as missing.
-    if (!(bool) ((UnityEngine.Object) CameraShake.instance))
+    if (!(bool) CameraShake.instance)
       return;
     CameraShake.instance.shake();
   }
@@ -174,13 +172,13 @@ public class CoinEffects : MonoBehaviour
   public void Awake()
   {
     // The prefab is loaded once and cached in a static field that SparkleEffect also shares.
-    if ((UnityEngine.Object) CoinEffects.sparkleEffectPrefab == (UnityEngine.Object) null)
+    if (CoinEffects.sparkleEffectPrefab == null)
       CoinEffects.sparkleEffectPrefab = (GameObject) Resources.Load("SparkleStars/SparkleStars", typeof (GameObject));
     // Spawns the sparkle 1.7 units above the object and parents it, so it follows the coin and is
     // removed with it.
-    GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * 1.7f, CoinEffects.sparkleEffectPrefab.transform.rotation);
-    gameObject.transform.parent = this.transform;
-    ((ParticleSystem) gameObject.GetComponent<ParticleSystem>()).particleSystem.startSize = 1.5f;
+    GameObject sparkle = (GameObject) UnityEngine.Object.Instantiate(CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * 1.7f, CoinEffects.sparkleEffectPrefab.transform.rotation);
+    sparkle.transform.parent = this.transform;
+    sparkle.GetComponent<ParticleSystem>().particleSystem.startSize = 1.5f;
   }
 }
 
@@ -218,7 +216,7 @@ public class Colorify : MonoBehaviour
     // unchanged.
     if (this.colorIndex >= this.colors.Length)
       return;
-    if ((double) this.colorFactorNew < 1.0)
+    if (this.colorFactorNew < 1f)
     {
       // The factor can pass 1 by part of a step, so the last blended colour can overshoot slightly
       // before the next index is taken.
@@ -254,9 +252,8 @@ public class DestroyParticleSystemAfterTime : MonoBehaviour
   
   private IEnumerator wait(float time)
   {
-    DestroyParticleSystemAfterTime particleSystemAfterTime = this;
-    yield return (object) new WaitForSeconds(time);
-    UnityEngine.Object.Destroy((UnityEngine.Object) particleSystemAfterTime.gameObject);
+    yield return new WaitForSeconds(time);
+    UnityEngine.Object.Destroy(this.gameObject);
     // Each destruction decrements the shared active-emitter count, so this must run once per
     // emitter that was counted.
     DamageParticles.removeActiveEmmiter();
@@ -272,7 +269,7 @@ public class DestroyThisTimed : MonoBehaviour
   
   private void Start()
   {
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject, this.destroyTime);
+    UnityEngine.Object.Destroy(this.gameObject, this.destroyTime);
   }
 }
 
@@ -292,9 +289,9 @@ public class DieAfter : MonoBehaviour
   private void Update()
   {
     // Uses scaled time, so slow motion or a timeScale of zero stretches the lifetime.
-    if ((double) Time.time <= (double) this.m_dieTime)
+    if (Time.time <= this.m_dieTime)
       return;
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    UnityEngine.Object.Destroy(this.gameObject);
   }
 }
 
@@ -333,9 +330,9 @@ public class DieWithDelayComponent : MonoBehaviour
     }
     else
     {
-      if ((double) Time.time < (double) this.timeToDie)
+      if (Time.time < this.timeToDie)
         return;
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+      UnityEngine.Object.Destroy(this.gameObject);
     }
   }
 }
@@ -396,7 +393,7 @@ public class DisableWithDelayComponent : MonoBehaviour
     }
     else
     {
-      if ((double) Time.time < (double) this.timeToDisable)
+      if (Time.time < this.timeToDisable)
         return;
       this.gameObject.SetActive(false);
     }
@@ -422,24 +419,24 @@ public class EffectLibrary : MonoSingleton<EffectLibrary>
   {
     // Smoke and explosion objects are static and created once, then moved and re-emitted for each
     // use instead of spawning new objects.
-    if ((UnityEngine.Object) EffectLibrary.smokeObject == (UnityEngine.Object) null)
+    if (EffectLibrary.smokeObject == null)
     {
-      GameObject original = Resources.Load("Effects2/Smoke2") as GameObject;
-      GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) original);
-      EffectLibrary.smokeObject = gameObject.transform;
-      EffectLibrary.smokeEmiter = gameObject.GetComponentInChildren<ParticleEmitter>();
+      GameObject prefab = Resources.Load("Effects2/Smoke2") as GameObject;
+      GameObject smoke = (GameObject) UnityEngine.Object.Instantiate(prefab);
+      EffectLibrary.smokeObject = smoke.transform;
+      EffectLibrary.smokeEmiter = smoke.GetComponentInChildren<ParticleEmitter>();
     }
-    if ((UnityEngine.Object) EffectLibrary.explosionTransform == (UnityEngine.Object) null)
+    if (EffectLibrary.explosionTransform == null)
     {
       // Higher performance tiers get the large explosion; tier 1 and below get the smaller one.
-      GameObject original = !(TheDevice.performanceTier > 1) ? Resources.Load("Effects2/Explosion2") as GameObject : Resources.Load("Effects2/ExplosionLarge") as GameObject;
-      GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) original);
-      EffectLibrary.explosionTransform = gameObject.transform;
-      EffectLibrary.explosionEmiter = gameObject.GetComponentsInChildren<ParticleEmitter>();
+      GameObject prefab = !(TheDevice.performanceTier > 1) ? Resources.Load("Effects2/Explosion2") as GameObject : Resources.Load("Effects2/ExplosionLarge") as GameObject;
+      GameObject explosion = (GameObject) UnityEngine.Object.Instantiate(prefab);
+      EffectLibrary.explosionTransform = explosion.transform;
+      EffectLibrary.explosionEmiter = explosion.GetComponentsInChildren<ParticleEmitter>();
     }
     this.effects = new Dictionary<string, UnityEngine.Object>();
-    foreach (UnityEngine.Object @object in Resources.LoadAll("Effects", typeof (GameObject)))
-      this.effects.Add(@object.name, @object);
+    foreach (UnityEngine.Object prefab in Resources.LoadAll("Effects", typeof (GameObject)))
+      this.effects.Add(prefab.name, prefab);
     // Limits apply only on tier 1; elsewhere maxCount and minTime stay zero and isLimited never
     // blocks.
     if (TheDevice.performanceTier == 1)
@@ -457,51 +454,51 @@ public class EffectLibrary : MonoSingleton<EffectLibrary>
     if (!overrideLimits && isLimited())
       return null;
 
-    UnityEngine.Object _object;
+    UnityEngine.Object prefab;
     // An unknown name leaves the object null and Instantiate fails.
-    MonoSingleton<EffectLibrary>.Instance.effects.TryGetValue(_name, out _object);
-    GameObject _gameObject = (GameObject) UnityEngine.Object.Instantiate(_object, _position, _rotation);
+    MonoSingleton<EffectLibrary>.Instance.effects.TryGetValue(_name, out prefab);
+    GameObject effect = (GameObject) UnityEngine.Object.Instantiate(prefab, _position, _rotation);
     // Only counted effects get a limiter; overridden ones neither add to nor block the count.
     if (!overrideLimits)
-      _gameObject.AddComponent<EffectLimiter>();
+      effect.AddComponent<EffectLimiter>();
     // Records the spawn time for the minimum gap check, even for overridden spawns.
     EffectLibrary.previousTime = Time.time;
-    return (GameObject) _gameObject;
+    return effect;
   }
   public static GameObject getObject(string _name, Vector3 _position, bool overrideLimits = false)
   {
     if (!overrideLimits && isLimited())
       return null;
 
-    UnityEngine.Object _object;
-    MonoSingleton<EffectLibrary>.Instance.effects.TryGetValue(_name, out _object);
-    GameObject _gameObject1 = (GameObject) _object;
-    GameObject _gameObject2 = (GameObject) UnityEngine.Object.Instantiate(_gameObject1, _position, _gameObject1.transform.rotation);
+    UnityEngine.Object entry;
+    MonoSingleton<EffectLibrary>.Instance.effects.TryGetValue(_name, out entry);
+    GameObject prefab = (GameObject) entry;
+    GameObject effect = (GameObject) UnityEngine.Object.Instantiate(prefab, _position, prefab.transform.rotation);
     if (!overrideLimits)
-      _gameObject2.AddComponent<EffectLimiter>();
+      effect.AddComponent<EffectLimiter>();
     EffectLibrary.previousTime = Time.time;
-    return (GameObject) _gameObject2;
+    return effect;
   }
   
   private void replaceWithLowItems()
   {
-    foreach (UnityEngine.Object @object in Resources.LoadAll("EffectsLow", typeof (GameObject)))
+    foreach (UnityEngine.Object lowPrefab in Resources.LoadAll("EffectsLow", typeof (GameObject)))
     {
-      if (this.effects.ContainsKey(@object.name))
+      if (this.effects.ContainsKey(lowPrefab.name))
       {
         // Low-quality versions replace only names already present; extra names in the low folder
         // are ignored.
-        this.effects.Remove(@object.name);
-        this.effects.Add(@object.name, @object);
+        this.effects.Remove(lowPrefab.name);
+        this.effects.Add(lowPrefab.name, lowPrefab);
       }
     }
     // Frees the high-quality assets whose entries were just replaced.
     Resources.UnloadUnusedAssets();
   }
 
-  public static void CreateSmoke(Vector3 smoke)
+  public static void CreateSmoke(Vector3 position)
   {
-    smokeObject.position = smoke;
+    smokeObject.position = position;
     smokeEmiter.Emit();
   }
   public static void CreateExplosion(Vector3 position)
@@ -521,7 +518,7 @@ public class EffectLibrary : MonoSingleton<EffectLibrary>
   private static bool isLimitedBytime()
   {
     // With minTime 0.3, a request within 0.3 s of the last spawn is refused.
-    if ((double) minTime == 0 || (double) Time.time > minTime + previousTime)
+    if (minTime == 0f || Time.time > minTime + previousTime)
       return false;
     return true;
   }
@@ -576,7 +573,7 @@ public class ParticleSystemAutoDestruct : MonoBehaviour
   {
     if (this.particles.IsAlive())
       return;
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    UnityEngine.Object.Destroy(this.gameObject);
     // Runs in Update after Destroy, which takes effect at frame end, so this line is reached once.
     DamageParticles.removeActiveEmmiter();
   }
@@ -594,11 +591,11 @@ public class SparkleEffect : MonoBehaviour
     // Skipped on tier 1 devices and on Android, so no sparkle child exists there.
     if (TheDevice.performanceTier == 1 || Application.platform == RuntimePlatform.Android)
       return;
-    if ((UnityEngine.Object) CoinEffects.sparkleEffectPrefab == (UnityEngine.Object) null)
+    if (CoinEffects.sparkleEffectPrefab == null)
       CoinEffects.sparkleEffectPrefab = (GameObject) Resources.Load("SparkleStars/SparkleStars", typeof (GameObject));
-    GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * this.upwardsModifier, CoinEffects.sparkleEffectPrefab.transform.rotation);
-    gameObject.transform.parent = this.transform;
-    ((ParticleSystem) gameObject.GetComponent<ParticleSystem>()).particleSystem.startSize = this.startSize;
+    GameObject sparkle = (GameObject) UnityEngine.Object.Instantiate(CoinEffects.sparkleEffectPrefab, this.transform.position + Vector3.up * this.upwardsModifier, CoinEffects.sparkleEffectPrefab.transform.rotation);
+    sparkle.transform.parent = this.transform;
+    sparkle.GetComponent<ParticleSystem>().particleSystem.startSize = this.startSize;
   }
 }
 
@@ -622,9 +619,9 @@ public class Flasher : MonoBehaviour
 
   public void setRenderer(Renderer _renderer)
   {
-    if ((UnityEngine.Object) _renderer != (UnityEngine.Object) null)
+    if (_renderer != null)
       this.m_renderer = _renderer;
-    if (!((UnityEngine.Object) this.m_renderer != (UnityEngine.Object) null))
+    if (!(this.m_renderer != null))
       return;
     // Stores the colour that flashes return to; later setNonFlashingColor calls override it.
     this.m_color = this.m_renderer.material.color;
@@ -638,14 +635,14 @@ public class Flasher : MonoBehaviour
       if (this.gameObject.transform.GetChild(index).tag == "CharacterModel")
         this.m_renderer = this.gameObject.transform.GetChild(index).GetComponentInChildren<Renderer>();
     }
-    if (!((UnityEngine.Object) this.m_renderer == (UnityEngine.Object) null))
+    if (!(this.m_renderer == null))
       return;
     this.m_renderer = this.renderer;
   }
   
   public void flash()
   {
-    if ((UnityEngine.Object) this.m_renderer == (UnityEngine.Object) null)
+    if (this.m_renderer == null)
       return;
     // The colour is set even on an inactive object, but the restore coroutine only starts when
     // active, since coroutines cannot run there.
@@ -657,7 +654,7 @@ public class Flasher : MonoBehaviour
   
   public void flashWithColor(Color _color)
   {
-    if ((UnityEngine.Object) this.m_renderer == (UnityEngine.Object) null)
+    if (this.m_renderer == null)
       return;
     // Blends the base colour and the given one half and half; alpha is left at the Color default
     // of 1.
@@ -669,17 +666,16 @@ public class Flasher : MonoBehaviour
   
   public IEnumerator flashBack(float _delayTime)
   {
-    Flasher flasher = this;
-    yield return (object) new WaitForSeconds(_delayTime);
+    yield return new WaitForSeconds(_delayTime);
     // If the object was deactivated meanwhile the colour is not restored; flashBackNow covers
     // that.
-    if (flasher.gameObject.activeSelf)
-      flasher.m_renderer.material.color = flasher.m_color;
+    if (this.gameObject.activeSelf)
+      this.m_renderer.material.color = this.m_color;
   }
   
   public void flashBackNow()
   {
-    if (!this.gameObject.activeSelf || !((UnityEngine.Object) this.m_renderer != (UnityEngine.Object) null) || !((UnityEngine.Object) this.m_renderer.material != (UnityEngine.Object) null))
+    if (!this.gameObject.activeSelf || !(this.m_renderer != null) || !(this.m_renderer.material != null))
       return;
     this.m_renderer.material.color = this.m_color;
   }
@@ -719,37 +715,36 @@ public class NukeImpact1 : MonoBehaviour{
       this.impactCollisionMask = 1056768;
     // Stored squared because distances are compared as sqrMagnitude; example radius 15 gives 225.
     this.maxDistance = this.radius * this.radius;
-    GameModule.gameEnded += new Action(this.onGameEnded);
+    GameModule.gameEnded += this.onGameEnded;
     // The blast is resolved in Awake, at spawn time, before Start plays the sound.
     this.impact();
   }
   
   private void Start()
   {
-    Lantalin.dispatchEvent((PEventObject) new MessagePEventObject(PEvent.EffectAudio, this.audioEffectName));
+    Lantalin.dispatchEvent(new MessagePEventObject(PEvent.EffectAudio, this.audioEffectName));
   }
   
   private void impact()
   {
-    Collider[] colliderArray = Physics.OverlapSphere(this.transform.position, this.radius, this.impactCollisionMask);
-    foreach (Collider collider in colliderArray)
+    foreach (Collider collider in Physics.OverlapSphere(this.transform.position, this.radius, this.impactCollisionMask))
     {
       // Skips this object's own collider.
-      if ((UnityEngine.Object) collider != (UnityEngine.Object) this.collider)
+      if (collider != this.collider)
       {
-        float magnitude = (this.transform.position - collider.transform.position).sqrMagnitude;
+        float sqrDistance = (this.transform.position - collider.transform.position).sqrMagnitude;
         if (collider.gameObject.name == "--Door")
         {
           // Objects named "--Door" are hit after the farthest delay plus 0.1 s, regardless of
           // distance.
-          this.StartCoroutine(this.AffectDamageAndForce(this.maxTime + 0.1f, collider, this.getDamage(magnitude)));
+          this.StartCoroutine(this.AffectDamageAndForce(this.maxTime + 0.1f, collider, this.getDamage(sqrDistance)));
           // Started once per hit collider; the first to finish destroys the object, which stops
           // the remaining coroutines.
           this.StartCoroutine(this.DestroyThis());
         }
         else
         {
-          this.StartCoroutine(this.AffectDamageAndForce(this.getTime(magnitude), collider, this.getDamage(magnitude)));
+          this.StartCoroutine(this.AffectDamageAndForce(this.getTime(sqrDistance), collider, this.getDamage(sqrDistance)));
           this.StartCoroutine(this.DestroyThis());
         }
       }
@@ -760,10 +755,10 @@ public class NukeImpact1 : MonoBehaviour{
 
   private void removeBuildup(GameObject _gameObject)
   {
-    PropHealth component = _gameObject.GetComponentInChildren<PropHealth>();
-    if (!((UnityEngine.Object) component != (UnityEngine.Object) null))
+    PropHealth health = _gameObject.GetComponentInChildren<PropHealth>();
+    if (!(health != null))
       return;
-    component.affectBuildUp = false;
+    health.affectBuildUp = false;
   }
   private float getTime(float _distance)
   {
@@ -781,7 +776,7 @@ public class NukeImpact1 : MonoBehaviour{
   {
     yield return new WaitForSeconds(_delay);
     // The target may have been destroyed or disabled during the delay, so it is rechecked.
-    if ((UnityEngine.Object) _target != (UnityEngine.Object) null && _target.enabled && (UnityEngine.Object) _target.attachedRigidbody != (UnityEngine.Object) null)
+    if (_target != null && _target.enabled && _target.attachedRigidbody != null)
     {
       GameObject targetObject = _target.attachedRigidbody.gameObject;
       if (targetObject.activeSelf)
@@ -790,7 +785,7 @@ public class NukeImpact1 : MonoBehaviour{
         if (!this.affectFrenzyBuildUp)
           this.removeBuildup(targetObject);
         AbstractHealth _health = targetObject.GetComponent<AbstractHealth>();
-        if ((UnityEngine.Object) _health != (UnityEngine.Object) null)
+        if (_health != null)
         {
           _health.changeHealthBy(Mathf.RoundToInt(-damage));
           // Force is skipped on tier 1 and for props the damage has just killed.
@@ -806,19 +801,19 @@ public class NukeImpact1 : MonoBehaviour{
   private void onGameEnded()
   {
     this.StopAllCoroutines();
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    UnityEngine.Object.Destroy(this.gameObject);
   }
   
   private void OnDestroy()
   {
     // Unsubscribes from the static event so the destroyed object is not called later.
-    GameModule.gameEnded -= new Action(this.onGameEnded);
+    GameModule.gameEnded -= this.onGameEnded;
   }
   
   private IEnumerator DestroyThis()
   {
-    yield return (object) new WaitForSeconds(this.maxTime + 2f);
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    yield return new WaitForSeconds(this.maxTime + 2f);
+    UnityEngine.Object.Destroy(this.gameObject);
   }
 }
 
@@ -848,7 +843,7 @@ public class PlayAnimationAndDie : MonoBehaviour
   
   private void Start()
   {
-    if ((UnityEngine.Object) this.m_gameObject == (UnityEngine.Object) null || (UnityEngine.Object) this.m_animation == (UnityEngine.Object) null)
+    if (this.m_gameObject == null || this.m_animation == null)
       return;
     this.m_gameObject.animation.Play(this.m_animation.name);
     this.m_timeToDie = Time.time + this.m_gameObject.animation[this.m_animation.name].length;
@@ -860,8 +855,8 @@ public class PlayAnimationAndDie : MonoBehaviour
       return;
     // If Start returned early, the deadline is 0 and the object is destroyed on the first unpaused
     // frame.
-    if ((double) this.m_timeToDie < (double) Time.time)
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    if (this.m_timeToDie < Time.time)
+      UnityEngine.Object.Destroy(this.gameObject);
   }
 }
 
@@ -877,7 +872,7 @@ public class RandomRotation : MonoBehaviour
   
   private void Start()
   {
-    if ((UnityEngine.Object) this.m_spriteObject == (UnityEngine.Object) null)
+    if (this.m_spriteObject == null)
       this.m_spriteObject = this.gameObject;
     float x = this.m_spriteObject.transform.localEulerAngles.x;
     float y = this.m_spriteObject.transform.localEulerAngles.y;
@@ -915,7 +910,7 @@ public class ScaleToSize : MonoBehaviour
     this.sizeStep = this.originalScale / this.scaleTime;
     
     // Targets of exactly 1 or below shrink; only above 1 grows.
-    if ((double) this.targetScale > 1.0)
+    if (this.targetScale > 1f)
       this.scaleBigger = true;
   }
   
@@ -928,14 +923,14 @@ public class ScaleToSize : MonoBehaviour
   {
     if (this.paused)
       return;
-    if ((double) Time.time < (double) this.startTime)
+    if (Time.time < this.startTime)
       return;
     if (!this.scaleBigger)
     {
-      if ((double) this.spriteObject.transform.localScale.x > (double) this.targetScale)
+      if (this.spriteObject.transform.localScale.x > this.targetScale)
         this.spriteObject.transform.localScale -= this.sizeStep * Mathf.Clamp(Time.deltaTime, 0.0f, 0.3f);
     }
-    else if ((double) this.spriteObject.transform.localScale.x < (double) this.targetScale)
+    else if (this.spriteObject.transform.localScale.x < this.targetScale)
       this.spriteObject.transform.localScale += this.sizeStep * Mathf.Clamp(Time.deltaTime, 0.0f, 0.3f);
   }
   
